@@ -401,7 +401,7 @@ public class ZoneManager : MonoBehaviour
             
             // Only fish, crustaceans and shellfish with stock left and positive proximity
             // register.
-            if(zone.metadata.type==fish_type.real_fish || zone.metadata.type==fish_type.crustaceans || zone.metadata.type==fish_type.shellfish){
+            if(zone.metadata.type==fish_type.fish || zone.metadata.type==fish_type.crustaceans || zone.metadata.type==fish_type.shellfish){
                 if(zone.current_amount>0){
                     proximity = zone.calculate_hotspot_proximity(GameManager.instance.current_boat.transform.position);
 
@@ -413,7 +413,7 @@ public class ZoneManager : MonoBehaviour
                         // and shellfish always go to the mud row, whatever their depth.
                         if(proximity<(1.00*0.33))
                         {
-                            if(zone.metadata.type==fish_type.real_fish)
+                            if(zone.metadata.type==fish_type.fish)
                             {
                                 switch (zone.metadata.depth)
                                 {
@@ -436,7 +436,7 @@ public class ZoneManager : MonoBehaviour
                         }
                         else if(proximity<(1.00*0.66))
                         {
-                            if(zone.metadata.type==fish_type.real_fish)
+                            if(zone.metadata.type==fish_type.fish)
                             {
                                 switch (zone.metadata.depth)
                                 {
@@ -459,7 +459,7 @@ public class ZoneManager : MonoBehaviour
                         }
                         else
                         {
-                            if(zone.metadata.type==fish_type.real_fish)
+                            if(zone.metadata.type==fish_type.fish)
                             {
                                 switch (zone.metadata.depth)
                                 {

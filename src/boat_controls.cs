@@ -362,7 +362,7 @@ public class boat_controls : MonoBehaviour
             {
                 fish_type type = fish_list[index].metadata.type;
 
-                if (type != fish_type.bony_fish)
+                if (type != fish_type.fish)
                 {
                     continue;
                 }

@@ -1,0 +1,91 @@
+// The engine's part (not game code): loads the placeholder scene with the game's managers and HUD,
+// gives it the content a scene would hold, runs frames, and answers `tap` and `screen`.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using TMPro;
+using UnityEngine;
+
+public static class scene
+{
+    // Fields that hold runtime state rather than scene content stay null, as in the saved scene.
+    static readonly HashSet<Type> runtime_types = new HashSet<Type> { typeof(boat), typeof(pin), typeof(marina), typeof(fish), typeof(prop), typeof(waypoint), typeof(aquarium_fish) };
+
+    static bool runtime_state(FieldInfo f)
+    {
+        if (runtime_types.Contains(f.FieldType)) return true;
+        if (f.FieldType == typeof(boat_point) && f.DeclaringType != typeof(sensor_dock)) return true;
+        return typeof(ScriptableObject).IsAssignableFrom(f.FieldType) && f.FieldType.Namespace == null;
+    }
+
+    public static void load(string save_folder, int seed = 1)
+    {
+        EngineHost.reset();
+        SceneBuilder.clear();
+        Application.persistentDataPath = save_folder;
+        UnityEngine.Random.InitState(seed);
+        SceneBuilder.skip = runtime_state;
+        EngineHost.begin_load();
+
+        var gm = SceneBuilder.build<GameManager>();
+        SceneBuilder.build<ui_hud>();
+        SceneBuilder.build<DataManager>();
+        SceneBuilder.build<SaveManager>();
+        SceneBuilder.build<CareerManager>();
+        SceneBuilder.build<FishingManager>();
+        SceneBuilder.build<ZoneManager>();
+        SceneBuilder.build<ObjectManager>();
+        SceneBuilder.build<AudioManager>();
+        SceneBuilder.build<exp_manager>();
+        SceneBuilder.build<MobileServicesManager>();
+        SceneBuilder.build<loading>();
+        content.add(gm);
+
+        EngineHost.end_load();
+        settle();
+    }
+
+    /// Runs frames until no coroutine is left running, or for ten seconds of game time at most.
+    public static void settle()
+    {
+        for (int i = 0; i < 300; i++)
+        {
+            EngineHost.frame();
+            if (i >= 5 && EngineHost.running_coroutines() == 0) break;
+        }
+    }
+
+    /// Calls a public method on the scene's object of that type, as the button wired to it would.
+    public static object tap(string type_name, string method, string argument = null)
+    {
+        var type = typeof(GameManager).Assembly.GetType(type_name) ?? throw new ArgumentException("no component type " + type_name);
+        var all = UnityEngine.Object.FindObjectsOfType(type, true).Cast<Component>().ToList();
+        var target = all.FirstOrDefault(c => c.gameObject.activeInHierarchy) ?? all.FirstOrDefault() ?? throw new ArgumentException("no " + type_name + " in the scene");
+        var candidates = type.GetMethods(BindingFlags.Public | BindingFlags.Instance).Where(m => m.Name == method).ToList();
+        var m = candidates.FirstOrDefault(x => x.GetParameters().Length == (argument == null ? 0 : 1)) ?? throw new ArgumentException(type_name + " has no public method " + method);
+        object[] args = argument == null ? null : new[] { convert(argument, m.GetParameters()[0].ParameterType) };
+        object result;
+        try { result = m.Invoke(target, args); }
+        catch (TargetInvocationException e) { Debug.LogException(e.InnerException); result = null; }
+        if (result is System.Collections.IEnumerator e2) ((MonoBehaviour)target).StartCoroutine(e2);
+        settle();
+        return result;
+    }
+
+    static object convert(string value, Type t)
+    {
+        if (t.IsEnum) return Enum.Parse(t, value);
+        if (t == typeof(string)) return value;
+        return Convert.ChangeType(value, t, System.Globalization.CultureInfo.InvariantCulture);
+    }
+
+    /// The text of every active text element, in scene order.
+    public static List<string> screen()
+    {
+        var lines = new List<string>();
+        foreach (var t in UnityEngine.Object.FindObjectsOfType<TMP_Text>())
+            if (t.isActiveAndEnabled && !string.IsNullOrWhiteSpace(t.text)) lines.Add(t.name + ": " + t.text.Replace("\n", " / "));
+        return lines;
+    }
+}

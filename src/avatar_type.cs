@@ -1,0 +1,2 @@
+// The player avatar's look.
+public enum avatar_type { male, female }

@@ -1,0 +1,2 @@
+// The map's compass heading.
+public enum compass_direction { north, east, south, west }

@@ -1,0 +1,2 @@
+// The water layer a species lives in or a rig fishes.
+public enum depth_profile { top, mid, bottom }

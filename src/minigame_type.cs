@@ -1,0 +1,2 @@
+// Which mini-game boat_controls opens.
+public enum minigame_type { repair, retrieve, check }

@@ -1,0 +1,2 @@
+// The two lists of the upgrade screen.
+public enum upgrade_menu_state { rigs, traps }

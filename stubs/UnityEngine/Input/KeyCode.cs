@@ -1,0 +1,10 @@
+// Stand-in for the Unity engine's UnityEngine.KeyCode (the keys with the engine's numbers).
+namespace UnityEngine
+{
+    public enum KeyCode
+    {
+        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
+        UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276,
+        Mouse0 = 323, Mouse1 = 324, Mouse2 = 325
+    }
+}
