@@ -80,12 +80,16 @@ public static class scene
         return Convert.ChangeType(value, t, System.Globalization.CultureInfo.InvariantCulture);
     }
 
-    /// The text of every active text element, in scene order.
+    /// The menu shown, then the text of every active text element and the active buttons, in scene order.
     public static List<string> screen()
     {
-        var lines = new List<string>();
-        foreach (var t in UnityEngine.Object.FindObjectsOfType<TMP_Text>())
-            if (t.isActiveAndEnabled && !string.IsNullOrWhiteSpace(t.text)) lines.Add(t.name + ": " + t.text.Replace("\n", " / "));
+        var lines = new List<string> { "menu: " + ui_hud.instance.menu_state };
+        foreach (var go in UnityEngine.Object.FindObjectsOfType<GameObject>())
+        {
+            var t = go.GetComponent<TMP_Text>();
+            if (t != null) { if (t.enabled && !string.IsNullOrWhiteSpace(t.text)) lines.Add(go.name + ": " + t.text.Replace("\n", " / ")); }
+            else if (go.name.StartsWith("button") || go.name.Contains("_button")) lines.Add("[" + go.name + "]");
+        }
         return lines;
     }
 }

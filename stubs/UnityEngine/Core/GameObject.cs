@@ -7,7 +7,6 @@ namespace UnityEngine
 {
     public sealed class GameObject : Object
     {
-        internal string m_name = "New Game Object";
         internal bool m_active = true;
         internal List<Component> m_components = new List<Component>();
         internal RectTransform m_transform;

@@ -7,7 +7,7 @@ namespace UnityEngine
 {
     public class Object
     {
-        string m_name = "";
+        internal string m_name = "";
         internal bool m_destroyed;
         static int next_id;
         readonly int m_id = ++next_id;

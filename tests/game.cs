@@ -1,0 +1,25 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Each test loads the example's scene on a save folder of its own.
+public abstract class game : IDisposable
+{
+    protected readonly string save = Path.Combine(Path.GetTempPath(), "game_tests", Guid.NewGuid().ToString("N"));
+
+    protected game() { scene.load(save); }
+
+    protected void restart() { scene.load(save); }
+
+    protected static T screen<T>() where T : Component { return UnityEngine.Object.FindObjectOfType<T>(true); }
+
+    public void Dispose()
+    {
+        Assert.Empty(Debug.errors);
+        Debug.errors.Clear();
+        if (Directory.Exists(save)) Directory.Delete(save, true);
+    }
+}
