@@ -49,7 +49,7 @@ public static class content
             hud.tacklebox, hud.main_menu, hud.purchase, hud.fishing_controls, hud.aquarium, hud.help_menu, hud.dinghy_menu, hud.minigame_menu, hud.drone_controls, hud.info_stripe,
             gm.map, gm.loot_scene, gm.drone_controller })
             screen.gameObject.SetActive(false);
-        foreach (var go in new[] { gm.aquarium_scene, gm.shop, gm.boat_range, hud.overlay.pop_up.gameObject, hud.overlay.tacklebox_menu.gameObject })
+        foreach (var go in new[] { hud.boat_controls.drop_line, hud.boat_controls.retrieve, hud.boat_controls.notification, gm.aquarium_scene, gm.shop, gm.boat_range, hud.overlay.pop_up.gameObject, hud.overlay.tacklebox_menu.gameObject })
             go.SetActive(false);
     }
 
@@ -85,6 +85,7 @@ public static class content
         b.min_fuel_storage = 50; b.max_fuel_storage = 150; b.min_fish_storage = 100; b.max_fish_storage = 400;
         b.min_gear_storage = 4; b.max_gear_storage = 12; b.min_fish_quota = 50; b.max_fish_quota = 200;
         b.min_shellfish_quota = 50; b.max_shellfish_quota = 200; b.min_crustacean_quota = 50; b.max_crustacean_quota = 200;
+        b.pickup_sensor.gameObject.AddComponent<SphereCollider>().isTrigger = true;
         b.engine = new[] { new gear_data { gear_id = "engine_outboard", unlocked = true, equipped = true, health = 1f } };
     }
 

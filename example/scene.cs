@@ -12,8 +12,13 @@ public static class scene
     // Fields that hold runtime state rather than scene content stay null, as in the saved scene.
     static readonly HashSet<Type> runtime_types = new HashSet<Type> { typeof(boat), typeof(pin), typeof(marina), typeof(fish), typeof(prop), typeof(waypoint), typeof(aquarium_fish) };
 
+    // Parts of a boat point back at the boat they are built in.
+    static readonly HashSet<string> back_references = new HashSet<string> { "cull_sensor.boat", "davit.parent_boat", "pickup_sensor.boat" };
+
     static bool runtime_state(FieldInfo f)
     {
+        if (back_references.Contains(f.DeclaringType.Name + "." + f.Name)) return false;
+        if (f.DeclaringType == typeof(boat_controls) && f.Name == "davit_rig") return true;
         if (runtime_types.Contains(f.FieldType)) return true;
         if (f.FieldType == typeof(boat_point) && f.DeclaringType != typeof(sensor_dock)) return true;
         return typeof(ScriptableObject).IsAssignableFrom(f.FieldType) && f.FieldType.Namespace == null;
@@ -63,8 +68,10 @@ public static class scene
         var all = UnityEngine.Object.FindObjectsOfType(type, true).Cast<Component>().ToList();
         var target = all.FirstOrDefault(c => c.gameObject.activeInHierarchy) ?? all.FirstOrDefault() ?? throw new ArgumentException("no " + type_name + " in the scene");
         var candidates = type.GetMethods(BindingFlags.Public | BindingFlags.Instance).Where(m => m.Name == method).ToList();
-        var m = candidates.FirstOrDefault(x => x.GetParameters().Length == (argument == null ? 0 : 1)) ?? throw new ArgumentException(type_name + " has no public method " + method);
-        object[] args = argument == null ? null : new[] { convert(argument, m.GetParameters()[0].ParameterType) };
+        int given = argument == null ? 0 : 1;
+        var m = candidates.FirstOrDefault(x => x.GetParameters().Length >= given && x.GetParameters().Count(p => !p.IsOptional) <= given)
+            ?? throw new ArgumentException(type_name + " has no public method " + method + " taking " + given + " argument(s)");
+        var args = m.GetParameters().Select((p, i) => i < given ? convert(argument, p.ParameterType) : p.DefaultValue).ToArray();
         object result;
         try { result = m.Invoke(target, args); }
         catch (TargetInvocationException e) { Debug.LogException(e.InnerException); result = null; }

@@ -25,6 +25,7 @@ namespace UnityEngine
             var go = new GameObject(name);
             if (parent != null) go.transform.SetParent(parent, false);
             var c = go.AddComponent(type);
+            if (c is Renderer r && r.sharedMaterials.Length == 0) r.sharedMaterial = new Material { name = name };
             if (has_instance_field(type)) singletons[type] = c;
             building.Add(c);
             fill(c, c.gameObject, 0);
@@ -69,7 +70,12 @@ namespace UnityEngine
                     var p = placeholder(t, owner, f.Name, depth);
                     if (p != null) f.SetValue(target, p);
                 }
-                else if (v != null && t.IsClass && !t.IsArray && !(v is System.Collections.IList) && t != typeof(string) && t.IsDefined(typeof(SerializableAttribute), false))
+                else if (v is System.Collections.IList list && !(v is string))
+                {
+                    foreach (var item in list)
+                        if (item != null && !(item is Object) && item.GetType().IsClass && item.GetType().IsDefined(typeof(SerializableAttribute), false)) fill(item, owner, depth + 1);
+                }
+                else if (v != null && t.IsClass && t != typeof(string) && t.IsDefined(typeof(SerializableAttribute), false))
                     fill(v, owner, depth + 1);
             }
         }
