@@ -51,6 +51,14 @@ public static class content
             screen.gameObject.SetActive(false);
         foreach (var go in new[] { hud.boat_controls.drop_line, hud.boat_controls.retrieve, hud.boat_controls.notification, gm.aquarium_scene, gm.shop, gm.boat_range, hud.overlay.pop_up.gameObject, hud.overlay.tacklebox_menu.gameObject })
             go.SetActive(false);
+        add_sale(gm, hud);
+    }
+
+    // The sale: the marinas fly their country's flag, and the davit's line runs through four points.
+    static void add_sale(GameManager gm, ui_hud hud)
+    {
+        foreach (var m in find<DataManager>().marina_list.Concat(find<DataManager>().port_list)) m.flag_country_id = "flag_country";
+        foreach (var d in Object.FindObjectsOfType<davit>(true)) d.line.positionCount = 4;
     }
 
     static T find<T>() where T : Object { return Object.FindObjectOfType<T>(true); }

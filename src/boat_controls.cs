@@ -369,8 +369,6 @@ public class boat_controls : MonoBehaviour
 
                 new_entry = ObjectManager.instance.tile_fish_entry.GetPooledObject().GetComponent<tile_fish_entry>();
 
-                // Only the bony-fish entries are given their data reference. Crustacean and
-                // shellfish entries carry title, amount and icon only.
                 new_entry.data = fish_list[index];
 
                 new_entry.title.text = fish_list[index].metadata.name;
@@ -427,6 +425,7 @@ public class boat_controls : MonoBehaviour
 
                 new_entry = ObjectManager.instance.tile_fish_entry.GetPooledObject().GetComponent<tile_fish_entry>();
 
+                new_entry.data = fish_list[index];
                 new_entry.title.text = fish_list[index].metadata.name;
                 new_entry.amount.text = fish_list[index].quantity.ToString() + " lbs";
                 new_entry.icon.sprite = fish_list[index].metadata.sprite;
@@ -481,6 +480,7 @@ public class boat_controls : MonoBehaviour
 
                 new_entry = ObjectManager.instance.tile_fish_entry.GetPooledObject().GetComponent<tile_fish_entry>();
 
+                new_entry.data = fish_list[index];
                 new_entry.title.text = fish_list[index].metadata.name;
                 new_entry.amount.text = fish_list[index].quantity.ToString() + " lbs";
                 new_entry.icon.sprite = fish_list[index].metadata.sprite;

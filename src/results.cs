@@ -62,7 +62,6 @@ public class results : MonoBehaviour {
         exp_manager.instance.add_exp(Mathf.FloorToInt(grand_total * GameManager.instance.current_boat.get_exp_rate()));
 
         GameManager.instance.apply_cash_profit(grand_total_price, true);
-        CareerManager.instance.add("money_made", grand_total_price);
         
         
         
