@@ -54,11 +54,18 @@ public static class content
         add_sale(gm, hud);
     }
 
-    // The sale: the marinas fly their country's flag, and the davit's line runs through four points.
+    // The sale: the marinas fly their country's flag, the davit's line runs through four points,
+    // and the contract dialog holds its texts, orders and buttons.
     static void add_sale(GameManager gm, ui_hud hud)
     {
         foreach (var m in find<DataManager>().marina_list.Concat(find<DataManager>().port_list)) m.flag_country_id = "flag_country";
         foreach (var d in Object.FindObjectsOfType<davit>(true)) d.line.positionCount = 4;
+        var s = hud.info_stripe;
+        foreach (var c in new Component[] { s.contract_posting_marina, s.contract_posting_reward_cash, s.contract_posting_reward_exp, s.contract_posting_content })
+            c.transform.SetParent(s.contract_posting.transform, false);
+        foreach (var go in new[] { s.contract_posting_prompt, s.contract_posting_complete, s.contract_posting_button_decline, s.contract_posting_button_accept,
+            s.contract_posting_button_cancel_contract, s.contract_posting_button_return })
+            go.transform.SetParent(s.contract_posting.transform, false);
     }
 
     static T find<T>() where T : Object { return Object.FindObjectOfType<T>(true); }

@@ -43,7 +43,7 @@ public class sale_tests : game
         Assert.Empty(b.fish_inventory);
         Assert.Equal(0, b.current_fish_value);
         Assert.Equal(40, c.order_dictionary["cod"].current_quantity);
-        Assert.True(GameManager.instance.exp >= 70);
+        Assert.True(GameManager.instance.exp >= 70); // 70 lbs at an exp rate of 1; the bar's float steps can add a point
         Assert.Contains("Sold 30 lbs of Rock Crab, 40 lbs of Atlantic Cod", CareerManager.instance.journal_list[0].logs.Last());
         restart();
         Assert.Equal(paid, GameManager.instance.cash, 3);
