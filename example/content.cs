@@ -42,6 +42,7 @@ public static class content
         var detector = gm.time_hack_detector;
         detector.errorEvent.AddListener(gm.timer_warning);
         detector.detectionEvent.AddListener(gm.timer_cheat);
+        add_career(gm, find<ui_hud>());
 
         // Screens start switched off; the HUD switches on the one the game asks for.
         var hud = find<ui_hud>();
@@ -54,6 +55,30 @@ public static class content
     }
 
     static T find<T>() where T : Object { return Object.FindObjectOfType<T>(true); }
+
+    // An exp bar on the home page, the metrics that discoveries count, and a region to discover away from the marinas.
+    static void add_career(GameManager gm, ui_hud hud)
+    {
+        find<exp_manager>().exp_bars = new[] { (exp_bar)SceneBuilder.build(typeof(exp_bar), hud.main_menu.home.transform, "exp_bar") };
+        var cm = find<CareerManager>();
+        cm.base_metrics = cm.base_metrics.Concat(new[] { "total_region_count", "total_lighthouse_count" }).ToArray();
+
+        var region = new GameObject("region_north");
+        region.transform.SetParent(gm.discovery.transform, false);
+        region.transform.position = new Vector3(0f, 0f, -500f);
+        var p = region.AddComponent<pin>();
+        p.type = pin_type.region;
+        p.title = "North Banks";
+        region.AddComponent<discovery_sensor>().pin = p;
+        var box = region.AddComponent<BoxCollider>();
+        box.isTrigger = true;
+        box.size = new Vector3(100f, 20f, 100f);
+        region.AddComponent<Rigidbody>().isKinematic = true;
+        // The level-up dialog's text sits in its window.
+        hud.info_stripe.level_up_text.transform.SetParent(hud.info_stripe.level_up.transform, false);
+        // The davit's line runs through four points.
+        foreach (var d in gm.shop.GetComponentsInChildren<davit>(true)) d.line.positionCount = 4;
+    }
 
     static marina add_marina(string name, bool port, GameManager gm)
     {

@@ -98,14 +98,15 @@ public class exp_manager : MonoBehaviour
             for (int i = 0; i < count; i++)
             {
                 exp_bars[i].bar.fillAmount = ratio;
-                exp_bars[i].update_exp_ratio((int)current_exp);
-                exp_bars[i].update_exp_total((int)exp_delta);
+                exp_bars[i].update_exp_ratio(Mathf.RoundToInt(current_exp));
+                exp_bars[i].update_exp_total(Mathf.RoundToInt(exp_delta));
             }
 
 
             // Stops at the last step before the level check, so a gain ending exactly on the cap
-            // leaves the bar full without levelling.
-            if (remaining_exp <= 0)
+            // leaves the bar full without levelling. Float drift can leave a sliver of the last
+            // step, so under half a step counts as none.
+            if (remaining_exp < exp_rate / 2)
             {
                 break;
             }
@@ -122,8 +123,9 @@ public class exp_manager : MonoBehaviour
             yield return new WaitForFixedUpdate();
         }
 
-        // Rounds up so float drift from the repeated steps does not lose a point.
-        GameManager.instance.exp = Mathf.CeilToInt(current_exp);
+        // Rounds to the nearest point so float drift from the repeated steps neither loses nor
+        // adds one.
+        GameManager.instance.exp = Mathf.RoundToInt(current_exp);
 
         fx_mechanical.Stop();
         fx_tone.Stop();
