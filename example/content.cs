@@ -55,12 +55,10 @@ public static class content
         add_sale(gm, hud);
     }
 
-    // The sale: the marinas fly their country's flag, the davit's line runs through four points,
-    // and the contract dialog holds its texts, orders and buttons.
+    // The sale: the marinas fly their country's flag, and the contract dialog holds its texts, orders and buttons.
     static void add_sale(GameManager gm, ui_hud hud)
     {
         foreach (var m in find<DataManager>().marina_list.Concat(find<DataManager>().port_list)) m.flag_country_id = "flag_country";
-        foreach (var d in Object.FindObjectsOfType<davit>(true)) d.line.positionCount = 4;
         var s = hud.info_stripe;
         foreach (var c in new Component[] { s.contract_posting_marina, s.contract_posting_reward_cash, s.contract_posting_reward_exp, s.contract_posting_content })
             c.transform.SetParent(s.contract_posting.transform, false);
@@ -91,8 +89,6 @@ public static class content
         region.AddComponent<Rigidbody>().isKinematic = true;
         // The level-up dialog's text sits in its window.
         hud.info_stripe.level_up_text.transform.SetParent(hud.info_stripe.level_up.transform, false);
-        // The davit's line runs through four points.
-        foreach (var d in gm.shop.GetComponentsInChildren<davit>(true)) d.line.positionCount = 4;
     }
 
     static marina add_marina(string name, bool port, GameManager gm)
@@ -126,6 +122,7 @@ public static class content
         b.min_gear_storage = 4; b.max_gear_storage = 12; b.min_fish_quota = 50; b.max_fish_quota = 200;
         b.min_shellfish_quota = 50; b.max_shellfish_quota = 200; b.min_crustacean_quota = 50; b.max_crustacean_quota = 200;
         b.pickup_sensor.gameObject.AddComponent<SphereCollider>().isTrigger = true;
+        b.davit_rig.line.positionCount = 4;
         b.engine = new[] { new gear_data { gear_id = "engine_outboard", unlocked = true, equipped = true, health = 1f } };
     }
 
