@@ -51,6 +51,7 @@ public static class content
             screen.gameObject.SetActive(false);
         foreach (var go in new[] { hud.boat_controls.drop_line, hud.boat_controls.retrieve, hud.boat_controls.notification, gm.aquarium_scene, gm.shop, gm.boat_range, hud.overlay.pop_up.gameObject, hud.overlay.tacklebox_menu.gameObject })
             go.SetActive(false);
+        add_dock(gm, hud);
     }
 
     static T find<T>() where T : Object { return Object.FindObjectOfType<T>(true); }
@@ -87,6 +88,51 @@ public static class content
         b.min_shellfish_quota = 50; b.max_shellfish_quota = 200; b.min_crustacean_quota = 50; b.max_crustacean_quota = 200;
         b.pickup_sensor.gameObject.AddComponent<SphereCollider>().isTrigger = true;
         b.engine = new[] { new gear_data { gear_id = "engine_outboard", unlocked = true, equipped = true, health = 1f } };
+    }
+
+    // The fleet and the berths: a chest-only insured boat beside the skiff; boats on the boat layer with a body, a hull
+    // collider and a davit line of four points; a trigger on each berth's dock sensor; the last berth of a row stepping
+    // back into it; the marinas' flag; the port and the shop's preview away from the marina; texts inside the panels that show them.
+    static void add_dock(GameManager gm, ui_hud hud)
+    {
+        var t = (boat)SceneBuilder.build(typeof(boat), gm.shop.transform, "trawler");
+        t.id = "trawler"; t.title = "Trawler"; t.class_type = "Work Boat"; t.star_rating = 3; t.boat_size = boat_size.medium; t.chest_only = true;
+        t.cash_value = 20000; t.gold_value = 200; t.hull_durability = 200; t.cost_per_km = 3f; t.auto_soak_range_km = 10f;
+        t.min_fuel_storage = 60000; t.max_fuel_storage = 180000; t.min_fish_storage = 1000; t.max_fish_storage = 4000;
+        t.min_gear_storage = 20; t.max_gear_storage = 60; t.min_fish_quota = 200; t.max_fish_quota = 800;
+        t.min_shellfish_quota = 200; t.max_shellfish_quota = 800; t.min_crustacean_quota = 200; t.max_crustacean_quota = 800;
+        t.pickup_sensor.gameObject.AddComponent<SphereCollider>().isTrigger = true;
+        t.engine = new[] { new gear_data { gear_id = "engine_diesel", unlocked = true, equipped = true, health = 1f } };
+        t.extras = new[] { new gear_data { gear_id = "insurance", unlocked = true, equipped = true, health = 1f } };
+        foreach (Transform child in gm.shop.transform)
+        {
+            var b = child.GetComponent<boat>();
+            b.gameObject.layer = LayerMask.NameToLayer("boat");
+            b.rb = b.GetComponent<Rigidbody>() ?? b.gameObject.AddComponent<Rigidbody>();
+            (b.GetComponent<BoxCollider>() ?? b.gameObject.AddComponent<BoxCollider>()).size = new Vector3(4f, 2f, 10f);
+            b.davit_rig.line.positionCount = 4;
+        }
+        var data = find<DataManager>();
+        foreach (var m in data.marina_list.Concat(data.port_list))
+        {
+            foreach (var bp in m.boat_points)
+            {
+                var box = bp.sensor_dock.gameObject.AddComponent<BoxCollider>();
+                box.isTrigger = true;
+                box.size = new Vector3(6f, 4f, 12f);
+            }
+            m.boat_points[m.boat_points.Length - 1].invert_index_increment = true;
+            m.flag_country_id = "flag_country";
+        }
+        data.port_list[0].transform.position = new Vector3(-1000f, 0f, 0f);
+        gm.shop.transform.position = new Vector3(0f, 0f, -500f);
+        var texts = new (Component text, GameObject panel)[] {
+            (hud.boat_controls.notification_text, hud.boat_controls.notification), (hud.info_stripe.sell_dialog, hud.info_stripe.sell),
+            (hud.shop.price_cash, hud.shop.button_buy_cash), (hud.shop.price_gold, hud.shop.button_buy_gold), (hud.shop.level, hud.shop.button_unlock_level),
+            (hud.dock.pier_spot_price_cash, hud.dock.dock_boat_build_pier_spot), (hud.dock.pier_spot_price_gold, hud.dock.dock_boat_build_pier_spot),
+            (hud.dock.dock_boat_button_autosoak_cost, hud.dock.dock_boat_button_autosoak),
+            (hud.top_bar.boat_title, hud.top_bar.boat_info), (hud.top_bar.boat_class, hud.top_bar.boat_info), (hud.top_bar.boat_star, hud.top_bar.boat_info) };
+        foreach (var (text, panel) in texts) text.transform.SetParent(panel.transform, false);
     }
 
     static void add_zones()

@@ -167,12 +167,12 @@ public class dock_navigation : MonoBehaviour
           front_side_facing = true;
 
           // only limit buttons for boat spots at either end
-          if(GameManager.instance.current_boat_point.index == 0 || GameManager.instance.current_boat_point.index >= 6)
+          if(GameManager.instance.current_boat_point.index == 0 || GameManager.instance.current_boat_point.index >= GameManager.instance.current_marina.boat_points.Length - 1)
           {
             // show left button
             button_left.SetActive(true);
-            // Berths at index 0 or at 6 and above are ends of the row, so only the arrow that
-            // points back into the row is shown. Middle berths keep both arrows.
+            // Berths at index 0 or at the marina's last index are ends of the row, so only the
+            // arrow that points back into the row is shown. Middle berths keep both arrows.
             button_right.SetActive(false);
           }
         }
@@ -184,7 +184,7 @@ public class dock_navigation : MonoBehaviour
           front_side_facing = false;
 
           // only limit buttons for boat spots at either end
-          if(GameManager.instance.current_boat_point.index == 0 || GameManager.instance.current_boat_point.index >= 6)
+          if(GameManager.instance.current_boat_point.index == 0 || GameManager.instance.current_boat_point.index >= GameManager.instance.current_marina.boat_points.Length - 1)
           {
             // show right button
             button_left.SetActive(false);
@@ -204,7 +204,7 @@ public class dock_navigation : MonoBehaviour
           front_side_facing = false;
 
           // only limit buttons for boat spots at either end
-          if(GameManager.instance.current_boat_point.index == 0 || GameManager.instance.current_boat_point.index >= 6)
+          if(GameManager.instance.current_boat_point.index == 0 || GameManager.instance.current_boat_point.index >= GameManager.instance.current_marina.boat_points.Length - 1)
           {
             // show right button
             button_left.SetActive(false);
@@ -219,7 +219,7 @@ public class dock_navigation : MonoBehaviour
           front_side_facing = true;
 
           // only limit buttons for boat spots at either end
-          if(GameManager.instance.current_boat_point.index == 0 || GameManager.instance.current_boat_point.index >= 6)
+          if(GameManager.instance.current_boat_point.index == 0 || GameManager.instance.current_boat_point.index >= GameManager.instance.current_marina.boat_points.Length - 1)
           {
             // show left button
             button_left.SetActive(true);
@@ -282,8 +282,8 @@ public class dock_navigation : MonoBehaviour
       }
     }
 
-    // No bounds check is made. The arrow hiding at index 0 and at 6 and above is what is relied on
-    // to keep the index inside boat_points.
+    // No bounds check is made. The arrow hiding at index 0 and at the marina's last index is what
+    // is relied on to keep the index inside boat_points.
     GameManager.instance.current_boat_point = GameManager.instance.current_marina.boat_points[new_boat_point_id];
 
 
@@ -371,7 +371,7 @@ public class dock_navigation : MonoBehaviour
           front_side_facing = true;
 
           // only limit buttons for boat spots at either end
-          if(GameManager.instance.current_boat_point.index == 0 || GameManager.instance.current_boat_point.index >= 6)
+          if(GameManager.instance.current_boat_point.index == 0 || GameManager.instance.current_boat_point.index >= GameManager.instance.current_marina.boat_points.Length - 1)
           {
             // show left button
             button_left.SetActive(true);
@@ -390,7 +390,7 @@ public class dock_navigation : MonoBehaviour
           front_side_facing = false;
 
           // only limit buttons for boat spots at either end
-          if(GameManager.instance.current_boat_point.index == 0 || GameManager.instance.current_boat_point.index >= 6)
+          if(GameManager.instance.current_boat_point.index == 0 || GameManager.instance.current_boat_point.index >= GameManager.instance.current_marina.boat_points.Length - 1)
           {
             // show right button
             button_left.SetActive(false);
@@ -414,7 +414,7 @@ public class dock_navigation : MonoBehaviour
           front_side_facing = false;
 
           // only limit buttons for boat spots at either end
-          if(GameManager.instance.current_boat_point.index == 0 || GameManager.instance.current_boat_point.index >= 6)
+          if(GameManager.instance.current_boat_point.index == 0 || GameManager.instance.current_boat_point.index >= GameManager.instance.current_marina.boat_points.Length - 1)
           {
             // show right button
             button_left.SetActive(false);
@@ -433,7 +433,7 @@ public class dock_navigation : MonoBehaviour
           front_side_facing = true;
 
           // only limit buttons for boat spots at either end
-          if(GameManager.instance.current_boat_point.index == 0 || GameManager.instance.current_boat_point.index >= 6)
+          if(GameManager.instance.current_boat_point.index == 0 || GameManager.instance.current_boat_point.index >= GameManager.instance.current_marina.boat_points.Length - 1)
           {
             // show left button
             button_left.SetActive(true);
