@@ -92,7 +92,7 @@ public static class content
 
     // The fleet and the berths: a chest-only insured boat beside the skiff; boats on the boat layer with a body, a hull
     // collider and a davit line of four points; a trigger on each berth's dock sensor; the last berth of a row stepping
-    // back into it; the marinas' flag; the port and the shop's preview away from the marina; texts inside the panels that show them.
+    // back into it; the marinas' flag; the port and the shop's preview away from the marina; texts inside their panels.
     static void add_dock(GameManager gm, ui_hud hud)
     {
         var t = (boat)SceneBuilder.build(typeof(boat), gm.shop.transform, "trawler");
