@@ -30,6 +30,7 @@ public static class content
         add_materials(find<ui_hud>());
         add_pools();
         add_fishing();
+        add_dock_mods(gm, find<ui_hud>());
         gm.current_fishing_profile.isEmpty = true;
         find<ui_hud>().gameplay_menu_state = menu_state.dock;
         find<ui_hud>().main_menu.home.tips = new[] { "Traps fill from the fish zone under them.", "Sell your catch at a marina to fill contracts." };
@@ -87,6 +88,81 @@ public static class content
         b.min_shellfish_quota = 50; b.max_shellfish_quota = 200; b.min_crustacean_quota = 50; b.max_crustacean_quota = 200;
         b.pickup_sensor.gameObject.AddComponent<SphereCollider>().isTrigger = true;
         b.engine = new[] { new gear_data { gear_id = "engine_outboard", unlocked = true, equipped = true, health = 1f } };
+    }
+
+    // J15, J16: the skiff's gear slots, stat rows, paint groups and name label; the customize bars hold their contents.
+    static void add_dock_mods(GameManager gm, ui_hud hud)
+    {
+        var b = gm.shop.GetComponentInChildren<boat>(true);
+        b.gold_only_upgrade_value = 50;
+        var crab_block = (rig)SceneBuilder.build(typeof(rig), b.transform, "rig_crab_block");
+        crab_block.primary = true;
+        var davit = (rig)SceneBuilder.add(b.davit_rig.gameObject, typeof(rig));
+        davit.type = rig_type.davit;
+        b.traps = new[] { gear("trap_basic"), gear("trap_large") };
+        b.rigs = new[] { gear("rig_crab_block", crab_block) };
+        b.engine = new[] { b.engine[0], gear("engine_diesel") };
+        b.extras = new[] { gear("thruster"), gear("davit", davit) };
+        b.material_groups = new[] { paint_group(b, "hull", material_type.wood, 1, true), paint_group(b, "deck", material_type.plastic, 0, false),
+            paint_group(b, "canvas", material_type.fabric, 0, false), paint_group(b, "rails", material_type.metal, 0, false) };
+        var label = new GameObject("name_label");
+        label.transform.SetParent(b.names_container.transform, false);
+        label.AddComponent<TMPro.TextMeshPro>();
+
+        // The rope rig's cursor reels the rope on its own object, as on the prefab.
+        var rope_rig = find<ObjectManager>().rope_rig.GetComponent<obi_controller>();
+        rope_rig.cursor = rope_rig.rope.gameObject.AddComponent<Obi.ObiRopeCursor>();
+
+        var menu = hud.dock.upgrade.upgrade_menu;
+        menu.stats = new[] { stat_type.gear_capacity, stat_type.storage, stat_type.fuel_capacity, stat_type.hull, stat_type.fish_quota,
+            stat_type.crustacean_quota, stat_type.shellfish_quota, stat_type.crew }.Select(t => {
+                var tile = (level_stat_tile)SceneBuilder.build(typeof(level_stat_tile), menu.transform, "stat_" + t);
+                tile.type = t; tile.description_text = "Raise " + t; tile.description_text_max_out = "Max out " + t;
+                return tile; }).ToArray();
+        menu.upgrade_cost_gold.gameObject.SetActive(false);
+        foreach (var state in new[] { upgrade_menu_state.rigs, upgrade_menu_state.traps })
+        {
+            var tile = (upgrade_menu_tile)SceneBuilder.build(typeof(upgrade_menu_tile), hud.dock.upgrade.main_menu.transform, "tile_" + state);
+            tile.menu_state = state; tile.title.text = state.ToString().ToUpper();
+            tile.arrow.SetActive(false);
+        }
+
+        // Each panel holds its own parts, as in the scene, so a hidden panel hides them.
+        var u = hud.dock.upgrade;
+        nest(u, u.main_menu, f => f.FieldType == typeof(UnityEngine.UI.Button));
+        nest(u, u.viewer, f => f.FieldType != typeof(UnityEngine.UI.Button) && new[] { "gear_", "guage_", "info_", "prop_window", "requirement", "button_" }.Any(f.Name.StartsWith));
+        nest(u, u.inventory, f => f.Name == "inventory_content");
+        u.cash.transform.SetParent(u.button_buy_cash.transform, false);
+        u.gold.transform.SetParent(u.button_buy_gold.transform, false);
+        var c = hud.dock.customize;
+        foreach (var panel in new[] { "name", "decal", "paint", "flag" })
+            nest(c, (GameObject)typeof(customize).GetField(panel).GetValue(c), f => f.Name.StartsWith(panel + "_") || panel == "decal" && f.Name.StartsWith("layer_"));
+        foreach (var (child, parent) in new (Component, GameObject)[] { (c.flag_bar_national_content, c.flag_bar_national), (c.flag_bar_regional_content, c.flag_bar_regional),
+            (c.flag_bar_novelty_content, c.flag_bar_novelty), (c.paint_bar_material_fabric_content, c.paint_bar_material), (c.paint_bar_material_metal_content, c.paint_bar_material),
+            (c.paint_bar_material_plastic_content, c.paint_bar_material), (c.paint_bar_material_wood_content, c.paint_bar_material) })
+            child.transform.SetParent(parent.transform, false);
+    }
+
+    static void nest(Component owner, GameObject panel, System.Func<System.Reflection.FieldInfo, bool> pick)
+    {
+        foreach (var f in owner.GetType().GetFields().Where(pick))
+        {
+            var v = f.GetValue(owner);
+            var t = v is GameObject go ? go.transform : (v as Component)?.transform;
+            if (t != null) t.SetParent(panel.transform, false);
+        }
+    }
+
+    static gear_data gear(string id, rig rig = null) { return new gear_data { gear_id = id, rig = rig, health = 1f }; }
+
+    static material_group paint_group(boat b, string name, material_type type, int default_index, bool decals)
+    {
+        var part = new GameObject(name);
+        part.transform.SetParent(b.transform, false);
+        var mr = part.AddComponent<MeshRenderer>();
+        return new material_group { name = name, material_type = type, material_index = default_index, default_material_index = default_index, color = Color.white,
+            scale = Vector2.one, mesh_renderers = new[] { mr }, mesh_renderers_no_decal = new MeshRenderer[0], decal_enabled = decals,
+            decal_color_A = Color.white, decal_scale_A = Vector2.one, decal_color_B = Color.white, decal_scale_B = Vector2.one };
     }
 
     static void add_zones()

@@ -84,6 +84,7 @@ public static class scene
     {
         if (t.IsEnum) return Enum.Parse(t, value);
         if (t == typeof(string)) return value;
+        if (t == typeof(Color)) { var c = value.Split(',').Select(x => float.Parse(x, System.Globalization.CultureInfo.InvariantCulture)).ToArray(); return new Color(c[0], c[1], c[2], c.Length > 3 ? c[3] : 1f); }
         return Convert.ChangeType(value, t, System.Globalization.CultureInfo.InvariantCulture);
     }
 

@@ -350,11 +350,11 @@ public class customize : MonoBehaviour
 
 		// plastics
 		shift = 65f;
-		for (int i = 0; i < ui_hud.instance.fabrics.Length; i++)
+		for (int i = 0; i < ui_hud.instance.plastics.Length; i++)
 		{
 			bt = ObjectManager.instance.button_material.GetPooledObject().GetComponent<button_material>();
-			bt.load_metadata(ui_hud.instance.fabrics[i]);
-			bt.transform.SetParent(paint_bar_material_fabric_content.transform);
+			bt.load_metadata(ui_hud.instance.plastics[i]);
+			bt.transform.SetParent(paint_bar_material_plastic_content.transform);
 			v2 = bt.rt.anchoredPosition;
 			v2.y = 0f;
 			v2.x = shift;
@@ -633,7 +633,7 @@ public class customize : MonoBehaviour
 		// decal_layer_index is set to 0, then toggle_decal_right moves it forward to an enabled
 		// group, and toggle_layer then selects layer A on that group.
 		decal_layer_index = 0;
-		load_decal_texture();
+		load_decal_layer();
 		toggle_decal_right();
 		toggle_layer("A");
 	}
@@ -839,7 +839,7 @@ public class customize : MonoBehaviour
 
 	public void update_name_color (Color c)
 	{
-		paint_tile.color = c;
+		name_color.color = c;
 		GameManager.instance.current_boat.set_name_color (c);
 		name_changed = true;
 	}
