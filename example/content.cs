@@ -132,12 +132,12 @@ public static class content
         nest(u, u.main_menu, f => f.FieldType == typeof(UnityEngine.UI.Button));
         nest(u, u.viewer, f => f.FieldType != typeof(UnityEngine.UI.Button) && new[] { "gear_", "guage_", "info_", "prop_window", "requirement", "button_" }.Any(f.Name.StartsWith));
         nest(u, u.inventory, f => f.Name == "inventory_content");
-        u.cash.transform.SetParent(u.button_buy_cash.transform, false);
-        u.gold.transform.SetParent(u.button_buy_gold.transform, false);
         var c = hud.dock.customize;
         foreach (var panel in new[] { "name", "decal", "paint", "flag" })
             nest(c, (GameObject)typeof(customize).GetField(panel).GetValue(c), f => f.Name.StartsWith(panel + "_") || panel == "decal" && f.Name.StartsWith("layer_"));
-        foreach (var (child, parent) in new (Component, GameObject)[] { (c.flag_bar_national_content, c.flag_bar_national), (c.flag_bar_regional_content, c.flag_bar_regional),
+        foreach (var (child, parent) in new (Component, GameObject)[] { (u.cash, u.button_buy_cash), (u.gold, u.button_buy_gold), (u.requirement_text, u.requirement),
+            (u.guage_deterioration_rate, u.info_gear), (u.guage_max_yield, u.info_gear), (u.guage_speed, u.info_engine), (u.guage_reliability, u.info_engine),
+            (u.guage_efficiency, u.info_engine), (c.flag_bar_national_content, c.flag_bar_national), (c.flag_bar_regional_content, c.flag_bar_regional),
             (c.flag_bar_novelty_content, c.flag_bar_novelty), (c.paint_bar_material_fabric_content, c.paint_bar_material), (c.paint_bar_material_metal_content, c.paint_bar_material),
             (c.paint_bar_material_plastic_content, c.paint_bar_material), (c.paint_bar_material_wood_content, c.paint_bar_material) })
             child.transform.SetParent(parent.transform, false);

@@ -120,6 +120,7 @@ public class customize_tests : game
         Assert.Equal(("", "flag_country", Color.white), (b.boat_name, b.material_flag.name, b.material_groups[0].color));
         Assert.Equal(Color.white, b.material_groups[0].local_material.color);
         Assert.Equal("", b.name_labels[0].text);
+        Assert.Same(ui_hud.instance.flags[0].texture, GameManager.instance.flag.mesh_renderer.material.mainTexture);
         Assert.False(menu.name_changed || menu.color_changed);
     }
 }
