@@ -51,6 +51,37 @@ public static class content
             screen.gameObject.SetActive(false);
         foreach (var go in new[] { hud.boat_controls.drop_line, hud.boat_controls.retrieve, hud.boat_controls.notification, gm.aquarium_scene, gm.shop, gm.boat_range, hud.overlay.pop_up.gameObject, hud.overlay.tacklebox_menu.gameObject })
             go.SetActive(false);
+        add_chests(gm, hud);
+    }
+
+    // Chests: a chest-only boat in the shop (unless another part added one), a chest point at the marina, the chest
+    // pin the map places there (a hidden kinematic trigger body tagged as gear, so a boat's pickup sensor finds it),
+    // and the loot room's sun angle.
+    static void add_chests(GameManager gm, ui_hud hud)
+    {
+        if (!gm.shop.GetComponentsInChildren<boat>(true).Any(x => x.chest_only))
+        {
+            var b = (boat)SceneBuilder.build(typeof(boat), gm.shop.transform, "cutter");
+            b.id = "cutter"; b.title = "Cutter"; b.class_type = "Work Boat"; b.star_rating = 3; b.boat_size = boat_size.medium; b.chest_only = true;
+            b.cash_value = 20000; b.gold_value = 200; b.hull_durability = 200; b.cost_per_km = 2f; b.auto_soak_range_km = 10f;
+            b.min_fuel_storage = 100; b.max_fuel_storage = 300; b.min_fish_storage = 400; b.max_fish_storage = 1600;
+            b.min_gear_storage = 8; b.max_gear_storage = 24; b.min_fish_quota = 100; b.max_fish_quota = 400;
+            b.min_shellfish_quota = 100; b.max_shellfish_quota = 400; b.min_crustacean_quota = 100; b.max_crustacean_quota = 400;
+            b.pickup_sensor.gameObject.AddComponent<SphereCollider>().isTrigger = true;
+            b.engine = new[] { new gear_data { gear_id = "engine_diesel", unlocked = true, equipped = true, health = 1f } };
+        }
+        var point = new GameObject("chest_point_0");
+        point.transform.SetParent(find<DataManager>().marina_list[0].chest_points, false);
+        point.transform.localPosition = new Vector3(0f, 0f, 80f);
+        var chest = gm.chest;
+        chest.tag = "trap";
+        ((pin)SceneBuilder.add(chest, typeof(pin))).type = pin_type.chest;
+        chest.AddComponent<BoxCollider>().size = new Vector3(2f, 2f, 2f);
+        chest.AddComponent<Rigidbody>().isKinematic = true;
+        chest.SetActive(false);
+        gm.loot_scene.sun_rotation = new Vector3(30f, 200f, 0f);
+        // The davit's line runs through four points (as the sale's part gives it), so a boat can leave its berth.
+        foreach (var d in Object.FindObjectsOfType<davit>(true)) d.line.positionCount = 4;
     }
 
     static T find<T>() where T : Object { return Object.FindObjectOfType<T>(true); }

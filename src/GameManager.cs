@@ -701,9 +701,9 @@ public class GameManager : MonoBehaviour
     public void RestorePurchases()
     {
         UnityEngine.Events.UnityEvent function = new UnityEngine.Events.UnityEvent();
-        membership_active = false;
         MobileServicesManager.instance.RestorePurchases();
         SaveManager.instance.load_user_data();
+        membership_active = false;
 
         if (MobileServicesManager.instance.isProductOwned("starter_pack"))
         {

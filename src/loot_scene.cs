@@ -29,9 +29,9 @@ public class loot_scene : MonoBehaviour
     //call the open loot room
     public void open()
     {
-        // Called again for each chest, so prev_sun_rotation is overwritten with the scene's own
-        // angle on repeats; leaving restores whatever was saved last.
-        prev_sun_rotation = GameManager.instance.rig_camera.sun.transform.localEulerAngles;
+        // Called again for each chest; the world's sun angle is kept from the first call only.
+        if (!this.gameObject.activeSelf)
+            prev_sun_rotation = GameManager.instance.rig_camera.sun.transform.localEulerAngles;
         GameManager.instance.rig_camera.sun.transform.localEulerAngles = sun_rotation;
         this.gameObject.SetActive(true);
         button_open_chest.gameObject.SetActive(false);
