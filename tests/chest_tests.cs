@@ -42,7 +42,7 @@ public class chest_tests : game
     }
 
     [Fact]
-    public void short_of_gold_a_chest_opens_the_gold_store_instead()
+    public void short_of_gold_a_chest_opens_the_gold_store_and_100_gold_opens_an_elite_chest()
     {
         gm.gold = 99;
         scene.tap("purchase", "toggle_chests");
@@ -51,6 +51,13 @@ public class chest_tests : game
         Assert.Equal(99, gm.gold);
         Assert.Equal(0, gm.chest_elite_count);
         Assert.Contains(ui_hud.instance.info_stripe.queue, p => p.message.StartsWith("Insufficient funds"));
+        read_notices();
+        gm.gold = 100;
+        scene.tap("purchase", "toggle_elite_chest");
+        open_chest();
+        Assert.Equal(0, gm.gold);
+        Assert.Contains(gm.auto_soaks_remaining, new[] { 3, 5 });
+        Assert.True(gm.cash >= 25000);
     }
 
     [Fact]
