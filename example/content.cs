@@ -55,6 +55,7 @@ public static class content
             go.SetActive(false);
         add_sale(gm, hud);
         add_dock(gm, hud);
+        add_chests(gm, hud);
     }
 
     // The sale: the marinas fly their country's flag, and the contract dialog holds its texts, orders and buttons.
@@ -67,6 +68,23 @@ public static class content
         foreach (var go in new[] { s.contract_posting_prompt, s.contract_posting_complete, s.contract_posting_button_decline, s.contract_posting_button_accept,
             s.contract_posting_button_cancel_contract, s.contract_posting_button_return })
             go.transform.SetParent(s.contract_posting.transform, false);
+    }
+
+    // Chests: a chest point at the marina, the chest
+    // pin the map places there (a hidden kinematic trigger body tagged as gear, so a boat's pickup sensor finds it),
+    // and the loot room's sun angle.
+    static void add_chests(GameManager gm, ui_hud hud)
+    {
+        var point = new GameObject("chest_point_0");
+        point.transform.SetParent(find<DataManager>().marina_list[0].chest_points, false);
+        point.transform.localPosition = new Vector3(0f, 0f, 80f);
+        var chest = gm.chest;
+        chest.tag = "trap";
+        ((pin)SceneBuilder.add(chest, typeof(pin))).type = pin_type.chest;
+        chest.AddComponent<BoxCollider>().size = new Vector3(2f, 2f, 2f);
+        chest.AddComponent<Rigidbody>().isKinematic = true;
+        chest.SetActive(false);
+        gm.loot_scene.sun_rotation = new Vector3(30f, 200f, 0f);
     }
 
     static T find<T>() where T : Object { return Object.FindObjectOfType<T>(true); }
