@@ -51,6 +51,20 @@ public static class content
             screen.gameObject.SetActive(false);
         foreach (var go in new[] { hud.boat_controls.drop_line, hud.boat_controls.retrieve, hud.boat_controls.notification, gm.aquarium_scene, gm.shop, gm.boat_range, hud.overlay.pop_up.gameObject, hud.overlay.tacklebox_menu.gameObject })
             go.SetActive(false);
+        add_save(gm, hud);
+    }
+
+    // Keeping progress: the davit's line runs through four points; the skiff has a painted hull; a wreck waits
+    // to be discovered.
+    static void add_save(GameManager gm, ui_hud hud)
+    {
+        foreach (var d in Object.FindObjectsOfType<davit>(true)) d.line.positionCount = 4;
+        var b = gm.shop.transform.Find("skiff").GetComponent<boat>();
+        b.material_groups = new[] { new material_group { name = "hull", material_type = material_type.wood, color = Color.white, scale = Vector2.one,
+            mesh_renderers = new MeshRenderer[0], mesh_renderers_no_decal = new MeshRenderer[0] } };
+        var wreck = new GameObject("wreck_0");
+        wreck.transform.SetParent(gm.discovery.transform, false);
+        SceneBuilder.add(wreck, typeof(pin));
     }
 
     static T find<T>() where T : Object { return Object.FindObjectOfType<T>(true); }

@@ -1346,8 +1346,8 @@ public class SaveManager : MonoBehaviour
                         catch
                         {
                             // read_pin_data adds each pin to boat.pin_list before the pin is fully
-                            // loaded, so free_pins has to release partly built pins as well.
-                            boat.free_pins();
+                            // loaded, so free_resources has to release partly built pins as well.
+                            boat.free_resources();
                             boat.fish_inventory.Clear();
                             boat.current_fish_value = 0;
                         }
