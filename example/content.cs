@@ -56,6 +56,7 @@ public static class content
         add_sale(gm, hud);
         add_dock(gm, hud);
         add_chests(gm, hud);
+        add_save(gm, hud);
     }
 
     // The sale: the marinas fly their country's flag, and the contract dialog holds its texts, orders and buttons.
@@ -85,6 +86,14 @@ public static class content
         chest.AddComponent<Rigidbody>().isKinematic = true;
         chest.SetActive(false);
         gm.loot_scene.sun_rotation = new Vector3(30f, 200f, 0f);
+    }
+
+    // Keeping progress: a wreck waits to be discovered.
+    static void add_save(GameManager gm, ui_hud hud)
+    {
+        var wreck = new GameObject("wreck_0");
+        wreck.transform.SetParent(gm.discovery.transform, false);
+        SceneBuilder.add(wreck, typeof(pin));
     }
 
     static T find<T>() where T : Object { return Object.FindObjectOfType<T>(true); }
