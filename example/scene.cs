@@ -51,13 +51,14 @@ public static class scene
         settle();
     }
 
-    /// Runs frames until no coroutine is left running, or for ten seconds of game time at most.
+    /// Runs frames until no coroutine is left running but those started in the last two frames, or for ten seconds
+    /// of game time at most.
     public static void settle()
     {
         for (int i = 0; i < 300; i++)
         {
             EngineHost.frame();
-            if (i >= 5 && EngineHost.running_coroutines() == 0) break;
+            if (i >= 5 && EngineHost.running_coroutines(2) == 0) break;
         }
     }
 

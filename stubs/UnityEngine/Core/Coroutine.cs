@@ -14,6 +14,7 @@ namespace UnityEngine
         internal object m_wait;
         internal float m_wait_until;
         internal int m_frame;
+        internal int m_start_frame;
         internal bool m_done;
         internal string m_method;
     }

@@ -37,7 +37,8 @@ namespace UnityEngine
             Time.frameCount = 0; Time.timeScale = 1f; fixed_accumulator = 0f;
         }
         static float fixed_accumulator;
-        public static int running_coroutines() { return coroutines.Count(c => !c.m_done && c.m_owner); }
+        /// The coroutines still running that were started more than `frames` frames ago.
+        public static int running_coroutines(int frames) { return coroutines.Count(c => !c.m_done && c.m_owner && Time.frameCount - c.m_start_frame > frames); }
         public static void run_frames(int count) { for (int i = 0; i < count; i++) frame(); }
         public static void run_seconds(float seconds) { run_frames(Mathf.CeilToInt(seconds / frame_time)); }
 
@@ -176,7 +177,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            var c = new Coroutine { m_owner = owner };
+            var c = new Coroutine { m_owner = owner, m_start_frame = Time.frameCount };
             c.m_stack.Add(routine);
             coroutines.Add(c);
             advance(c);
