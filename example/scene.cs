@@ -51,14 +51,14 @@ public static class scene
         settle();
     }
 
-    /// Runs frames until no coroutine is left running but those started in the last two frames, or for ten seconds
+    /// Runs a second of frames, then on until no coroutine is left running but those started in the last half second, or for ten seconds
     /// of game time at most.
     public static void settle()
     {
         for (int i = 0; i < 300; i++)
         {
             EngineHost.frame();
-            if (i >= 5 && EngineHost.running_coroutines(2) == 0) break;
+            if (i >= 30 && EngineHost.running_coroutines(15) == 0) break;
         }
     }
 
