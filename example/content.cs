@@ -51,6 +51,8 @@ public static class content
             screen.gameObject.SetActive(false);
         foreach (var go in new[] { hud.boat_controls.drop_line, hud.boat_controls.retrieve, hud.boat_controls.notification, gm.aquarium_scene, gm.shop, gm.boat_range, hud.overlay.pop_up.gameObject, hud.overlay.tacklebox_menu.gameObject })
             go.SetActive(false);
+        add_dinghy(gm, hud);
+        add_small_screens(gm, hud);
     }
 
     static T find<T>() where T : Object { return Object.FindObjectOfType<T>(true); }
@@ -87,6 +89,67 @@ public static class content
         b.min_shellfish_quota = 50; b.max_shellfish_quota = 200; b.min_crustacean_quota = 50; b.max_crustacean_quota = 200;
         b.pickup_sensor.gameObject.AddComponent<SphereCollider>().isTrigger = true;
         b.engine = new[] { new gear_data { gear_id = "engine_outboard", unlocked = true, equipped = true, health = 1f } };
+    }
+
+    // J26: a cruiser with a davit on its port side and a tender sensor beside it, and a dinghy to ride on it; both
+    // float on the boat layer with a body and a hull collider on the boat's own object.
+    static void add_dinghy(GameManager gm, ui_hud hud)
+    {
+        var cruiser = hull(gm, "cruiser", "Cruiser", 3, 60, 200f, 600f);
+        var davit_rig = (rig)SceneBuilder.add(cruiser.davit_rig.gameObject, typeof(rig));
+        davit_rig.type = rig_type.davit;
+        cruiser.extras = new[] { new gear_data { gear_id = "davit", rig = davit_rig, unlocked = true, equipped = true, health = 1f } };
+        foreach (var sensor in new Component[] { davit_rig, cruiser.tender_sensor })
+        {
+            sensor.transform.localPosition = new Vector3(6f, 0f, 0f);
+            var box = sensor.gameObject.AddComponent<BoxCollider>();
+            box.isTrigger = true;
+            box.size = new Vector3(10f, 4f, 8f);
+        }
+        var dinghy = hull(gm, "dinghy", "Dinghy", 1, 5, 30f, 60f);
+        dinghy.dinghy = true;
+        dinghy.davit_rig = null;
+        foreach (var d in Object.FindObjectsOfType<davit>(true)) d.line.positionCount = 4;
+    }
+
+    static boat hull(GameManager gm, string id, string title, int stars, int gold, float fuel, float hold)
+    {
+        var b = (boat)SceneBuilder.build(typeof(boat), gm.shop.transform, id);
+        b.id = id; b.title = title; b.boat_name = title; b.class_type = "Work Boat"; b.star_rating = stars; b.boat_size = boat_size.small;
+        b.cash_value = gold * 100; b.gold_value = gold; b.blue_chip_cost = stars; b.hull_durability = 100; b.cost_per_km = fuel / 100f; b.auto_soak_range_km = 5f;
+        b.min_fuel_storage = fuel; b.max_fuel_storage = fuel * 2; b.min_fish_storage = hold; b.max_fish_storage = hold * 2;
+        b.min_gear_storage = 4; b.max_gear_storage = 12; b.min_fish_quota = hold; b.max_fish_quota = hold * 2;
+        b.min_shellfish_quota = hold; b.max_shellfish_quota = hold * 2; b.min_crustacean_quota = hold; b.max_crustacean_quota = hold * 2;
+        b.engine = new[] { new gear_data { gear_id = "engine_outboard", unlocked = true, equipped = true, health = 1f } };
+        b.gameObject.layer = LayerMask.NameToLayer("boat");
+        b.rb = b.gameObject.AddComponent<Rigidbody>();
+        b.floatingObject = b.gameObject.AddComponent<FloatingObject>();
+        b.gameObject.AddComponent<BoxCollider>().size = new Vector3(3f, 2f, 5f);
+        b.pickup_sensor.gameObject.AddComponent<SphereCollider>().isTrigger = true;
+        b.gameObject.SetActive(false);
+        return b;
+    }
+
+    // J25, J28, J29: a reflection script for the quality setting, rain and snow in their weather, sound buffers,
+    // the store's rating and support links, and three help slides.
+    static void add_small_screens(GameManager gm, ui_hud hud)
+    {
+        var reflection = new GameObject("reflection");
+        reflection.transform.SetParent(gm.water.transform, false);
+        hud.main_menu.settings.reflection_scripts = new[] { reflection.AddComponent<AQUAS_Reflection>() };
+        var rc = gm.rig_camera;
+        rc.cloudy_rain_day.rain = rc.cloudy_rain_night.rain = rc.cloudy_snow_day.snow = rc.cloudy_snow_night.snow = true;
+        find<AudioManager>().buffer_size = 4;
+        var services = find<MobileServicesManager>();
+        services.rating_link_android = "https://store.example/rate";
+        services.rating_link_ios = "https://apps.example/rate";
+        services.support_link = "https://support.example/contact";
+        hud.help_menu.slides = new GameObject[3];
+        for (int i = 0; i < 3; i++)
+        {
+            hud.help_menu.slides[i] = new GameObject("slide_" + i);
+            hud.help_menu.slides[i].transform.SetParent(hud.help_menu.transform, false);
+        }
     }
 
     static void add_zones()

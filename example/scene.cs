@@ -69,9 +69,13 @@ public static class scene
         var target = all.FirstOrDefault(c => c.gameObject.activeInHierarchy) ?? all.FirstOrDefault() ?? throw new ArgumentException("no " + type_name + " in the scene");
         var candidates = type.GetMethods(BindingFlags.Public | BindingFlags.Instance).Where(m => m.Name == method).ToList();
         int given = argument == null ? 0 : 1;
-        var m = candidates.FirstOrDefault(x => x.GetParameters().Length >= given && x.GetParameters().Count(p => !p.IsOptional) <= given)
-            ?? throw new ArgumentException(type_name + " has no public method " + method + " taking " + given + " argument(s)");
-        var args = m.GetParameters().Select((p, i) => i < given ? convert(argument, p.ParameterType) : p.DefaultValue).ToArray();
+        Func<MethodInfo, bool> takes = x => x.GetParameters().Length >= given && x.GetParameters().Count(p => !p.IsOptional) <= given;
+        var m = candidates.FirstOrDefault(takes);
+        // A method that needs several arguments takes them separated by spaces.
+        var words = m == null && argument != null ? argument.Split(' ') : new[] { argument };
+        if (m == null && (given = words.Length) > 1) m = candidates.FirstOrDefault(takes);
+        if (m == null) throw new ArgumentException(type_name + " has no public method " + method + " taking " + given + " argument(s)");
+        var args = m.GetParameters().Select((p, i) => i < given ? convert(words[i], p.ParameterType) : p.DefaultValue).ToArray();
         object result;
         try { result = m.Invoke(target, args); }
         catch (TargetInvocationException e) { Debug.LogException(e.InnerException); result = null; }
@@ -84,6 +88,7 @@ public static class scene
     {
         if (t.IsEnum) return Enum.Parse(t, value);
         if (t == typeof(string)) return value;
+        if (t == typeof(Vector2)) { var v = value.Split(',').Select(x => float.Parse(x, System.Globalization.CultureInfo.InvariantCulture)).ToArray(); return new Vector2(v[0], v[1]); }
         return Convert.ChangeType(value, t, System.Globalization.CultureInfo.InvariantCulture);
     }
 

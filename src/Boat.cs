@@ -1803,12 +1803,12 @@ public class boat : MonoBehaviour{
         StartCoroutine(reset_ropes_routine());
     }
     public IEnumerator reset_ropes_routine(){
-        if(primary_rig != null){
+        if(primary_rig_equipped){
             GameManager.instance.rope_rig_primary_left.rope.enabled = false;
             GameManager.instance.rope_rig_primary_right.rope.enabled = false;
             primary_rig.rig.load( primary_rig );
         }
-        if(secondary_rig != null){
+        if(secondary_rig_equipped){
             GameManager.instance.rope_rig_secondary_left.rope.enabled = false;
             GameManager.instance.rope_rig_secondary_right.rope.enabled = false;
             secondary_rig.rig.load( secondary_rig );

@@ -18,8 +18,9 @@ public abstract class game : IDisposable
 
     public void Dispose()
     {
-        Assert.Empty(Debug.errors);
+        var errors = Debug.errors.ToArray();
         Debug.errors.Clear();
         if (Directory.Exists(save)) Directory.Delete(save, true);
+        Assert.Empty(errors);
     }
 }

@@ -37,6 +37,8 @@ namespace UnityEngine
         public static int sleepTimeout { get; set; }
         public static float dpi { get { return 160f; } }
         public static void SetResolution(int w, int h, bool full_screen) { width = w; height = h; fullScreen = full_screen; }
+        // For the host: a new start has the device's own resolution again.
+        internal static void reset() { width = 1920; height = 1080; fullScreen = true; }
     }
 
     public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }

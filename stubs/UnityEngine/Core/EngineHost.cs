@@ -32,6 +32,7 @@ namespace UnityEngine
             foreach (var go in roots.ToArray()) mark_destroyed(go);
             Resources.clear_cache();
             Physics.reset_contacts();
+            Screen.reset();
             roots.Clear(); coroutines.Clear(); invokes.Clear(); pending_destroys.Clear();
             Time.time = Time.unscaledTime = Time.fixedTime = Time.realtimeSinceStartup = 0f;
             Time.frameCount = 0; Time.timeScale = 1f; fixed_accumulator = 0f;

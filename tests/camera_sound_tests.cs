@@ -1,0 +1,108 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// J29: the camera modes and weather, the sound manager, the screenshot mode, help paging and the drone.
+public class camera_sound_tests : game
+{
+    static GameManager gm => GameManager.instance;
+
+    [Fact]
+    public void the_camera_button_cycles_the_views_and_the_weather_sets_the_sky()
+    {
+        var b = fleet.buy("dinghy");
+        scene.tap("dock", "deploy");
+        scene.tap("boat_controls", "toggle_camera_mode");
+        Assert.True(gm.rig_camera.vcam_freelook.gameObject.activeSelf);
+        Assert.True(ui_hud.instance.boat_controls.touchbox.gameObject.activeSelf);
+        scene.tap("boat_controls", "toggle_camera_mode");
+        Assert.True(b.vcam_first_person.activeSelf);
+        Assert.False(gm.rig_camera.vcam_freelook.gameObject.activeSelf);
+        Assert.True(ui_hud.instance.boat_controls.camera_pan_touchbox.activeSelf);
+        Assert.Contains("caption_text: First Person Camera", scene.screen());
+        scene.tap("boat_controls", "toggle_camera_mode");
+        scene.tap("boat_controls", "toggle_camera_mode");
+        Assert.Equal(0, gm.rig_camera.camera_index);
+        Assert.True(gm.rig_camera.vcam_follow.gameObject.activeSelf);
+        Assert.False(b.vcam_first_person.activeSelf);
+
+        scene.tap("rig_camera", "weather", "cloudy_snow_night");
+        Assert.True(gm.rig_camera.snow.activeSelf);
+        Assert.False(gm.rig_camera.rain.activeSelf);
+        Assert.Same(gm.rig_camera.cloudy_snow_night.skybox_material, gm.rig_camera.skybox.sharedMaterial);
+        Assert.Same(gm.rig_camera.cloudy_snow_night.sound, AudioManager.instance.weather.clip);
+    }
+
+    [Fact]
+    public void sounds_play_on_a_free_buffer_and_voice_lines_follow_the_setting()
+    {
+        var buffer = AudioManager.instance.sound_buffers[0];
+        scene.tap("AudioManager", "Random", "fx_metal");
+        float pitch = buffer.pitch;
+        Assert.InRange(pitch, 0.8f, 1.2f);
+        scene.tap("AudioManager", "vo", "keeper");
+        scene.tap("AudioManager", "Play", "fx_none");
+        Assert.Equal(pitch, buffer.pitch);
+        scene.tap("AudioManager", "Play", "fx_metal");
+        Assert.Equal(1f, buffer.pitch);
+        scene.tap("AudioManager", "Random", "fx_metal");
+        scene.tap("settings", "toggle_vo_line");
+        scene.tap("AudioManager", "vo", "keeper");
+        Assert.Equal(1f, buffer.pitch);
+        scene.tap("AudioManager", "set_volume", "music 0.25");
+        Assert.True(AudioManager.instance.audio_mixer.GetFloat("music", out float db) && db == -60f);
+    }
+
+    [Fact]
+    public void the_screenshot_mode_opens_over_the_boat_and_closes_back_to_it()
+    {
+        fleet.buy("dinghy");
+        scene.tap("dock", "deploy");
+        scene.tap("screenshot", "toggle_screenshot");
+        Assert.Equal(menu_state.screenshot, ui_hud.instance.menu_state);
+        Assert.True(ui_hud.instance.screenshot.content.activeSelf);
+        Assert.False(ui_hud.instance.boat_controls.gameObject.activeSelf);
+        scene.tap("screenshot", "toggle_screenshot");
+        Assert.Equal(menu_state.boat, ui_hud.instance.menu_state);
+        Assert.False(ui_hud.instance.screenshot.content.activeSelf);
+        Assert.True(ui_hud.instance.boat_controls.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void the_help_pages_step_between_the_first_and_last_slide()
+    {
+        var help = ui_hud.instance.help_menu;
+        scene.tap("home", "toggle_help");
+        Assert.True(help.slides[0].activeSelf);
+        Assert.False(help.arrow_left.activeSelf);
+        for (int i = 0; i < 3; i++) scene.tap("help_menu", "toggle_right");
+        Assert.Equal(new[] { false, false, true }, help.slides.Select(s => s.activeSelf));
+        Assert.False(help.arrow_right.activeSelf);
+        scene.tap("help_menu", "toggle_left");
+        Assert.True(help.slides[1].activeSelf);
+        Assert.True(help.arrow_left.activeSelf && help.arrow_right.activeSelf);
+    }
+
+    [Fact]
+    public void a_bought_drone_flies_above_the_boat_on_the_sticks()
+    {
+        var b = fleet.buy("dinghy");
+        scene.tap("dock", "deploy");
+        scene.tap("GameManager", "apply_gold_profit", "100");
+        scene.tap("boat_controls", "toggle_drone");
+        scene.tap("info_stripe", "toggle_buy_drone");
+        scene.tap("boat_controls", "toggle_drone");
+        Assert.Equal(menu_state.drone, ui_hud.instance.menu_state);
+        var drone = gm.drone_controller.transform;
+        Assert.Equal(22f, drone.position.y, 3);
+        Vector3 start = drone.position;
+        scene.tap("drone_controls", "set_left_stick", "0,1");
+        Assert.True(drone.position.z > start.z + 1f);
+        scene.tap("drone_controls", "set_right_stick", "0,1");
+        scene.tap("drone_controls", "set_left_stick", "0,0");
+        Assert.Equal(65f, drone.position.y, 3);
+        scene.tap("ui_hud", "back");
+        Assert.Equal(menu_state.boat, ui_hud.instance.menu_state);
+        Assert.False(gm.drone_controller.gameObject.activeSelf);
+    }
+}

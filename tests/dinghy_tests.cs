@@ -1,0 +1,129 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The shop's boats bought and put to sea, as the player does it.
+public static class fleet
+{
+    /// Buys the shop's boat with that id at the current berth, with gold given for it.
+    public static boat buy(string id)
+    {
+        scene.tap("ui_hud", "switch_menu", "shop");
+        while (DataManager.instance.boat_list[UnityEngine.Object.FindObjectOfType<shop>(true).shop_index].id != id) scene.tap("shop", "toggle_right");
+        scene.tap("GameManager", "apply_gold_profit", "100");
+        scene.tap("shop", "toggle_buy_gold");
+        return GameManager.instance.current_boat;
+    }
+
+    /// The cruiser at the first berth and the dinghy at the next, both deployed: the dinghy, driven last, lies at the cruiser's davit.
+    public static (boat cruiser, boat dinghy) launch()
+    {
+        var cruiser = buy("cruiser");
+        scene.tap("dock_navigation", "move_left");
+        var dinghy = buy("dinghy");
+        scene.tap("dock_navigation", "move_right");
+        scene.tap("dock", "deploy");
+        scene.tap("ui_hud", "switch_menu", "dock");
+        scene.tap("dock_navigation", "move_left");
+        scene.tap("dock", "deploy");
+        return (cruiser, dinghy);
+    }
+}
+
+// J26: a dinghy stored on its parent's davit, the dinghy menu's transfer and refuel, and a tender transfer.
+public class dinghy_tests : game
+{
+    static GameManager gm => GameManager.instance;
+    static metadata cod => DataManager.instance.fish_dictionary["cod"];
+
+    [Fact]
+    public void a_dinghy_at_the_davit_is_stored_on_its_parent_and_stays_there_after_a_restart()
+    {
+        var (cruiser, dinghy) = fleet.launch();
+        Assert.Contains("notification_text: Tap to store this boat.", scene.screen());
+        scene.tap("boat_controls", "toggle_notification");
+        Assert.Same(cruiser, gm.current_boat);
+        Assert.Same(dinghy, cruiser.stored_boat);
+        Assert.True(dinghy.stored && !dinghy.deployed);
+        Assert.Same(cruiser.davit_rig.projection_point, dinghy.transform.parent);
+        Assert.Equal(menu_state.dinghy_menu, ui_hud.instance.menu_state);
+
+        restart();
+        var parent = DataManager.instance.owned_boats.Single(b => b.id == "cruiser");
+        var stored = DataManager.instance.owned_boats.Single(b => b.id == "dinghy");
+        Assert.Same(stored, parent.stored_boat);
+        Assert.True(stored.stored && !stored.deployed);
+        Assert.Same(parent.davit_rig.projection_point, stored.transform.parent);
+    }
+
+    [Fact]
+    public void the_dinghy_menu_moves_the_catch_and_fuel_to_the_dinghy_and_launches_it()
+    {
+        var (cruiser, dinghy) = fleet.launch();
+        dinghy.add_fish(cod, 20);
+        dinghy.current_fuel_capacity = 10f;
+        scene.tap("boat_controls", "toggle_notification");
+        var menu = ui_hud.instance.dinghy_menu;
+        Assert.Single(menu.fish_tiles);
+        scene.tap("dinghy_menu", "toggle_transfer");
+        scene.tap("dinghy_menu", "toggle_set_all_max");
+        scene.tap("dinghy_menu", "toggle_transfer_continue");
+        Assert.Equal(20, cruiser.fish_inventory["cod"].quantity);
+        Assert.Equal(20, cruiser.current_fish_value);
+        Assert.Empty(dinghy.fish_inventory);
+        Assert.Equal(0, dinghy.current_fish_value);
+        Assert.True(menu.main_menu.activeSelf);
+
+        float fuel = cruiser.current_fuel_capacity;
+        scene.tap("dinghy_menu", "toggle_refuel");
+        Assert.Equal(dinghy.fuel_capacity, dinghy.current_fuel_capacity);
+        Assert.Equal(fuel - (dinghy.fuel_capacity - 10f) * dinghy.cost_per_km / cruiser.cost_per_km, cruiser.current_fuel_capacity, 3);
+
+        scene.tap("dinghy_menu", "toggle_drop_boat");
+        Assert.Same(dinghy, gm.current_boat);
+        Assert.True(dinghy.deployed && !dinghy.stored);
+        Assert.Null(cruiser.stored_boat);
+        Assert.Equal(menu_state.boat, ui_hud.instance.menu_state);
+    }
+
+    [Fact]
+    public void a_tender_takes_the_catch_of_the_boat_beside_it()
+    {
+        var (cruiser, dinghy) = fleet.launch();
+        dinghy.add_fish(cod, 15);
+        var switch_boat = ui_hud.instance.info_stripe;
+        switch_boat.open_switch_boat(cruiser);
+        scene.tap("info_stripe", "toggle_switch_boat");
+        Assert.Contains("notification_text: Tap to transfer fish from Dinghy.", scene.screen());
+        scene.tap("boat_controls", "toggle_notification");
+        Assert.Equal(menu_state.tender_menu, ui_hud.instance.menu_state);
+        Assert.True(ui_hud.instance.dinghy_menu.transfer.activeSelf);
+        scene.tap("dinghy_menu", "toggle_set_all_max");
+        scene.tap("dinghy_menu", "toggle_transfer_continue");
+        Assert.Equal(15, cruiser.fish_inventory["cod"].quantity);
+        Assert.Empty(dinghy.fish_inventory);
+        Assert.Null(cruiser.stored_boat);
+        Assert.Equal(menu_state.boat, ui_hud.instance.menu_state);
+    }
+
+    [Fact]
+    public void a_transfer_over_the_hold_or_a_refuel_past_the_fuel_left_is_refused()
+    {
+        var (cruiser, dinghy) = fleet.launch();
+        dinghy.add_fish(cod, 30);
+        dinghy.current_fuel_capacity = 0f;
+        scene.tap("boat_controls", "toggle_notification");
+        cruiser.add_fish(DataManager.instance.fish_dictionary["tuna"], cruiser.fish_capacity - 20);
+        scene.tap("dinghy_menu", "toggle_set_all_max");
+        scene.tap("dinghy_menu", "toggle_transfer_continue");
+        Assert.Equal(30, dinghy.fish_inventory["cod"].quantity);
+        Assert.False(cruiser.fish_inventory.ContainsKey("cod"));
+        Assert.Equal("Not enough storage on this boat. Reduce the amount of fish you would like to transfer.", ui_hud.instance.info_stripe.queue.Last().message);
+
+        cruiser.current_fuel_capacity = 1f;
+        scene.tap("dinghy_menu", "toggle_refuel");
+        Assert.Equal(0f, dinghy.current_fuel_capacity);
+        Assert.Equal(1f, cruiser.current_fuel_capacity);
+        Assert.Equal("There is not enough fuel on this boat to refuel your dinghy.", ui_hud.instance.info_stripe.queue.Last().message);
+    }
+}
