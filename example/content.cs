@@ -91,11 +91,11 @@ public static class content
         b.engine = new[] { new gear_data { gear_id = "engine_outboard", unlocked = true, equipped = true, health = 1f } };
     }
 
-    // J26: a cruiser with a davit on its port side and a tender sensor beside it, and a dinghy to ride on it; both
-    // float on the boat layer with a body and a hull collider on the boat's own object.
+    // J26: a cruiser with a davit and a tender sensor reaching the next berth, and a dinghy to ride on it; both float
+    // on the boat layer with a body and a hull collider on the boat's own object. The notice's text sits in the notice.
     static void add_dinghy(GameManager gm, ui_hud hud)
     {
-        var cruiser = hull(gm, "cruiser", "Cruiser", 3, 60, 200f, 600f);
+        var cruiser = fleet_boat(gm, "cruiser", "Cruiser", 3, 60, 200f, 600f);
         var davit_rig = (rig)SceneBuilder.add(cruiser.davit_rig.gameObject, typeof(rig));
         davit_rig.type = rig_type.davit;
         cruiser.extras = new[] { new gear_data { gear_id = "davit", rig = davit_rig, unlocked = true, equipped = true, health = 1f } };
@@ -106,13 +106,14 @@ public static class content
             box.isTrigger = true;
             box.size = new Vector3(10f, 4f, 8f);
         }
-        var dinghy = hull(gm, "dinghy", "Dinghy", 1, 5, 30f, 60f);
+        hud.boat_controls.notification_text.transform.SetParent(hud.boat_controls.notification.transform, false);
+        var dinghy = fleet_boat(gm, "dinghy", "Dinghy", 1, 5, 30f, 60f);
         dinghy.dinghy = true;
         dinghy.davit_rig = null;
         foreach (var d in Object.FindObjectsOfType<davit>(true)) d.line.positionCount = 4;
     }
 
-    static boat hull(GameManager gm, string id, string title, int stars, int gold, float fuel, float hold)
+    static boat fleet_boat(GameManager gm, string id, string title, int stars, int gold, float fuel, float hold)
     {
         var b = (boat)SceneBuilder.build(typeof(boat), gm.shop.transform, id);
         b.id = id; b.title = title; b.boat_name = title; b.class_type = "Work Boat"; b.star_rating = stars; b.boat_size = boat_size.small;

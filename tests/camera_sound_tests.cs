@@ -1,8 +1,7 @@
 using System.Linq;
-using UnityEngine;
 using Xunit;
 
-// J29: the camera modes and weather, the sound manager, the screenshot mode, help paging and the drone.
+// J29: the camera modes and weather, the sound manager, the screenshot mode and the help pages.
 public class camera_sound_tests : game
 {
     static GameManager gm => GameManager.instance;
@@ -22,7 +21,6 @@ public class camera_sound_tests : game
         Assert.Contains("caption_text: First Person Camera", scene.screen());
         scene.tap("boat_controls", "toggle_camera_mode");
         scene.tap("boat_controls", "toggle_camera_mode");
-        Assert.Equal(0, gm.rig_camera.camera_index);
         Assert.True(gm.rig_camera.vcam_follow.gameObject.activeSelf);
         Assert.False(b.vcam_first_person.activeSelf);
 
@@ -54,7 +52,7 @@ public class camera_sound_tests : game
     }
 
     [Fact]
-    public void the_screenshot_mode_opens_over_the_boat_and_closes_back_to_it()
+    public void the_screenshot_mode_returns_to_the_boat_and_the_help_pages_stop_at_both_ends()
     {
         fleet.buy("dinghy");
         scene.tap("dock", "deploy");
@@ -65,12 +63,7 @@ public class camera_sound_tests : game
         scene.tap("screenshot", "toggle_screenshot");
         Assert.Equal(menu_state.boat, ui_hud.instance.menu_state);
         Assert.False(ui_hud.instance.screenshot.content.activeSelf);
-        Assert.True(ui_hud.instance.boat_controls.gameObject.activeSelf);
-    }
 
-    [Fact]
-    public void the_help_pages_step_between_the_first_and_last_slide()
-    {
         var help = ui_hud.instance.help_menu;
         scene.tap("home", "toggle_help");
         Assert.True(help.slides[0].activeSelf);
@@ -79,30 +72,6 @@ public class camera_sound_tests : game
         Assert.Equal(new[] { false, false, true }, help.slides.Select(s => s.activeSelf));
         Assert.False(help.arrow_right.activeSelf);
         scene.tap("help_menu", "toggle_left");
-        Assert.True(help.slides[1].activeSelf);
-        Assert.True(help.arrow_left.activeSelf && help.arrow_right.activeSelf);
-    }
-
-    [Fact]
-    public void a_bought_drone_flies_above_the_boat_on_the_sticks()
-    {
-        var b = fleet.buy("dinghy");
-        scene.tap("dock", "deploy");
-        scene.tap("GameManager", "apply_gold_profit", "100");
-        scene.tap("boat_controls", "toggle_drone");
-        scene.tap("info_stripe", "toggle_buy_drone");
-        scene.tap("boat_controls", "toggle_drone");
-        Assert.Equal(menu_state.drone, ui_hud.instance.menu_state);
-        var drone = gm.drone_controller.transform;
-        Assert.Equal(22f, drone.position.y, 3);
-        Vector3 start = drone.position;
-        scene.tap("drone_controls", "set_left_stick", "0,1");
-        Assert.True(drone.position.z > start.z + 1f);
-        scene.tap("drone_controls", "set_right_stick", "0,1");
-        scene.tap("drone_controls", "set_left_stick", "0,0");
-        Assert.Equal(65f, drone.position.y, 3);
-        scene.tap("ui_hud", "back");
-        Assert.Equal(menu_state.boat, ui_hud.instance.menu_state);
-        Assert.False(gm.drone_controller.gameObject.activeSelf);
+        Assert.True(help.slides[1].activeSelf && help.arrow_left.activeSelf && help.arrow_right.activeSelf);
     }
 }

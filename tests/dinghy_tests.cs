@@ -57,7 +57,7 @@ public class dinghy_tests : game
     }
 
     [Fact]
-    public void the_dinghy_menu_moves_the_catch_and_fuel_to_the_dinghy_and_launches_it()
+    public void the_dinghy_menu_takes_the_dinghys_catch_aboard_refuels_it_and_launches_it()
     {
         var (cruiser, dinghy) = fleet.launch();
         dinghy.add_fish(cod, 20);
@@ -87,13 +87,14 @@ public class dinghy_tests : game
     }
 
     [Fact]
-    public void a_tender_takes_the_catch_of_the_boat_beside_it()
+    public void switched_to_a_tender_the_player_takes_the_catch_of_the_boat_beside_it()
     {
         var (cruiser, dinghy) = fleet.launch();
         dinghy.add_fish(cod, 15);
-        var switch_boat = ui_hud.instance.info_stripe;
-        switch_boat.open_switch_boat(cruiser);
+        ui_hud.instance.info_stripe.open_switch_boat(cruiser);
+        Assert.Contains("switch_boat_text: Switch to the Cruiser?", scene.screen());
         scene.tap("info_stripe", "toggle_switch_boat");
+        Assert.Same(cruiser, gm.current_boat);
         Assert.Contains("notification_text: Tap to transfer fish from Dinghy.", scene.screen());
         scene.tap("boat_controls", "toggle_notification");
         Assert.Equal(menu_state.tender_menu, ui_hud.instance.menu_state);

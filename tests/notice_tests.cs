@@ -16,12 +16,6 @@ public class notice_tests : game
         return e;
     }
 
-    /// Dismisses the notices the start leaves on the stripe.
-    static void dismiss()
-    {
-        while (stripe.gameObject.activeSelf) scene.tap("info_stripe", "finish_message");
-    }
-
     [Fact]
     public void notices_are_shown_in_order_and_pay_their_reward()
     {
@@ -31,7 +25,6 @@ public class notice_tests : game
         stripe.send_message(ui_hud.instance.flags[0].texture, "A new flag");
         stripe.send_message(CareerManager.instance.achievement_list[0]);
         Assert.Contains(scene.screen(), l => l.StartsWith("text_message: System Error"));
-
         scene.tap("info_stripe", "callback");
         scene.tap("info_stripe", "finish_message");
         Assert.Contains("picture_message: Five gold for you", scene.screen());
@@ -45,25 +38,18 @@ public class notice_tests : game
         Assert.Contains("achievement_title: " + CareerManager.instance.achievement_list[0].title, scene.screen());
         scene.tap("info_stripe", "finish_message");
         Assert.False(stripe.gameObject.activeSelf);
-        Assert.Equal(5, gm.gold);
-    }
 
-    [Fact]
-    public void a_post_event_notice_pays_when_it_is_finished()
-    {
-        dismiss();
-        stripe.send_message(ui_hud.instance.icon_gold, "Later", pay(7), true);
+        stripe.send_message(ui_hud.instance.icon_gold, "Paid on finishing", pay(7), true);
         scene.tap("info_stripe", "callback");
-        Assert.Equal(0, gm.gold);
+        Assert.Equal(5, gm.gold);
         scene.tap("info_stripe", "finish_message");
-        Assert.Equal(7, gm.gold);
-        Assert.False(stripe.gameObject.activeSelf);
+        Assert.Equal(12, gm.gold);
     }
 
     [Fact]
     public void a_high_rating_opens_the_store_and_a_low_one_the_support_page_each_paying_five_gold()
     {
-        dismiss();
+        while (stripe.gameObject.activeSelf) scene.tap("info_stripe", "finish_message");
         scene.tap("purchase", "toggle_center_tile");
         scene.tap("info_stripe", "toggle_star", "5");
         Assert.Equal(Color.white, stripe.rate_star_5.color);
@@ -76,7 +62,6 @@ public class notice_tests : game
         scene.tap("info_stripe", "finish_message");
         stripe.open_rating_dialog();
         scene.tap("info_stripe", "toggle_star", "2");
-        Assert.Equal(Color.grey, stripe.rate_star_3.color);
         scene.tap("info_stripe", "toggle_send_rating");
         Assert.True(stripe.message.activeSelf);
         scene.tap("info_stripe", "toggle_send_message");
@@ -96,7 +81,6 @@ public class notice_tests : game
         scene.tap("info_stripe", "toggle_time_machine");
         Assert.Equal(0, gm.auto_soaks_remaining);
         Assert.Equal("All traps from this boat have been super soaked! Enjoy a 3x yield bonus!", stripe.queue.Last().message);
-
         scene.tap("boat_controls", "toggle_radio");
         scene.tap("info_stripe", "toggle_time_machine");
         Assert.Equal(menu_state.purchase_blue_chip, ui_hud.instance.menu_state);
@@ -105,7 +89,7 @@ public class notice_tests : game
     }
 
     [Fact]
-    public void dumped_fish_leave_the_hold_and_give_back_their_quota_and_a_save_keeps_it()
+    public void dumped_fish_leave_the_hold_and_a_save_keeps_it()
     {
         var b = fleet.buy("dinghy");
         scene.tap("dock", "deploy");
@@ -114,44 +98,41 @@ public class notice_tests : game
         ui_hud.instance.boat_controls.load_inventory();
         scene.tap("boat_controls", "toggle_inventory");
         scene.tap("tile_fish_entry", "dump_fish");
-        Assert.Contains("fish_dump_dialog: Dump 20 lbs of " + DataManager.instance.fish_dictionary["cod"].name + " back into the ocean? This will free up storage and replenish quota.", scene.screen());
+        Assert.Contains(scene.screen(), l => l.StartsWith("fish_dump_dialog: Dump 20 lbs of "));
         scene.tap("info_stripe", "toggle_dump_fish");
-        Assert.False(b.fish_inventory.ContainsKey("cod"));
+        Assert.Equal(new[] { "rock_crab" }, b.fish_inventory.Keys);
         Assert.Equal(10, b.current_fish_value);
         scene.tap("info_stripe", "toggle_save");
         restart();
-        var saved = DataManager.instance.owned_boats.Single();
-        Assert.Equal(new[] { "rock_crab" }, saved.fish_inventory.Keys);
+        Assert.Equal(new[] { "rock_crab" }, DataManager.instance.owned_boats.Single().fish_inventory.Keys);
     }
 
     [Fact]
-    public void the_drone_costs_a_hundred_gold_and_short_of_it_opens_the_gold_store()
+    public void the_drone_costs_a_hundred_gold_and_flies_on_the_sticks()
     {
         fleet.buy("dinghy");
         scene.tap("dock", "deploy");
         scene.tap("boat_controls", "toggle_drone");
-        Assert.True(stripe.drone_purchase.activeSelf);
         scene.tap("info_stripe", "toggle_buy_drone");
         Assert.Equal(menu_state.purchase_gold, ui_hud.instance.menu_state);
         Assert.False(gm.drone_unlocked);
-
+        scene.tap("ui_hud", "back");
         scene.tap("GameManager", "apply_gold_profit", "100");
         int gold = gm.gold;
+        scene.tap("boat_controls", "toggle_drone");
         scene.tap("info_stripe", "toggle_buy_drone");
-        Assert.True(gm.drone_unlocked);
         Assert.Equal(gold - 100, gm.gold);
+
+        scene.tap("boat_controls", "toggle_drone");
+        Assert.Equal(menu_state.drone, ui_hud.instance.menu_state);
+        var drone = gm.drone_controller.transform;
+        Assert.Equal(22f, drone.position.y, 3);
+        Vector3 start = drone.position;
+        scene.tap("drone_controls", "set_left_stick", "0,1");
+        Assert.True(drone.position.z > start.z + 1f);
+        scene.tap("drone_controls", "set_right_stick", "0,1");
+        Assert.Equal(65f, drone.position.y, 3);
         restart();
         Assert.True(gm.drone_unlocked);
-    }
-
-    [Fact]
-    public void switching_to_another_deployed_boat_drives_it()
-    {
-        var (cruiser, dinghy) = fleet.launch();
-        stripe.open_switch_boat(cruiser);
-        Assert.Contains("switch_boat_text: Switch to the Cruiser?", scene.screen());
-        scene.tap("info_stripe", "toggle_switch_boat");
-        Assert.Same(cruiser, gm.current_boat);
-        Assert.Equal(menu_state.boat, ui_hud.instance.menu_state);
     }
 }

@@ -30,4 +30,23 @@ public class settings_tests : game
         Assert.Equal(3000f, gm.rig_camera.culling.layerCullDistances[9]);
         Assert.True(gm.rig_camera.flockController.gameObject.activeSelf);
     }
+
+    [Fact]
+    public void quality_wraps_to_the_lowest_level_and_time_of_day_to_the_real_clock()
+    {
+        scene.tap("top_bar", "toggle_settings");
+        gm.quality_index = 4;
+        scene.tap("settings", "toggle_quality");
+        Assert.Equal("Very Low", ui_hud.instance.main_menu.settings.quality.text);
+        Assert.Equal(gm.original_width / 2, Screen.width);
+        Assert.False(ui_hud.instance.main_menu.settings.reflection_scripts[0].enabled);
+
+        gm.time_of_day_index = 9;
+        gm.raining = true;
+        scene.tap("settings", "toggle_time_of_day");
+        int hour = System.DateTime.Now.Hour;
+        Assert.Equal("Real-time", ui_hud.instance.main_menu.settings.time_of_day.text);
+        Assert.Equal(hour <= 5 || hour >= 20 ? weather_type.cloudy_rain_night : weather_type.cloudy_rain_day, gm.weather_type);
+        Assert.True(gm.rig_camera.rain.activeSelf);
+    }
 }
