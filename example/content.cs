@@ -57,6 +57,8 @@ public static class content
         add_dock(gm, hud);
         add_chests(gm, hud);
         add_save(gm, hud);
+        add_dinghy(gm, hud);
+        add_small_screens(gm, hud);
     }
 
     // The sale: the marinas fly their country's flag, and the contract dialog holds its texts, orders and buttons.
@@ -155,7 +157,7 @@ public static class content
     }
 
     // The fleet and the berths: a chest-only insured boat beside the skiff; boats on the boat layer with a body, a hull
-    // collider and a davit line of four points; a trigger on each berth's dock sensor; the last berth of a row stepping
+    // collider and a davit line of four points; a trigger in front of each berth's dock sensor; the last berth of a row stepping
     // back into it; the port and the shop's preview away from the marina; texts inside their panels.
     static void add_dock(GameManager gm, ui_hud hud)
     {
@@ -183,6 +185,7 @@ public static class content
             {
                 var box = bp.sensor_dock.gameObject.AddComponent<BoxCollider>();
                 box.isTrigger = true;
+                box.center = new Vector3(0f, 0f, 12f);
                 box.size = new Vector3(6f, 4f, 12f);
             }
             m.boat_points[m.boat_points.Length - 1].invert_index_increment = true;
@@ -271,6 +274,67 @@ public static class content
         return new material_group { name = name, material_type = type, material_index = default_index, default_material_index = default_index, color = Color.white,
             scale = Vector2.one, mesh_renderers = new[] { mr }, mesh_renderers_no_decal = new MeshRenderer[0], decal_enabled = decals,
             decal_color_A = Color.white, decal_scale_A = Vector2.one, decal_color_B = Color.white, decal_scale_B = Vector2.one };
+    }
+
+    // J26: a cruiser with a davit and a tender sensor reaching the next berth, and a dinghy to ride on it; both float
+    // on the boat layer with a body and a hull collider on the boat's own object.
+    static void add_dinghy(GameManager gm, ui_hud hud)
+    {
+        var cruiser = fleet_boat(gm, "cruiser", "Cruiser", 3, 60, 200f, 600f);
+        var davit_rig = (rig)SceneBuilder.add(cruiser.davit_rig.gameObject, typeof(rig));
+        davit_rig.type = rig_type.davit;
+        cruiser.extras = new[] { new gear_data { gear_id = "davit", rig = davit_rig, unlocked = true, equipped = true, health = 1f } };
+        foreach (var sensor in new Component[] { davit_rig, cruiser.tender_sensor })
+        {
+            sensor.transform.localPosition = new Vector3(6f, 0f, 0f);
+            var box = sensor.gameObject.AddComponent<BoxCollider>();
+            box.isTrigger = true;
+            box.size = new Vector3(10f, 4f, 8f);
+        }
+        var dinghy = fleet_boat(gm, "dinghy", "Dinghy", 1, 5, 30f, 60f);
+        dinghy.dinghy = true;
+        dinghy.davit_rig = null;
+        foreach (var d in Object.FindObjectsOfType<davit>(true)) d.line.positionCount = 4;
+    }
+
+    static boat fleet_boat(GameManager gm, string id, string title, int stars, int gold, float fuel, float hold)
+    {
+        var b = (boat)SceneBuilder.build(typeof(boat), gm.shop.transform, id);
+        b.id = id; b.title = title; b.boat_name = title; b.class_type = "Work Boat"; b.star_rating = stars; b.boat_size = boat_size.small;
+        b.cash_value = gold * 100; b.gold_value = gold; b.blue_chip_cost = stars; b.hull_durability = 100; b.cost_per_km = fuel / 100f; b.auto_soak_range_km = 5f;
+        b.min_fuel_storage = fuel; b.max_fuel_storage = fuel * 2; b.min_fish_storage = hold; b.max_fish_storage = hold * 2;
+        b.min_gear_storage = 4; b.max_gear_storage = 12; b.min_fish_quota = hold; b.max_fish_quota = hold * 2;
+        b.min_shellfish_quota = hold; b.max_shellfish_quota = hold * 2; b.min_crustacean_quota = hold; b.max_crustacean_quota = hold * 2;
+        b.engine = new[] { new gear_data { gear_id = "engine_outboard", unlocked = true, equipped = true, health = 1f } };
+        b.gameObject.layer = LayerMask.NameToLayer("boat");
+        b.rb = b.gameObject.AddComponent<Rigidbody>();
+        b.floatingObject = b.gameObject.AddComponent<FloatingObject>();
+        b.gameObject.AddComponent<BoxCollider>().size = new Vector3(3f, 2f, 5f);
+        b.pickup_sensor.gameObject.AddComponent<SphereCollider>().isTrigger = true;
+        b.gameObject.SetActive(false);
+        return b;
+    }
+
+    // J25, J28, J29: a reflection script for the quality setting, rain and snow in their weather, sound buffers,
+    // the store's rating and support links, and three help slides.
+    static void add_small_screens(GameManager gm, ui_hud hud)
+    {
+        var reflection = new GameObject("reflection");
+        reflection.transform.SetParent(gm.water.transform, false);
+        hud.main_menu.settings.reflection_scripts = new[] { reflection.AddComponent<AQUAS_Reflection>() };
+        var rc = gm.rig_camera;
+        rc.cloudy_rain_day.rain = rc.cloudy_rain_night.rain = rc.cloudy_snow_day.snow = rc.cloudy_snow_night.snow = true;
+        find<AudioManager>().buffer_size = 4;
+        var services = find<MobileServicesManager>();
+        services.rating_link_android = "https://store.example/rate";
+        services.rating_link_ios = "https://apps.example/rate";
+        services.support_link = "https://support.example/contact";
+        hud.help_menu.slides = new GameObject[3];
+        for (int i = 0; i < 3; i++)
+        {
+            hud.help_menu.slides[i] = new GameObject("slide_" + i);
+            hud.help_menu.slides[i].transform.SetParent(hud.help_menu.transform, false);
+        }
     }
 
     static void add_zones()

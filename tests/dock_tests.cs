@@ -103,12 +103,14 @@ public class dock_tests : game
         scene.tap("shop", "toggle_claim");
         var b = gm.current_boat;
         scene.tap("dock", "deploy");
+        b.transform.position = berth(0).transform.position + new Vector3(0f, 0f, 12f);
+        scene.settle();
         b.transform.position = new Vector3(0f, 0f, 40f);
         scene.settle();
         Assert.Null(gm.current_boat_point);
         b.current_hull_health = 0.4f;
         b.fish_inventory["cod"] = new fish_data(DataManager.instance.fish_dictionary["cod"], 7);
-        b.transform.position = berth(1).transform.position + new Vector3(0f, 0f, 3f);
+        b.transform.position = berth(1).transform.position + new Vector3(0f, 0f, 12f);
         scene.settle();
         Assert.Same(berth(1), gm.current_boat_point);
         Assert.Contains("notification_text: Tap to dock boat.", scene.screen());

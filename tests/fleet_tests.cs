@@ -39,7 +39,6 @@ public class fleet_tests : game
         scene.tap("shop", "toggle_right");
         Assert.True(shop.button_buy_chest.activeSelf);
         Assert.False(shop.button_claim.activeSelf);
-        Assert.False(shop.button_right.activeSelf);
         Assert.Contains("boat_title: Trawler", scene.screen());
         scene.tap("shop", "toggle_left");
         claim_trawler();
