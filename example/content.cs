@@ -31,6 +31,7 @@ public static class content
         add_pools();
         add_fishing();
         gm.current_fishing_profile.isEmpty = true;
+        add_rod_fishing(gm, find<ui_hud>());
         find<ui_hud>().gameplay_menu_state = menu_state.dock;
         find<ui_hud>().main_menu.home.tips = new[] { "Traps fill from the fish zone under them.", "Sell your catch at a marina to fill contracts." };
         find<ui_hud>().map_menu.waypoints = new waypoint[5];
@@ -181,5 +182,110 @@ public static class content
             f.SetValue(p, scale * (f.Name.StartsWith("length") ? 20f : 1f) * (1f + rank * 0.5f));
         }
         return p;
+    }
+
+    // The rod rig as the scene holds it: two rod spots on the boat (the second bought with gold), the rig's
+    // parts and limits, a lure body that floats, rod props with their guides, and the zones on their own layer.
+    static void add_rod_fishing(GameManager gm, ui_hud hud)
+    {
+        var b = find<boat>();
+        b.davit_rig.line.positionCount = 4;
+        if (b.controller.ShipRigidbody == null) b.controller.gameObject.AddComponent<Rigidbody>();
+        b.fishing_spots = new fishing_profile[2];
+        for (int i = 0; i < 2; i++)
+        {
+            var spot = new fishing_profile { isEmpty = true, locked = i == 1 };
+            spot.rod_holder = child(b.transform, "rod_holder_" + i, new Vector3(i == 0 ? 1.5f : -1.5f, 1f, -2f)).gameObject;
+            spot.rod_cylinder = child(spot.rod_holder.transform, "rod_cylinder", Vector3.zero);
+            spot.fishing_pivot = child(b.transform, "fishing_pivot_" + i, new Vector3(i == 0 ? 1.5f : -1.5f, 1f, -2f));
+            spot.trolling_pivot = child(b.transform, "trolling_pivot_" + i, new Vector3(i == 0 ? 1.5f : -1.5f, 1f, -3f));
+            b.fishing_spots[i] = spot;
+        }
+
+        var fc = hud.fishing_controls;
+        fc.joystick_cast_base.transform.SetParent(fc.cast.transform, false);
+        fc.joystick_cast.transform.SetParent(fc.joystick_cast_base.transform, false);
+        fc.joystick_tilt_base.transform.SetParent(fc.reel.transform, false);
+        fc.joystick_tilt.transform.SetParent(fc.joystick_tilt_base.transform, false);
+        fc.rod_holder.slots_2 = new[] {
+            (rod_slot)SceneBuilder.build(typeof(rod_slot), fc.rod_holder.slots_2_root.transform, "rod_slot_0"),
+            (rod_slot)SceneBuilder.build(typeof(rod_slot), fc.rod_holder.slots_2_root.transform, "rod_slot_1") };
+
+        var rf = gm.rig_fishing;
+        Object.DestroyImmediate(rf.joystick.gameObject);
+        rf.joystick = fc.joystick_cast;
+        rf.line_total_length = 50f; rf.line_break_tension = 80f; rf.rod_break_tension = 60f; rf.reel_break_tension = 40f;
+        rf.base_force_min_reel = 600f; rf.base_force_reel = 1800f; rf.bezier_vertex_count = 10;
+        rf.bezier_line.positionCount = rf.bezier_vertex_count + 1;
+        rf.fishing_pole_root.SetParent(rf.fishing_pole, false);
+        rf.lure_starting_position.SetParent(rf.pivot, false);
+        rf.lure_firing_direction.SetParent(rf.lure_starting_position, false);
+        rf.lure_firing_direction.localEulerAngles = new Vector3(-15f, 0f, 0f);
+        var lure = rf.rb_lure_active;
+        lure.gameObject.tag = "lure";
+        lure.mass = 2f;
+        lure.drag = 0.2f;
+        lure.gameObject.AddComponent<SphereCollider>().radius = 0.1f;
+        rf.floating_object_lure_active = rf.floatingObject_lure_active = lure.gameObject.AddComponent<FloatingObject>();
+        rf.floating_object_lure_active.water = gm.water;
+        rf.floating_object_lure_active.waterDrag = 4f;
+        rf.lure_pt.SetParent(lure.transform, false);
+        rf.lure_trigger.AddComponent<lure_trigger>();
+        var trigger = rf.lure_trigger.AddComponent<BoxCollider>();
+        trigger.isTrigger = true;
+        trigger.size = new Vector3(8f, 4f, 8f);
+        rf.lure_trigger.transform.localPosition = new Vector3(0f, -1f, 0f);
+        rf.lure_trigger.SetActive(false);
+        find<FishingManager>().min_fish_bite_distance = 8f;
+        hud.tacklebox.current_gear = Resources.Load<metadata_fishing_gear>("metadata_fishing_gear/rod_light");
+
+        var props = find<FishingManager>().props;
+        var pole = props.Find("pole").GetComponent<pole>();
+        pole.length = 6;
+        pole.joints = new Transform[3];
+        for (int i = 0; i < 3; i++) pole.joints[i] = child(i == 0 ? pole.transform : pole.joints[i - 1], "joint_" + i, new Vector3(0f, 0f, i == 0 ? 0.5f : 1.2f));
+        pole.line_pts = new[] { pole.joints[1], pole.joints[2] };
+        var reel = props.Find("reel").GetComponent<reel>();
+        reel.line_pts = new[] { child(reel.transform, "line_pt", Vector3.zero) };
+
+        // Panels hold their texts and buttons, so the screen shows only the panels that are open.
+        under(fc.results, fc.results_stars, fc.results_legend, fc.results_title, fc.results_lbs, fc.results_size, fc.results_new_record, fc.button_release, fc.button_keep, fc.fish_icon);
+        under(fc.exclamation, fc.exclamation_instructions);
+        under(fc.reel, fc.line_out, fc.button_troll, fc.button_gaff, fc.slider);
+        var tb = hud.tacklebox;
+        under(tb.sub_menu, tb.window_gear, tb.header_title, tb.header_arrow_left, tb.header_arrow_right, tb.incompatible, tb.perks, tb.inventory);
+        under(tb.window_gear, tb.gear_title, tb.gear_description, tb.gear_stars, tb.window_arrow_left, tb.window_arrow_right, tb.button_buy_cash, tb.button_buy_gold,
+            tb.button_unlock_level, tb.button_buy_install, tb.button_buy_installed, tb.button_sell, tb.button_repair_part);
+        under(tb.button_buy_cash, tb.cash); under(tb.button_buy_gold, tb.gold); under(tb.button_unlock_level, tb.unlock);
+        under(tb.button_sell, tb.sell_amount); under(tb.button_repair_part, tb.repair_part_price);
+        under(tb.main_menu, tb.repair_price);
+        tb.part_info_list = new[] { tacklebox_menu.rod, tacklebox_menu.reel, tacklebox_menu.line, tacklebox_menu.lure }.Select(t =>
+        {
+            var pi = (part_info)SceneBuilder.build(typeof(part_info), tb.main_menu.transform, "part_" + t);
+            pi.type = t;
+            under(pi.info, pi.title, pi.percentage, pi.star_rating);
+            return pi;
+        }).ToArray();
+        var aq = hud.aquarium;
+        under(aq.window, aq.star_rating, aq.title, aq.description, aq.fish_data, aq.trophy, aq.legend);
+        under(aq.fish_data, aq.weight, aq.length, aq.reel, aq.rod, aq.lure, aq.line, aq.date);
+
+        int zone_layer = LayerMask.NameToLayer("zone");
+        foreach (var z in Object.FindObjectsOfType<zone>(true)) z.gameObject.layer = zone_layer;
+        find<ZoneManager>().mask = 1 << zone_layer;
+    }
+
+    static void under(Object parent, params Object[] children)
+    {
+        var p = parent is GameObject g ? g.transform : ((Component)parent).transform;
+        foreach (var c in children) (c is GameObject cg ? cg.transform : ((Component)c).transform).SetParent(p, false);
+    }
+
+    static Transform child(Transform parent, string name, Vector3 position)
+    {
+        var go = new GameObject(name);
+        go.transform.SetParent(parent, false);
+        go.transform.localPosition = position;
+        return go.transform;
     }
 }

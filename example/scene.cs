@@ -83,6 +83,12 @@ public static class scene
     static object convert(string value, Type t)
     {
         if (t.IsEnum) return Enum.Parse(t, value);
+        // A drag or press event: the pointer's screen position as "x,y".
+        if (typeof(UnityEngine.EventSystems.BaseEventData).IsAssignableFrom(t))
+        {
+            var xy = value.Split(',').Select(v => float.Parse(v, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+            return new UnityEngine.EventSystems.PointerEventData(null) { position = new Vector2(xy[0], xy[1]) };
+        }
         if (t == typeof(string)) return value;
         return Convert.ChangeType(value, t, System.Globalization.CultureInfo.InvariantCulture);
     }

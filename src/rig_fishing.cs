@@ -234,11 +234,13 @@ public class rig_fishing : MonoBehaviour
 
         GameManager.instance.current_fishing_profile.free_props();
 
-        lure_prop_active.SetActive(false);
-        lure_prop_static.SetActive(false);
+        // A spot with no lure, hook or floater has no lure props to hide.
+        if (lure_prop_active != null)
+        {
+            lure_prop_active.SetActive(false);
+            lure_prop_static.SetActive(false);
+        }
 
-        // Both lure props must be set again before the next close(), which calls SetActive on
-        // them.
         lure_prop_active = lure_prop_static = null;
 
         bend_rb.transform.SetParent(this.transform);

@@ -262,8 +262,8 @@ public class tacklebox : MonoBehaviour
     }
 
     /// <summary>
-    /// Returns the old tiles to the pool and lays out one tile per gear entry. Filtered-out entries
-    /// still get a tile, because the compatibility result stored in active is never applied.
+    /// Returns the old tiles to the pool and lays out one tile per gear entry that passes the
+    /// COMPATIBLE filter; each tile's index is its position in the tile list.
     /// </summary>
     public void load_sub_menu()
     {
@@ -308,8 +308,13 @@ public class tacklebox : MonoBehaviour
                 active = true;
             }
 
+            if (!active)
+            {
+                continue;
+            }
+
             tmt = ObjectManager.instance.tacklebox_menu_tile.GetPooledObject().GetComponent<tacklebox_menu_tile>();
-            tmt.index = i;
+            tmt.index = tacklebox_menu_tiles.Count;
             tmt.load_metadata(fishing_gear_list[i]);
             tmt.transform.SetParent(sub_menu_content.transform);
             pos = tmt.rt.anchoredPosition;

@@ -39,7 +39,7 @@ public class tacklebox_menu_tile : MonoBehaviour {
     }
 
     /// <summary>
-    /// Selects by the index set at layout time, which matches the position in fishing_gear_list.
+    /// Selects by the index set at layout time, which matches the position in the tile list.
     /// </summary>
     public void toggle_tile()
     {
