@@ -189,6 +189,7 @@ public static class content
     static void add_rod_fishing(GameManager gm, ui_hud hud)
     {
         var b = find<boat>();
+        // A bought boat's davit draws a four-point line; the cast takes the boat's velocity from its ship body.
         b.davit_rig.line.positionCount = 4;
         if (b.controller.ShipRigidbody == null) b.controller.gameObject.AddComponent<Rigidbody>();
         b.fishing_spots = new fishing_profile[2];
@@ -202,6 +203,7 @@ public static class content
             b.fishing_spots[i] = spot;
         }
 
+        // The cast stick sits in the cast panel and the tilt stick in the reel panel.
         var fc = hud.fishing_controls;
         fc.joystick_cast_base.transform.SetParent(fc.cast.transform, false);
         fc.joystick_cast.transform.SetParent(fc.joystick_cast_base.transform, false);
@@ -211,6 +213,7 @@ public static class content
             (rod_slot)SceneBuilder.build(typeof(rod_slot), fc.rod_holder.slots_2_root.transform, "rod_slot_0"),
             (rod_slot)SceneBuilder.build(typeof(rod_slot), fc.rod_holder.slots_2_root.transform, "rod_slot_1") };
 
+        // The rig reads the fishing controls' sticks; the line's limits and forces, and the parts of the rod and lure.
         var rf = gm.rig_fishing;
         Object.DestroyImmediate(rf.joystick.gameObject);
         rf.joystick = fc.joystick_cast;
@@ -230,6 +233,12 @@ public static class content
         rf.floating_object_lure_active.water = gm.water;
         rf.floating_object_lure_active.waterDrag = 4f;
         rf.lure_pt.SetParent(lure.transform, false);
+        // The resting lure hangs from the rod tip on the fishing rope.
+        rf.rb_lure_static.gameObject.AddComponent<Obi.ObiRigidbody>();
+        gm.rope_fishing.rope.end_attachment = rf.rb_lure_static.transform;
+        gm.rope_fishing.rope.rest_length = 0.3f;
+        gm.rope_fishing.follow_target = rf.end_pt;
+        // The lure is taken back in when reeled under the rod.
         rf.lure_trigger.AddComponent<lure_trigger>();
         var trigger = rf.lure_trigger.AddComponent<BoxCollider>();
         trigger.isTrigger = true;
@@ -237,8 +246,10 @@ public static class content
         rf.lure_trigger.transform.localPosition = new Vector3(0f, -1f, 0f);
         rf.lure_trigger.SetActive(false);
         find<FishingManager>().min_fish_bite_distance = 8f;
+        // The tackle window shows a part before a category is first opened.
         hud.tacklebox.current_gear = Resources.Load<metadata_fishing_gear>("metadata_fishing_gear/rod_light");
 
+        // The pole's guides and joints, and the reel's line point.
         var props = find<FishingManager>().props;
         var pole = props.Find("pole").GetComponent<pole>();
         pole.length = 6;
@@ -253,7 +264,7 @@ public static class content
         under(fc.exclamation, fc.exclamation_instructions);
         under(fc.reel, fc.line_out, fc.button_troll, fc.button_gaff, fc.slider);
         var tb = hud.tacklebox;
-        under(tb.sub_menu, tb.window_gear, tb.header_title, tb.header_arrow_left, tb.header_arrow_right, tb.incompatible, tb.perks, tb.inventory);
+        under(tb.sub_menu, tb.sub_menu_content, tb.window_gear, tb.header_title, tb.header_arrow_left, tb.header_arrow_right, tb.incompatible, tb.perks, tb.inventory);
         under(tb.window_gear, tb.gear_title, tb.gear_description, tb.gear_stars, tb.window_arrow_left, tb.window_arrow_right, tb.button_buy_cash, tb.button_buy_gold,
             tb.button_unlock_level, tb.button_buy_install, tb.button_buy_installed, tb.button_sell, tb.button_repair_part);
         under(tb.button_buy_cash, tb.cash); under(tb.button_buy_gold, tb.gold); under(tb.button_unlock_level, tb.unlock);
@@ -270,6 +281,7 @@ public static class content
         under(aq.window, aq.star_rating, aq.title, aq.description, aq.fish_data, aq.trophy, aq.legend);
         under(aq.fish_data, aq.weight, aq.length, aq.reel, aq.rod, aq.lure, aq.line, aq.date);
 
+        // A bite looks for the fish zone under the lure on the zones' own layer.
         int zone_layer = LayerMask.NameToLayer("zone");
         foreach (var z in Object.FindObjectsOfType<zone>(true)) z.gameObject.layer = zone_layer;
         find<ZoneManager>().mask = 1 << zone_layer;

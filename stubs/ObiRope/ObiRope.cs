@@ -1,4 +1,5 @@
-// Stands in for Obi Rope's ObiRope: a rope hung from its transform, with a rest length and an optional attached end.
+// Stands in for Obi Rope's ObiRope: a rope hung from its transform, with a rest length and an optional attached end
+// that it holds within that length.
 using UnityEngine;
 
 namespace Obi
@@ -50,6 +51,16 @@ namespace Obi
             bending_constraints.AddToSolver(this);
             distance_constraints.SetActiveConstraints();
             bending_constraints.SetActiveConstraints();
+        }
+
+        /// <summary>Each fixed step: an attached end that is a loose ObiRigidbody body is held within the rope's length.</summary>
+        void FixedUpdate()
+        {
+            if (torn || end_attachment == null || !distance_constraints.active || end_attachment.GetComponent<ObiRigidbody>() == null) return;
+            Rigidbody body = end_attachment.GetComponent<Rigidbody>();
+            if (body == null || body.isKinematic) return;
+            Vector3 span = end_attachment.position - transform.position;
+            if (span.magnitude > rest_length) end_attachment.position = transform.position + span.normalized * rest_length;
         }
 
         /// <summary>Cuts the rope: the end is no longer held.</summary>
