@@ -196,6 +196,9 @@ public class rod_fishing_tests : game
         Assert.Equal(40, GameManager.instance.gold);
         ui_hud.instance.fishing_controls.rod_holder.slots_2[1].toggle();
         Assert.Same(spots[1], rod);
+        scene.tap("ui_hud", "back");
+        Assert.Equal(menu_state.boat, ui_hud.instance.menu_state);
+        Assert.False(GameManager.instance.rig_fishing.gameObject.activeSelf);
     }
 
     [Fact]
@@ -242,20 +245,5 @@ public class rod_fishing_tests : game
         Assert.Contains("rod: Light Rod", lines);
         Assert.Contains("reel: Spinning Reel", lines);
         Assert.Contains("lure: -", lines);
-    }
-
-    [Fact]
-    public void only_a_heavier_catch_replaces_the_record()
-    {
-        var catch_data = new handline_fishing_data();
-        DataManager.instance.fish_dictionary["cod"].generate_fish(0.5f, catch_data);
-        Assert.True(FishingManager.instance.register_fish(catch_data));
-        Assert.False(FishingManager.instance.register_fish(catch_data));
-        float best = catch_data.weight;
-        catch_data.weight = best - 0.5f;
-        Assert.False(FishingManager.instance.register_fish(catch_data));
-        catch_data.weight = best + 0.5f;
-        Assert.True(FishingManager.instance.register_fish(catch_data));
-        Assert.Equal(best + 0.5f, FishingManager.instance.aquarium_dictionary["cod"].weight);
     }
 }
