@@ -88,6 +88,12 @@ public static class scene
     static object convert(string value, Type t)
     {
         if (t.IsEnum) return Enum.Parse(t, value);
+        // A drag or press event: the pointer's screen position as "x,y".
+        if (typeof(UnityEngine.EventSystems.BaseEventData).IsAssignableFrom(t))
+        {
+            var xy = value.Split(',').Select(v => float.Parse(v, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+            return new UnityEngine.EventSystems.PointerEventData(null) { position = new Vector2(xy[0], xy[1]) };
+        }
         if (t == typeof(string)) return value;
         if (t == typeof(Color)) { var c = value.Split(',').Select(x => float.Parse(x, System.Globalization.CultureInfo.InvariantCulture)).ToArray(); return new Color(c[0], c[1], c[2], c.Length > 3 ? c[3] : 1f); }
         if (t == typeof(Vector2)) { var v = value.Split(',').Select(x => float.Parse(x, System.Globalization.CultureInfo.InvariantCulture)).ToArray(); return new Vector2(v[0], v[1]); }
