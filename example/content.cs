@@ -57,6 +57,86 @@ public static class content
         add_dock(gm, hud);
         add_chests(gm, hud);
         add_save(gm, hud);
+        add_sea(gm, hud);
+    }
+
+    // J8-J10 at sea: the camera moves the world's origin only past 2 km, beyond this small world; gear soaked three
+    // hours past its soak time is super soaked; each boat's ship controller sits on the boat itself (the skiff with bow and stern thrusters, a
+    // deck light, a tow service, sonar and GPS to fit, a blue chip refuel); the boat controls and the gear panel hold
+    // their parts, the gear button showing only once a pin is in reach; the fish zones lie on their own layer for the zone raycasts; a pin is a trigger the pickup sensor
+    // finds, and its map marker draws a line only when the map gives it one; the sonar rows hold three icons; the winch ropes reel and report to the game manager; the trawler carries
+    // net, dredge, long line and gill net rigs with rope-only arms, and their gear.
+    static void add_sea(GameManager gm, ui_hud hud)
+    {
+        foreach (Transform child in gm.shop.transform)
+        {
+            var b = child.GetComponent<boat>();
+            var c = b.gameObject.AddComponent<AdvancedShipController>();
+            c.engines = b.controller.engines;
+            b.controller.enabled = false;
+            b.controller = c;
+            b.speed_profile = 0.05f;
+        }
+        gm.rig_camera.warp_distance = 2000f;
+        gm.super_soak_time = 180f;
+        var skiff = gm.shop.transform.Find("skiff").GetComponent<boat>();
+        skiff.controller.thrusters = new List<AdvancedShipController.Thruster> {
+            new AdvancedShipController.Thruster { position = AdvancedShipController.ThrusterPosition.BowThruster },
+            new AdvancedShipController.Thruster { position = AdvancedShipController.ThrusterPosition.SternThruster } };
+        var light = new GameObject("deck_light");
+        light.transform.SetParent(skiff.transform, false);
+        skiff.lights = new[] { light.AddComponent<VLB.VolumetricLightBeam>() };
+        skiff.lens_flare = new[] { light.AddComponent<LensFlare>() };
+        skiff.extras = skiff.extras.Concat(new[] { gear("tow_service"), gear("sonar"), gear("gps") }).ToArray();
+        skiff.blue_chip_cost = 1;
+
+        int zone_layer = LayerMask.NameToLayer("zone");
+        var zm = find<ZoneManager>();
+        foreach (var z in zm.zones.GetComponentsInChildren<zone>(true)) z.gameObject.layer = zone_layer;
+        zm.mask = 1 << zone_layer;
+
+        var om = find<ObjectManager>();
+        var pin_box = om.pin.gameObject.AddComponent<BoxCollider>();
+        pin_box.isTrigger = true;
+        pin_box.size = new Vector3(2f, 2f, 2f);
+        om.pop_up_pin.GetComponent<pop_up_pin>().content_pin_line = om.pop_up_pin_bottom.GetComponent<pop_up_pin>().content_pin_line = null;
+
+        var bc = hud.boat_controls;
+        var t = hud.tools;
+        var panels = new (Component part, GameObject panel)[] {
+            (bc.gear_button, bc.gear), (bc.gear_icon, bc.gear), (bc.gear_guage, bc.gear), (bc.gear_title, bc.gear), (bc.gear_health, bc.gear),
+            (bc.line_remaining, bc.drop_line), (bc.inventory_content, bc.inventory), (t.icon, t.gear_window), (t.stars, t.gear_window),
+            (t.title, t.gear_window), (t.value, t.gear_window), (t.button_depth, t.gear_window), (t.button_bait, t.gear_window),
+            (t.depth, t.button_depth.gameObject), (t.bait, t.button_bait.gameObject), (t.bait_cost, t.button_bait.gameObject) };
+        foreach (var (part, panel) in panels) part.transform.SetParent(panel.transform, false);
+        foreach (var go in new[] { bc.gear_button_check, bc.gear_button_retrieve, bc.gear_retrieve_prompt, bc.gear_super_soaked })
+            go.transform.SetParent(bc.gear.transform, false);
+        foreach (var go in new[] { t.arrow_left, t.arrow_right }) go.transform.SetParent(t.gear_window.transform, false);
+        bc.gear.SetActive(false);
+        System.Func<string, Animator[]> icons = row => Enumerable.Range(0, 3).Select(i => {
+            var icon = new GameObject(row + "_" + i);
+            icon.transform.SetParent(bc.sonar.transform, false);
+            return icon.AddComponent<Animator>(); }).ToArray();
+        bc.sonar_fish_bottom = icons("sonar_fish_bottom"); bc.sonar_fish_mid = icons("sonar_fish_mid");
+        bc.sonar_fish_top = icons("sonar_fish_top"); bc.sonar_mud = icons("sonar_mud");
+
+        var rope = om.rope_rig.GetComponent<obi_controller>();
+        rope.reel_speed = 20f;
+        rope.lowered_event_primary.add_persistent(gm, "gear_lowered_primary");
+        rope.raised_event_primary.add_persistent(gm, "gear_raised_primary");
+        rope.lowered_event_secondary.add_persistent(gm, "gear_lowered_secondary");
+        rope.raised_event_secondary.add_persistent(gm, "gear_raised_secondary");
+
+        var trawler = gm.shop.transform.Find("trawler").GetComponent<boat>();
+        var kinds = new[] { ("net", rig_type.net), ("dredge", rig_type.dredge), ("long_line", rig_type.long_line), ("gill_net", rig_type.long_line) };
+        trawler.rigs = kinds.Select(k => {
+            var r = (rig)SceneBuilder.build(typeof(rig), trawler.transform, "rig_" + k.Item1);
+            r.primary = true;
+            r.type = k.Item2;
+            r.arm_left.primary = r.arm_right.primary = true;
+            r.arm_left.barebones = r.arm_right.barebones = true;
+            return gear("rig_" + k.Item1, r); }).ToArray();
+        trawler.traps = kinds.Select(k => gear(k.Item1 + "_basic")).ToArray();
     }
 
     // The sale: the marinas fly their country's flag, and the contract dialog holds its texts, orders and buttons.

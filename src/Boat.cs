@@ -1594,8 +1594,18 @@ public class boat : MonoBehaviour{
                 quantity -= (cache - fish_capacity);
                 reason = "You have exceeded the max storage for this boat and excess fish have been returned to sea. Sell fish or upgrade your storage capacity.";
             }
-            // current_fish_quota advances here whatever the metadata type is.
-            current_fish_quota += quantity;
+            // The quota of the species' own type advances, as in pick_up_pin.
+            switch(metadata.type){
+                case fish_type.fish:
+                    current_fish_quota += quantity;
+                break;
+                case fish_type.crustaceans:
+                    current_crustacean_quota += quantity;
+                break;
+                case fish_type.shellfish:
+                    current_shellfish_quota += quantity;
+                break;
+            }
 
             if(quantity > 0){
                 current_fish_value += quantity;

@@ -119,7 +119,7 @@ public class zone : MonoBehaviour
     public void deplete()
     {
         current_amount = 0;
-        depleted = false;
+        depleted = true;
     }
 
     public void update_zone_color()

@@ -8,6 +8,6 @@ namespace UnityEngine.Events
     {
         public void AddListener(UnityAction call) => add(call);
         public void RemoveListener(UnityAction call) => remove(call);
-        public void Invoke() { foreach (var d in snapshot()) ((UnityAction)d)(); }
+        public void Invoke() { invoke_persistent(); foreach (var d in snapshot()) ((UnityAction)d)(); }
     }
 }
