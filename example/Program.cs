@@ -1,4 +1,4 @@
-// The start: loads the scene, then reads `tap <type> <method> [argument]`, `screen` and `quit`.
+// The start: loads the scene, then reads `tap <type> <method> [argument]`, `wait <seconds>`, `screen` and `quit`.
 using System;
 using System.IO;
 using UnityEngine;
@@ -27,7 +27,12 @@ public static class Program
                         scene.tap(words[1], words[2], words.Length > 3 ? words[3] : null);
                         Console.WriteLine("ok");
                         break;
-                    default: Console.WriteLine("commands: tap, screen, quit"); break;
+                    case "wait":
+                        if (words.Length < 2 || !float.TryParse(words[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float seconds)) { Console.WriteLine("usage: wait <seconds>"); break; }
+                        EngineHost.run_seconds(seconds);
+                        Console.WriteLine("ok");
+                        break;
+                    default: Console.WriteLine("commands: tap, wait, screen, quit"); break;
                 }
             }
             catch (ArgumentException e) { Console.WriteLine(e.Message); }

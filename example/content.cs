@@ -60,12 +60,13 @@ public static class content
         add_sea(gm, hud);
     }
 
-    // J8-J10 at sea: the camera moves the world's origin only past 2 km, beyond this small world; gear soaked three
-    // hours past its soak time is super soaked; each boat's ship controller sits on the boat itself (the skiff with bow and stern thrusters, a
-    // deck light, a tow service, sonar and GPS to fit, a blue chip refuel); the boat controls and the gear panel hold
-    // their parts, the gear button showing only once a pin is in reach; the fish zones lie on their own layer for the zone raycasts; a pin is a trigger the pickup sensor
-    // finds, and its map marker draws a line only when the map gives it one; the sonar rows hold three icons; the winch ropes reel and report to the game manager; the trawler carries
-    // net, dredge, long line and gill net rigs with rope-only arms, and their gear.
+    // J8-J10 at sea: the camera moves the world's origin only past 2 km, beyond this small world; gear left three hours
+    // earns the soak bonus; each boat's ship controller sits on the boat itself; the skiff has bow and stern thrusters, a
+    // deck light, a tow service, sonar and GPS to fit, a blue chip refuel, and net, dredge, long line and gill net rigs
+    // with rope-only arms beside its crab block, with their gear; the boat controls, the gear panel and the tow and radio
+    // dialogs hold their parts, the gear button showing once a pin is in reach; the fish zones lie on their own layer for
+    // the zone raycasts; a pin is a trigger the pickup sensor finds, its map marker drawing a line only when the map gives
+    // it one; the sonar rows hold three icons; the winch ropes reel and report to the game manager.
     static void add_sea(GameManager gm, ui_hud hud)
     {
         foreach (Transform child in gm.shop.transform)
@@ -107,7 +108,9 @@ public static class content
             (bc.gear_button, bc.gear), (bc.gear_icon, bc.gear), (bc.gear_guage, bc.gear), (bc.gear_title, bc.gear), (bc.gear_health, bc.gear),
             (bc.line_remaining, bc.drop_line), (bc.inventory_content, bc.inventory), (t.icon, t.gear_window), (t.stars, t.gear_window),
             (t.title, t.gear_window), (t.value, t.gear_window), (t.button_depth, t.gear_window), (t.button_bait, t.gear_window),
-            (t.depth, t.button_depth.gameObject), (t.bait, t.button_bait.gameObject), (t.bait_cost, t.button_bait.gameObject) };
+            (t.depth, t.button_depth.gameObject), (t.bait, t.button_bait.gameObject), (t.bait_cost, t.button_bait.gameObject),
+            (hud.info_stripe.tow_cash_value, hud.info_stripe.tow), (hud.info_stripe.tow_blue_chip_value, hud.info_stripe.tow),
+            (hud.info_stripe.radio_menu_contracts_slots, hud.info_stripe.radio_menu), (hud.info_stripe.radio_menu_timemachine_blue_chip_value, hud.info_stripe.radio_menu) };
         foreach (var (part, panel) in panels) part.transform.SetParent(panel.transform, false);
         foreach (var go in new[] { bc.gear_button_check, bc.gear_button_retrieve, bc.gear_retrieve_prompt, bc.gear_super_soaked })
             go.transform.SetParent(bc.gear.transform, false);
@@ -127,16 +130,15 @@ public static class content
         rope.lowered_event_secondary.add_persistent(gm, "gear_lowered_secondary");
         rope.raised_event_secondary.add_persistent(gm, "gear_raised_secondary");
 
-        var trawler = gm.shop.transform.Find("trawler").GetComponent<boat>();
         var kinds = new[] { ("net", rig_type.net), ("dredge", rig_type.dredge), ("long_line", rig_type.long_line), ("gill_net", rig_type.long_line) };
-        trawler.rigs = kinds.Select(k => {
-            var r = (rig)SceneBuilder.build(typeof(rig), trawler.transform, "rig_" + k.Item1);
+        skiff.rigs = skiff.rigs.Concat(kinds.Select(k => {
+            var r = (rig)SceneBuilder.build(typeof(rig), skiff.transform, "rig_" + k.Item1);
             r.primary = true;
             r.type = k.Item2;
             r.arm_left.primary = r.arm_right.primary = true;
             r.arm_left.barebones = r.arm_right.barebones = true;
-            return gear("rig_" + k.Item1, r); }).ToArray();
-        trawler.traps = kinds.Select(k => gear(k.Item1 + "_basic")).ToArray();
+            return gear("rig_" + k.Item1, r); })).ToArray();
+        skiff.traps = skiff.traps.Concat(kinds.Select(k => gear(k.Item1 + "_basic"))).ToArray();
     }
 
     // The sale: the marinas fly their country's flag, and the contract dialog holds its texts, orders and buttons.
