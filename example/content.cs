@@ -57,6 +57,7 @@ public static class content
         add_dock(gm, hud);
         add_chests(gm, hud);
         add_save(gm, hud);
+        add_map(gm, hud);
     }
 
     // The sale: the marinas fly their country's flag, and the contract dialog holds its texts, orders and buttons.
@@ -94,6 +95,70 @@ public static class content
         var wreck = new GameObject("wreck_0");
         wreck.transform.SetParent(gm.discovery.transform, false);
         SceneBuilder.add(wreck, typeof(pin));
+    }
+
+    // J19-J21: the overhead camera looks down on the map's cursor and the map camera follows it; a water plane under the
+    // map and an island in the world answer the map's taps; pins sit on a layer only the map and minimap cameras draw;
+    // each marina has a marker pin, and a locked port waits to be unlocked; the zones lie on a layer of their own.
+    // The map's drag pin and travel buttons, the minimap and the GPS overlay start hidden; a pop-up has no line of its own.
+    static void add_map(GameManager gm, ui_hud hud)
+    {
+        var map = gm.map;
+        map.y_min = 1500f; map.y_max = 6000f; map.near_clip_min = 1f; map.near_clip_max = 10f;
+        map.far_clip_min = 5000f; map.far_clip_max = 20000f; map.pan_speed_min = 1500f; map.pan_speed_max = 6000f;
+        map.vcam_overhead.Follow = map.vcam_overhead.LookAt = map.cursor;
+        map.vcam_overhead.Priority = 100;
+        map.camera_map.gameObject.AddComponent<Cinemachine.CinemachineBrain>().m_DefaultBlend.m_Style = Cinemachine.CinemachineBlendDefinition.Style.Cut;
+
+        var water = new GameObject("map_water") { tag = "Water", layer = LayerMask.NameToLayer("Water") };
+        water.transform.SetParent(map.transform, false);
+        water.transform.localPosition = new Vector3(0f, -0.5f, 0f);
+        water.AddComponent<BoxCollider>().size = new Vector3(20000f, 1f, 20000f);
+        var island = new GameObject("island") { tag = "Terrain", layer = LayerMask.NameToLayer("terrain") };
+        island.transform.SetParent(gm.world.transform, false);
+        island.transform.position = new Vector3(0f, 0f, 1000f);
+        island.AddComponent<Terrain>();
+        island.AddComponent<BoxCollider>().size = new Vector3(400f, 40f, 200f);
+        var menu = hud.map_menu;
+        menu.layermask = LayerMask.GetMask("Water", "terrain");
+        menu.trap_toggle_label.text = "SHOW ALL TRAPS";
+        (menu.waypoint_A, menu.waypoint_B, menu.waypoint_C, menu.waypoint_D, menu.waypoint_E) = (Color.red, Color.yellow, Color.green, Color.cyan, Color.magenta);
+        menu.button_travel_here.gameObject.SetActive(false);
+        menu.button_place_drag_pin.SetActive(false);
+        hud.boat_controls.gps.SetActive(false);
+        gm.rig_camera.minimap_cam.gameObject.SetActive(false);
+
+        int layer = LayerMask.NameToLayer("map");
+        gm.rig_camera.root_cam.cullingMask = ~(1 << layer);
+        var data = find<DataManager>();
+        var port = add_marina("port_1", true, gm);
+        port.title = "East Port"; port.locked = true; port.flag_country_id = "flag_country";
+        port.transform.position = new Vector3(1500f, 0f, -600f);
+        data.port_list = data.port_list.Append(port).ToArray();
+        foreach (var m in data.marina_list.Concat(data.port_list))
+        {
+            m.marker.name = m.name + "_marker";
+            var p = m.marker.AddComponent<pin>();
+            p.type = pin_type.location; p.marina = m; p.title = m.title;
+        }
+        var om = find<ObjectManager>();
+        om.boat_marker.GetComponent<pin>().type = pin_type.boat;
+        // A pop-up takes a line from the line pool only when its pin is the end of a pair.
+        foreach (var pop in new[] { om.pop_up_pin, om.pop_up_pin_bottom }.Select(o => o.GetComponent<pop_up_pin>()))
+        {
+            Object.DestroyImmediate(pop.content_pin_line.gameObject);
+            pop.content_pin_line = null;
+        }
+        var region = gm.discovery.transform.Find("region_north").gameObject;
+        foreach (var go in new[] { om.pin.gameObject, om.boat_marker.gameObject, gm.chest, region }.Concat(data.marina_list.Concat(data.port_list).Select(m => m.marker)))
+        {
+            go.layer = layer;
+            if (go.GetComponent<Renderer>() == null) go.AddComponent<MeshRenderer>();
+        }
+
+        var zm = find<ZoneManager>();
+        zm.mask = LayerMask.GetMask("zone");
+        foreach (var z in zm.zones.GetComponentsInChildren<zone>(true)) z.gameObject.layer = LayerMask.NameToLayer("zone");
     }
 
     static T find<T>() where T : Object { return Object.FindObjectOfType<T>(true); }

@@ -69,9 +69,15 @@ public static class scene
         var target = all.FirstOrDefault(c => c.gameObject.activeInHierarchy) ?? all.FirstOrDefault() ?? throw new ArgumentException("no " + type_name + " in the scene");
         var candidates = type.GetMethods(BindingFlags.Public | BindingFlags.Instance).Where(m => m.Name == method).ToList();
         int given = argument == null ? 0 : 1;
-        var m = candidates.FirstOrDefault(x => x.GetParameters().Length >= given && x.GetParameters().Count(p => !p.IsOptional) <= given)
-            ?? throw new ArgumentException(type_name + " has no public method " + method + " taking " + given + " argument(s)");
-        var args = m.GetParameters().Select((p, i) => i < given ? convert(argument, p.ParameterType) : p.DefaultValue).ToArray();
+        MethodInfo m = null;
+        object[] args = null;
+        // Of the overloads taking that many arguments, the first the argument converts to.
+        foreach (var x in candidates.Where(x => x.GetParameters().Length >= given && x.GetParameters().Count(p => !p.IsOptional) <= given))
+        {
+            try { args = x.GetParameters().Select((p, i) => i < given ? convert(argument, p.ParameterType) : p.DefaultValue).ToArray(); m = x; break; }
+            catch (Exception e) when (e is FormatException || e is InvalidCastException || e is ArgumentException) { }
+        }
+        if (m == null) throw new ArgumentException(type_name + " has no public method " + method + " taking " + (given == 0 ? "no argument" : "the argument " + argument));
         object result;
         try { result = m.Invoke(target, args); }
         catch (TargetInvocationException e) { Debug.LogException(e.InnerException); result = null; }
@@ -85,6 +91,18 @@ public static class scene
         if (t.IsEnum) return Enum.Parse(t, value);
         if (t == typeof(string)) return value;
         if (t == typeof(Color)) { var c = value.Split(',').Select(x => float.Parse(x, System.Globalization.CultureInfo.InvariantCulture)).ToArray(); return new Color(c[0], c[1], c[2], c.Length > 3 ? c[3] : 1f); }
+        // A touch at a screen point "x,y".
+        if (typeof(UnityEngine.EventSystems.BaseEventData).IsAssignableFrom(t))
+        {
+            var p = value.Split(',').Select(x => float.Parse(x, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+            return new UnityEngine.EventSystems.PointerEventData(null) { position = new Vector2(p[0], p[1]), pressPosition = new Vector2(p[0], p[1]) };
+        }
+        // An object the button is wired to: the scene's object of that name (an active one first), or a data asset of that name.
+        if (typeof(UnityEngine.Object).IsAssignableFrom(t))
+            return UnityEngine.Object.FindObjectsOfType(t, true).Where(o => o.name == value)
+                    .OrderBy(o => !(o is Component c ? c.gameObject : o as GameObject)?.activeInHierarchy ?? false).FirstOrDefault()
+                ?? System.IO.Directory.GetDirectories(Resources.root).Select(d => Resources.Load(System.IO.Path.GetFileName(d) + "/" + value, t)).FirstOrDefault(o => o != null)
+                ?? throw new ArgumentException("no " + t.Name + " named " + value);
         return Convert.ChangeType(value, t, System.Globalization.CultureInfo.InvariantCulture);
     }
 

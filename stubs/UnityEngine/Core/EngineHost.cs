@@ -32,7 +32,7 @@ namespace UnityEngine
             foreach (var go in roots.ToArray()) mark_destroyed(go);
             Resources.clear_cache();
             Physics.reset_contacts();
-            roots.Clear(); coroutines.Clear(); invokes.Clear(); pending_destroys.Clear();
+            roots.Clear(); coroutines.Clear(); invokes.Clear(); pending_destroys.Clear(); seen.Clear();
             Time.time = Time.unscaledTime = Time.fixedTime = Time.realtimeSinceStartup = 0f;
             Time.frameCount = 0; Time.timeScale = 1f; fixed_accumulator = 0f;
         }
@@ -69,6 +69,7 @@ namespace UnityEngine
                     var r = call(b, "Start");
                     if (r is IEnumerator e) b.StartCoroutine(e);
                 }
+            draw();
             foreach (var b in behaviours) if (b.m_started && b.isActiveAndEnabled) call(b, "Update");
             foreach (var i in invokes.ToArray())
             {
@@ -165,6 +166,31 @@ namespace UnityEngine
             foreach (var go in all_objects(false))
                 foreach (var c in go.m_components) if (c is MonoBehaviour b && !b.m_destroyed) list.Add(b);
             return list;
+        }
+
+        // ---- drawing: a renderer is seen while it is enabled on an active object and an enabled, active camera's culling
+        // mask holds its layer; the scripts on its object hear OnBecameVisible/OnBecameInvisible when that starts or stops.
+        // The frame before is drawn once this frame's Start calls are done, so what a tap showed is seen before Update. ----
+        static readonly List<Renderer> seen = new List<Renderer>();
+        static void draw()
+        {
+            var objects = all_objects(false).ToList();
+            int mask = 0;
+            foreach (var go in objects) foreach (var c in go.m_components) if (c is Camera cam && cam.enabled && !cam.m_destroyed) mask |= cam.cullingMask;
+            var now = new List<Renderer>();
+            foreach (var go in objects)
+                if ((mask & (1 << go.layer)) != 0)
+                    foreach (var c in go.m_components) if (c is Renderer r && r.enabled && !r.m_destroyed) now.Add(r);
+            var now_set = new HashSet<Renderer>(now, ReferenceEqualityComparer.Instance);
+            var gone = seen.Where(r => !now_set.Contains(r)).ToList();
+            seen.RemoveAll(r => !now_set.Contains(r));
+            foreach (var r in gone) if (!r.m_destroyed) message(r.m_game_object, "OnBecameInvisible");
+            var seen_set = new HashSet<Renderer>(seen, ReferenceEqualityComparer.Instance);
+            foreach (var r in now) if (!seen_set.Contains(r)) { seen.Add(r); message(r.m_game_object, "OnBecameVisible"); }
+        }
+        static void message(GameObject go, string name)
+        {
+            foreach (var c in go.m_components.ToArray()) if (c is MonoBehaviour b && !b.m_destroyed) call(b, name);
         }
 
         // ---- coroutines ----

@@ -10,6 +10,7 @@ namespace UnityEngine
         public float orthographicSize = 5f;
         public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
         public DepthTextureMode depthTextureMode;
+        public int cullingMask = -1;
 
         public static Camera main
         {
