@@ -100,6 +100,7 @@ public static class content
     // J19-J21: the overhead camera looks down on the map's cursor and the map camera follows it; a water plane under the
     // map and an island in the world answer the map's taps; pins sit on a layer only the map and minimap cameras draw;
     // each marina has a marker pin, and a locked port waits to be unlocked; the zones lie on a layer of their own.
+    // The labels toggle shows region names; a super soak takes two hours.
     // The map's drag pin and travel buttons, the minimap and the GPS overlay start hidden; a pop-up has no line of its own.
     static void add_map(GameManager gm, ui_hud hud)
     {
@@ -122,6 +123,9 @@ public static class content
         var menu = hud.map_menu;
         menu.layermask = LayerMask.GetMask("Water", "terrain");
         menu.trap_toggle_label.text = "SHOW ALL TRAPS";
+        menu.button_labels.isOn = true;
+        menu.button_labels.onValueChanged.AddListener(menu.toggle_labels);
+        gm.super_soak_time = 120f;
         (menu.waypoint_A, menu.waypoint_B, menu.waypoint_C, menu.waypoint_D, menu.waypoint_E) = (Color.red, Color.yellow, Color.green, Color.cyan, Color.magenta);
         menu.button_travel_here.gameObject.SetActive(false);
         menu.button_place_drag_pin.SetActive(false);
