@@ -17,7 +17,7 @@ public class map_tests : game
     }
 
     /// The player drags the map until its centre is over the point.
-    static void pan_to(Vector3 world) { gm.map.target_position = world; scene.settle(); }
+    public static void pan_to(Vector3 world) { gm.map.target_position = world; scene.settle(); }
 
     static boat trawler_at_sea()
     {
