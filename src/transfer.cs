@@ -232,16 +232,14 @@ public class transfer : MonoBehaviour
         int grand_total = 0;
         float grand_total_price = 0;
         ui_hud.instance.results.load_receipt();
-        // This receipt uses the object name instead of boat_name, and the items have no separator
-        // between them.
-        string receipt = ((GameManager.instance.current_boat)).name+"- Sold ";
+        string receipt = ((GameManager.instance.current_boat)).boat_name+"- Sold ";
         total = fish_tiles.Count;
         int qty = 0;
         for(int i = 0; i < total; i++){
             qty = fish_tiles[i].f_data.quantity;
             grand_total += qty;
             grand_total_price += fish_tiles[i].f_data.quantity * fish_tiles[i].price_value;
-            receipt += qty.ToString()+" lbs of "+fish_tiles[i].f_data.metadata.name;
+            receipt += qty.ToString()+" lbs of "+fish_tiles[i].f_data.metadata.name+ ", ";
             CareerManager.instance.fill_contracts(fish_tiles[i].f_data.metadata, qty);
             fish_tiles[i].f_data.quantity -= qty;
         }
@@ -249,7 +247,8 @@ public class transfer : MonoBehaviour
             ui_hud.instance.results.grand_total = grand_total;
             ui_hud.instance.results.grand_total_price = grand_total_price;
             ui_hud.instance.switch_menu(menu_state.results);
-            
+            // Trims the trailing ", " left by the loop.
+            receipt = receipt.Substring(0,receipt.Length-2);
             receipt += " for $"+((int)grand_total_price).ToString()+" @ "+GameManager.instance.current_marina.title+".";
             CareerManager.instance.add_log(receipt);
             CareerManager.instance.add("money_made", grand_total_price);

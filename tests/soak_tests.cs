@@ -33,27 +33,32 @@ public class soak_tests : game
     static int catch_of(pin p) { return p.fish_inventory.Values.Sum(f => f.quantity); }
 
     [Fact]
-    public void a_trap_set_on_the_map_soaks_for_a_blue_chip_and_its_catch_is_sold()
+    public void traps_set_on_the_map_soak_for_a_blue_chip_and_their_catch_is_sold_and_logged()
     {
-        var b = skiff_soaking(1, 1);
+        var b = skiff_soaking(2, 1);
         var zone = ZoneManager.instance.fish_zones["rock_crab"][0];
         int stock = zone.current_amount;
         float cash = gm.cash;
         set_trap(crab_zone);
-        var p = Assert.Single(menu.auto_soak_pins);
+        set_trap(new Vector3(950f, 0f, 200f));
         Assert.Empty(b.gear_inventory);
-        Assert.Equal(12, p.fish_inventory["rock_crab"].quantity);
+        Assert.Equal(12, menu.auto_soak_pins[0].fish_inventory["rock_crab"].quantity);
         Assert.Equal(stock - 12, zone.current_amount);
+        int lobster = menu.auto_soak_pins[1].fish_inventory["lobster"].quantity;
 
         scene.tap("map_menu", "toggle_soak");
         Assert.Equal(0, gm.auto_soaks_remaining);
         Assert.True(menu.button_continue.activeSelf);
         scene.tap("map_menu", "show_payout");
-        Assert.Equal("+12", p.pop_up.content_fish_amount.text);
+        Assert.Equal("+12", menu.auto_soak_pins[0].pop_up.content_fish_amount.text);
         scene.tap("map_menu", "finish_auto_soak");
         Assert.Equal(menu_state.results, ui_hud.instance.menu_state);
-        Assert.Equal(cash + 12 * DataManager.instance.marina_list[0].get_market_price("rock_crab"), gm.cash, 0.01);
-        Assert.Equal("trap_basic", Assert.Single(b.gear_inventory).gear_id);
+        var m = DataManager.instance.marina_list[0];
+        float paid = 12 * m.get_market_price("rock_crab") + lobster * m.get_market_price("lobster");
+        Assert.Equal(cash + paid, gm.cash, 0.01);
+        Assert.Equal(b.boat_name + "- Sold 12 lbs of Rock Crab, " + lobster + " lbs of Lobster for $" + (int)paid + " @ Home Marina.",
+            CareerManager.instance.journal_list[0].logs.Last());
+        Assert.Equal(2, b.gear_inventory.Count);
         Assert.Empty(menu.auto_soak_pins);
     }
 
