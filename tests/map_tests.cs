@@ -108,18 +108,24 @@ public class map_tests : game
     }
 
     [Fact]
-    public void a_waypoint_is_placed_where_the_map_is_tapped_and_kept()
+    public void a_waypoint_is_placed_where_the_map_is_tapped_tracked_at_sea_within_4000_and_kept()
     {
+        trawler_at_sea();
         scene.tap("ui_hud", "switch_menu", "map");
+        for (int i = 0; i < 10; i++) scene.tap("map_menu", "toggle_minus");
+        EngineHost.run_seconds(2f);
         scene.tap("map_menu", "toggle_gps");
         Assert.True(menu.button_waypoint.activeSelf);
-        scene.tap("map_menu", "place_waypoint", at(new Vector3(300f, 0f, -200f)));
+        scene.tap("map_menu", "place_waypoint", at(new Vector3(0f, 0f, -5000f)));
         Assert.False(menu.button_waypoint.activeSelf);
         var w = menu.waypoints[0];
-        Assert.Equal(new Vector3(300f, 0f, -200f), w.transform.position, new close(1f));
+        Assert.Equal(new Vector3(0f, 0f, -5000f), w.transform.position, new close(1f));
         Assert.Equal(Color.red, w.pin.pop_up.waypoint_icon.color);
+        scene.tap("ui_hud", "back");
+        Assert.True(w.tracking);
+        Assert.Equal(new Vector3(0f, 0f, -4000f), w.transform.position, new close(1f));
         restart();
-        Assert.Equal(new Vector3(300f, 0f, -200f), menu.waypoints[0].transform.position, new close(1f));
+        Assert.Equal(new Vector3(0f, 0f, -5000f), menu.waypoints[0].transform.position, new close(1f));
         Assert.Equal(Color.red, menu.waypoints[0].color);
     }
 
@@ -163,6 +169,8 @@ public class map_tests : game
         Assert.True(b.current_hull_health < 1f);
         Assert.Equal(menu_state.boat, ui_hud.instance.menu_state);
         Assert.Empty(menu.quick_travel_pins);
+        scene.tap("ui_hud", "switch_menu", "map");
+        Assert.Equal(b.transform.position, gm.map.target_position, new close(1f));
     }
 
     [Fact]
