@@ -100,7 +100,7 @@ public static class content
     // J19-J21: the overhead camera looks down on the map's cursor and the map camera follows it; a water plane under the
     // map and an island in the world answer the map's taps; pins sit on a layer only the map and minimap cameras draw;
     // each marina has a marker pin, and a locked port waits to be unlocked; the zones lie on a layer of their own.
-    // The labels toggle shows region names; a super soak takes two hours.
+    // The labels toggle shows region names; gear soaked three hours past its soak time is super soaked.
     // The map's drag pin and travel buttons, the minimap and the GPS overlay start hidden; a pop-up has no line of its own.
     static void add_map(GameManager gm, ui_hud hud)
     {
@@ -125,7 +125,7 @@ public static class content
         menu.trap_toggle_label.text = "SHOW ALL TRAPS";
         menu.button_labels.isOn = true;
         menu.button_labels.onValueChanged.AddListener(menu.toggle_labels);
-        gm.super_soak_time = 120f;
+        gm.super_soak_time = 180f;
         (menu.waypoint_A, menu.waypoint_B, menu.waypoint_C, menu.waypoint_D, menu.waypoint_E) = (Color.red, Color.yellow, Color.green, Color.cyan, Color.magenta);
         menu.button_travel_here.gameObject.SetActive(false);
         menu.button_place_drag_pin.SetActive(false);
@@ -147,12 +147,7 @@ public static class content
         }
         var om = find<ObjectManager>();
         om.boat_marker.GetComponent<pin>().type = pin_type.boat;
-        // A pop-up takes a line from the line pool only when its pin is the end of a pair.
-        foreach (var pop in new[] { om.pop_up_pin, om.pop_up_pin_bottom }.Select(o => o.GetComponent<pop_up_pin>()))
-        {
-            Object.DestroyImmediate(pop.content_pin_line.gameObject);
-            pop.content_pin_line = null;
-        }
+        om.pop_up_pin.GetComponent<pop_up_pin>().content_pin_line = om.pop_up_pin_bottom.GetComponent<pop_up_pin>().content_pin_line = null;
         var region = gm.discovery.transform.Find("region_north").gameObject;
         foreach (var go in new[] { om.pin.gameObject, om.boat_marker.gameObject, gm.chest, region }.Concat(data.marina_list.Concat(data.port_list).Select(m => m.marker)))
         {
