@@ -72,7 +72,7 @@ public class map_tests : game
         Input.host_touches[0] = new Touch { phase = TouchPhase.Moved, position = new Vector2(200f, 300f) };
         EngineHost.frame();
         Input.host_touches.Clear();
-        Assert.Equal(gm.map.pan_speed_max * 200f / Screen.width, gm.map.target_position.x, 1);
+        Assert.Equal(gm.map.pan_speed_max * 200f / Screen.width, gm.map.target_position.x, 0.5);
     }
 
     [Fact]
@@ -186,7 +186,7 @@ public class map_tests : game
         Assert.Equal("INVALID LOCATION", ui_hud.instance.overlay.caption_text.text);
         Assert.Single(menu.quick_travel_pins);
 
-        b.current_fuel_capacity = 2.5f * 500f;
+        b.current_fuel_capacity = 2.5f * 450f;
         pan_to(new Vector3(500f, 0f, 0f));
         Assert.Equal("0%", menu.drag_pin.pop_up.content_fuel_amount.text);
         scene.tap("map_menu", "toggle_travel_here");

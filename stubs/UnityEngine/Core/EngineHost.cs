@@ -26,7 +26,7 @@ namespace UnityEngine
             loading = false;
             foreach (var go in roots.ToArray()) if (go.activeInHierarchy) activation_changed(go, true);
         }
-        /// Removes every object, coroutine and pending call, and sets the clock back to zero.
+        /// Removes every object, coroutine and pending call, sets the clock back to zero and the screen to the device's resolution.
         public static void reset()
         {
             foreach (var go in roots.ToArray()) mark_destroyed(go);
@@ -35,6 +35,7 @@ namespace UnityEngine
             roots.Clear(); coroutines.Clear(); invokes.Clear(); pending_destroys.Clear(); seen.Clear();
             Time.time = Time.unscaledTime = Time.fixedTime = Time.realtimeSinceStartup = 0f;
             Time.frameCount = 0; Time.timeScale = 1f; fixed_accumulator = 0f;
+            Screen.SetResolution(1920, 1080, true);
         }
         static float fixed_accumulator;
         public static int running_coroutines() { return coroutines.Count(c => !c.m_done && c.m_owner); }
