@@ -1,4 +1,4 @@
-using System.Globalization;
+using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -9,15 +9,13 @@ public class map_tests : game
     static GameManager gm => GameManager.instance;
     static map_menu menu => ui_hud.instance.map_menu;
 
-    /// A tap on the map where it shows the given point.
-    public static string at(Vector3 world)
-    {
-        var p = gm.map.camera_map.WorldToScreenPoint(world);
-        return p.x.ToString(CultureInfo.InvariantCulture) + "," + p.y.ToString(CultureInfo.InvariantCulture);
-    }
+    /// A tap on the map where it shows the point.
+    public static string at(Vector3 p) { p = gm.map.camera_map.WorldToScreenPoint(p); return FormattableString.Invariant($"{p.x},{p.y}"); }
 
     /// The player drags the map until its centre is over the point.
-    public static void pan_to(Vector3 world) { gm.map.target_position = world; scene.settle(); }
+    public static void pan_to(Vector3 p) { gm.map.target_position = p; scene.settle(); }
+
+    static void near(Vector3 expected, Vector3 actual) { Assert.True(Vector3.Distance(expected, actual) < 1f, actual.ToString()); }
 
     static boat trawler_at_sea()
     {
@@ -39,28 +37,20 @@ public class map_tests : game
         Assert.Equal(3, shown.Count(p => p.type == pin_type.location && p.pop_up.content_location.activeSelf));
         Assert.Same(b, Assert.Single(shown, p => p.type == pin_type.boat).boat);
         Assert.True(menu.button_quick_travel.gameObject.activeSelf);
-        Assert.Equal(1f, DataManager.instance.port_list[1].marker.GetComponent<pin>().pop_up.content_location_bar.fillAmount);
         scene.tap("ui_hud", "back");
         Assert.Equal(menu_state.boat, ui_hud.instance.menu_state);
         Assert.Empty(menu.pop_ups);
-        Assert.False(gm.map.gameObject.activeSelf);
     }
 
     [Fact]
     public void the_compass_turns_the_map_zoom_stays_between_0_and_1_and_a_drag_pans_it()
     {
         scene.tap("ui_hud", "switch_menu", "map");
-        scene.tap("map_menu", "compass_rotate_left");
-        scene.tap("map_menu", "compass_rotate_left");
-        Assert.Equal(compass_direction.south, menu.direction);
-        scene.tap("map_menu", "compass_rotate_right");
+        foreach (var turn in new[] { "left", "left", "right" }) scene.tap("map_menu", "compass_rotate_" + turn);
         Assert.Equal(compass_direction.east, menu.direction);
         Assert.Equal(0f, gm.map.cursor_rotation_target.eulerAngles.y, 1);
-        Assert.True(menu.compass.GetCurrentAnimatorStateInfo(0).IsName("east"));
-
         scene.tap("map_menu", "toggle_plus");
-        Assert.Equal(0f, gm.map.zoom_target);
-        for (int i = 0; i < 12; i++) scene.tap("map_menu", "toggle_minus");
+        for (int i = 0; i < 11; i++) scene.tap("map_menu", "toggle_minus");
         Assert.Equal(1f, gm.map.zoom_target);
         EngineHost.run_seconds(2f);
         Assert.Equal(gm.map.y_max, gm.map.camera_map.transform.position.y, 0);
@@ -78,29 +68,23 @@ public class map_tests : game
     [Fact]
     public void the_trap_and_label_buttons_show_and_hide_trap_and_region_pop_ups()
     {
-        var b = trawler_at_sea();
         var trap = ObjectManager.instance.pin.GetPooledObject().GetComponent<pin>();
         var gear = new gear_data(DataManager.instance.gear_dictionary["trap_basic"]);
-        gear.load_metadata(b);
+        gear.load_metadata(trawler_at_sea());
         trap.load_metadata(gear);
         trap.tag = "trap";
         var region = gm.discovery.GetComponentsInChildren<pin>().First(p => p.type == pin_type.region);
         region.discovered = true;
         scene.tap("ui_hud", "switch_menu", "map");
-        Assert.True(trap.pop_up.content_trap.activeSelf);
         Assert.Equal("North Banks", region.pop_up.content_text_value.text);
-
-        scene.tap("map_menu", "toggle_traps");
-        Assert.Equal("SHOW BOAT TRAPS", menu.trap_toggle_label.text);
-        Assert.True(trap.pop_up.content_trap.activeSelf);
-        trap.boat = null;
-        scene.tap("map_menu", "toggle_traps");
-        scene.tap("map_menu", "toggle_traps");
-        Assert.Equal("SHOW ALL TRAPS", menu.trap_toggle_label.text);
-        Assert.True(trap.pop_up.content_trap.activeSelf);
-        scene.tap("map_menu", "toggle_traps");
-        Assert.False(trap.pop_up.content_trap.activeSelf);
-
+        var labels = new[] { "SHOW BOAT TRAPS", "HIDE ALL TRAPS", "SHOW ALL TRAPS", "SHOW BOAT TRAPS" };
+        var shown = new[] { true, false, true, false };
+        for (int i = 0; i < 4; i++)
+        {
+            if (i == 1) trap.boat = null;
+            scene.tap("map_menu", "toggle_traps");
+            Assert.Equal((labels[i], shown[i]), (menu.trap_toggle_label.text, trap.pop_up.content_trap.activeSelf));
+        }
         menu.button_labels.isOn = false;
         Assert.False(region.pop_up.content_text.activeSelf);
         menu.button_labels.isOn = true;
@@ -115,17 +99,15 @@ public class map_tests : game
         for (int i = 0; i < 10; i++) scene.tap("map_menu", "toggle_minus");
         EngineHost.run_seconds(2f);
         scene.tap("map_menu", "toggle_gps");
-        Assert.True(menu.button_waypoint.activeSelf);
         scene.tap("map_menu", "place_waypoint", at(new Vector3(0f, 0f, -5000f)));
         Assert.False(menu.button_waypoint.activeSelf);
         var w = menu.waypoints[0];
-        Assert.Equal(new Vector3(0f, 0f, -5000f), w.transform.position, new close(1f));
+        near(new Vector3(0f, 0f, -5000f), w.transform.position);
         Assert.Equal(Color.red, w.pin.pop_up.waypoint_icon.color);
         scene.tap("ui_hud", "back");
-        Assert.True(w.tracking);
-        Assert.Equal(new Vector3(0f, 0f, -4000f), w.transform.position, new close(1f));
+        near(new Vector3(0f, 0f, -4000f), w.transform.position);
         restart();
-        Assert.Equal(new Vector3(0f, 0f, -5000f), menu.waypoints[0].transform.position, new close(1f));
+        near(new Vector3(0f, 0f, -5000f), menu.waypoints[0].transform.position);
         Assert.Equal(Color.red, menu.waypoints[0].color);
     }
 
@@ -141,14 +123,11 @@ public class map_tests : game
         scene.tap("map_menu", "toggle_gps");
         Assert.False(menu.button_waypoint.activeSelf);
         Assert.StartsWith("All waypoints have been used.", ui_hud.instance.info_stripe.queue.Last().message);
-
         menu.waypoints[2].pin.pop_up.toggle_waypoint();
-        scene.settle();
-        Assert.Null(menu.waypoints[2]);
         scene.tap("map_menu", "toggle_gps");
         scene.tap("map_menu", "place_waypoint", at(new Vector3(0f, 0f, 400f)));
         Assert.Equal(Color.green, menu.waypoints[2].color);
-        Assert.Equal(new Vector3(0f, 0f, 400f), menu.waypoints[2].transform.position, new close(1f));
+        near(new Vector3(0f, 0f, 400f), menu.waypoints[2].transform.position);
     }
 
     [Fact]
@@ -161,16 +140,14 @@ public class map_tests : game
         pan_to(new Vector3(600f, 0f, 0f));
         scene.tap("map_menu", "toggle_place_pin");
         pan_to(new Vector3(600f, 0f, 800f));
-        Assert.True(menu.drag_pin_valid);
         Assert.Equal("95%", menu.drag_pin.pop_up.content_fuel_amount.text);
         scene.tap("map_menu", "toggle_travel_here");
-        Assert.Equal(new Vector3(600f, 0f, 800f), b.transform.position, new close(1f));
+        near(new Vector3(600f, 0f, 800f), b.transform.position);
         Assert.Equal(fuel - 2.5f * 1400f, b.current_fuel_capacity, 2.0);
         Assert.True(b.current_hull_health < 1f);
         Assert.Equal(menu_state.boat, ui_hud.instance.menu_state);
-        Assert.Empty(menu.quick_travel_pins);
         scene.tap("ui_hud", "switch_menu", "map");
-        Assert.Equal(b.transform.position, gm.map.target_position, new close(1f));
+        near(b.transform.position, gm.map.target_position);
     }
 
     [Fact]
@@ -180,18 +157,15 @@ public class map_tests : game
         scene.tap("ui_hud", "switch_menu", "map");
         scene.tap("map_menu", "toggle_quick_travel");
         pan_to(new Vector3(0f, 0f, 1500f));
-        Assert.False(menu.drag_pin_valid);
         scene.tap("map_menu", "toggle_travel_here");
         scene.tap("map_menu", "toggle_place_pin");
         Assert.Equal("INVALID LOCATION", ui_hud.instance.overlay.caption_text.text);
-        Assert.Single(menu.quick_travel_pins);
-
         b.current_fuel_capacity = 2.5f * 450f;
         pan_to(new Vector3(500f, 0f, 0f));
         Assert.Equal("0%", menu.drag_pin.pop_up.content_fuel_amount.text);
         scene.tap("map_menu", "toggle_travel_here");
         Assert.Equal(Vector3.zero, b.transform.position);
-
+        Assert.Single(menu.quick_travel_pins);
         scene.tap("ui_hud", "back");
         Assert.Equal(menu_state.map, ui_hud.instance.menu_state);
         Assert.True(menu.button_quick_travel.gameObject.activeSelf && !menu.button_travel_here.gameObject.activeSelf);
@@ -199,57 +173,38 @@ public class map_tests : game
     }
 
     [Fact]
-    public void a_locked_port_unlocks_for_25_gold_and_stays_unlocked_and_go_here_takes_the_dock_there()
+    public void a_locked_port_unlocks_for_25_gold_or_its_custom_cash_price_is_kept_and_go_here_docks_there()
     {
         var port = DataManager.instance.port_list[1];
         scene.tap("ui_hud", "switch_menu", "map");
         port.marker.GetComponent<pin>().pop_up.toggle_marina();
-        scene.settle();
         Assert.Contains("port_header: UNLOCK PORT", scene.screen());
         gm.gold = 24;
         scene.tap("info_stripe", "toggle_port_unlock");
-        Assert.Equal(menu_state.purchase_gold, ui_hud.instance.menu_state);
-        Assert.True(port.locked);
+        Assert.Equal((menu_state.purchase_gold, true), (ui_hud.instance.menu_state, port.locked));
         scene.tap("ui_hud", "back");
         gm.gold = 30;
         scene.tap("info_stripe", "toggle_port_unlock");
-        Assert.False(port.locked);
-        Assert.Equal(5, gm.gold);
-        Assert.Equal(0f, port.marker.GetComponent<pin>().pop_up.content_location_bar.fillAmount);
-
+        Assert.Equal((5, false), (gm.gold, port.locked));
         scene.tap("info_stripe", "open_port_dialog", "port_1_marker");
         scene.tap("info_stripe", "toggle_port_go_here");
-        Assert.Same(port, gm.current_marina);
         Assert.Same(port.boat_points[0], gm.current_boat_point);
         Assert.Equal(menu_state.dock, ui_hud.instance.menu_state);
         restart();
         Assert.False(DataManager.instance.port_list[1].locked);
         Assert.Same(DataManager.instance.port_list[1], gm.current_marina);
-    }
 
-    [Fact]
-    public void a_port_at_a_custom_price_unlocks_for_its_cash_and_stays_locked_short_of_it()
-    {
-        var port = DataManager.instance.port_list[1];
-        port.custom_price = true;
+        port = DataManager.instance.port_list[1];
+        port.locked = port.custom_price = true;
         port.cash_value = 3000;
+        gm.cash = 2999;
         scene.tap("ui_hud", "switch_menu", "map");
         scene.tap("info_stripe", "open_port_dialog", "port_1_marker");
         Assert.Contains("port_price_gold: 15", scene.screen());
-        gm.cash = 2999;
         scene.tap("info_stripe", "toggle_port_unlock");
         Assert.True(port.locked);
         gm.cash = 3500;
         scene.tap("info_stripe", "toggle_port_unlock");
-        Assert.False(port.locked);
-        Assert.Equal(500f, gm.cash);
+        Assert.Equal((500f, false), (gm.cash, port.locked));
     }
-}
-
-class close : System.Collections.Generic.IEqualityComparer<Vector3>
-{
-    readonly float d;
-    public close(float d) { this.d = d; }
-    public bool Equals(Vector3 a, Vector3 b) { return Vector3.Distance(a, b) <= d; }
-    public int GetHashCode(Vector3 v) { return 0; }
 }

@@ -47,8 +47,7 @@ public class soak_tests : game
         int lobster = menu.auto_soak_pins[1].fish_inventory["lobster"].quantity;
 
         scene.tap("map_menu", "toggle_soak");
-        Assert.Equal(0, gm.auto_soaks_remaining);
-        Assert.True(menu.button_continue.activeSelf);
+        Assert.Equal((0, true), (gm.auto_soaks_remaining, menu.button_continue.activeSelf));
         scene.tap("map_menu", "show_payout");
         Assert.Equal("+12", menu.auto_soak_pins[0].pop_up.content_fish_amount.text);
         scene.tap("map_menu", "finish_auto_soak");
@@ -58,8 +57,7 @@ public class soak_tests : game
         Assert.Equal(cash + paid, gm.cash, 0.01);
         Assert.Equal(b.boat_name + "- Sold 12 lbs of Rock Crab, " + lobster + " lbs of Lobster for $" + (int)paid + " @ Home Marina.",
             CareerManager.instance.journal_list[0].logs.Last());
-        Assert.Equal(2, b.gear_inventory.Count);
-        Assert.Empty(menu.auto_soak_pins);
+        Assert.Equal((2, 0), (b.gear_inventory.Count, menu.auto_soak_pins.Count));
     }
 
     [Fact]
@@ -69,8 +67,7 @@ public class soak_tests : game
         set_trap(crab_zone);
         set_trap(crab_zone + new Vector3(20f, 0f, 0f));
         scene.tap("map_menu", "toggle_soak");
-        Assert.True(ui_hud.instance.info_stripe.super_soak.activeSelf);
-        Assert.Equal(3, gm.auto_soaks_remaining);
+        Assert.Equal((true, 3), (ui_hud.instance.info_stripe.super_soak.activeSelf, gm.auto_soaks_remaining));
         scene.tap("info_stripe", "toggle_super_soak_yes");
         Assert.Equal(1, gm.auto_soaks_remaining);
         scene.tap("map_menu", "show_payout");
@@ -87,9 +84,7 @@ public class soak_tests : game
         Assert.Equal("Invalid location", ui_hud.instance.overlay.caption_text.text);
         set_trap(new Vector3(0f, 0f, -5200f));
         Assert.Equal("Out of range", ui_hud.instance.overlay.caption_text.text);
-        Assert.Empty(menu.auto_soak_pins);
-        Assert.Single(b.gear_inventory);
-        Assert.Equal(1, gm.auto_soaks_remaining);
+        Assert.Equal((0, 1, 1), (menu.auto_soak_pins.Count, b.gear_inventory.Count, gm.auto_soaks_remaining));
     }
 
     [Fact]
@@ -114,8 +109,7 @@ public class soak_tests : game
         var p = Assert.Single(menu.auto_soak_pins);
         Assert.True(catch_of(p) > 0);
         Assert.Equal(catch_of(p), catch_of(p.child));
-        Assert.Empty(b.gear_inventory);
-        Assert.True(menu.button_soak.gameObject.activeSelf);
+        Assert.Equal((0, true), (b.gear_inventory.Count, menu.button_soak.gameObject.activeSelf));
     }
 
     [Fact]
@@ -125,15 +119,11 @@ public class soak_tests : game
         set_trap(crab_zone);
         set_trap(crab_zone);
         menu.auto_soak_pins[0].pop_up.toggle_auto_soak();
-        scene.settle();
-        Assert.Single(menu.auto_soak_pins);
-        Assert.Single(b.gear_inventory);
+        Assert.Equal((1, 1), (menu.auto_soak_pins.Count, b.gear_inventory.Count));
         scene.tap("ui_hud", "back");
         Assert.True(ui_hud.instance.info_stripe.cancel_soak.activeSelf);
         scene.tap("info_stripe", "toggle_cancel_soak_yes");
         Assert.Equal(menu_state.dock, ui_hud.instance.menu_state);
-        Assert.Empty(menu.auto_soak_pins);
-        Assert.Equal(2, b.gear_inventory.Count);
-        Assert.Equal(1, gm.auto_soaks_remaining);
+        Assert.Equal((0, 2, 1), (menu.auto_soak_pins.Count, b.gear_inventory.Count, gm.auto_soaks_remaining));
     }
 }
