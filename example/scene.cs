@@ -69,14 +69,21 @@ public static class scene
         var all = UnityEngine.Object.FindObjectsOfType(type, true).Cast<Component>().ToList();
         var target = all.FirstOrDefault(c => c.gameObject.activeInHierarchy) ?? all.FirstOrDefault() ?? throw new ArgumentException("no " + type_name + " in the scene");
         var candidates = type.GetMethods(BindingFlags.Public | BindingFlags.Instance).Where(m => m.Name == method).ToList();
-        int given = argument == null ? 0 : 1;
-        Func<MethodInfo, bool> takes = x => x.GetParameters().Length >= given && x.GetParameters().Count(p => !p.IsOptional) <= given;
-        var m = candidates.FirstOrDefault(takes);
-        // A method that needs several arguments takes them separated by spaces.
-        var words = m == null && argument != null ? argument.Split(' ') : new[] { argument };
-        if (m == null && (given = words.Length) > 1) m = candidates.FirstOrDefault(takes);
-        if (m == null) throw new ArgumentException(type_name + " has no public method " + method + " taking " + given + " argument(s)");
-        var args = m.GetParameters().Select((p, i) => i < given ? convert(words[i], p.ParameterType) : p.DefaultValue).ToArray();
+        MethodInfo m = null;
+        object[] args = null;
+        // Of the overloads taking that many arguments, the first the argument converts to; a method that needs
+        // several arguments takes them separated by spaces.
+        var tries = argument == null ? new[] { new string[0] } : argument.Contains(' ') ? new[] { new[] { argument }, argument.Split(' ') } : new[] { new[] { argument } };
+        foreach (var words in tries)
+        {
+            foreach (var x in candidates.Where(x => x.GetParameters().Length >= words.Length && x.GetParameters().Count(p => !p.IsOptional) <= words.Length))
+            {
+                try { args = x.GetParameters().Select((p, i) => i < words.Length ? convert(words[i], p.ParameterType) : p.DefaultValue).ToArray(); m = x; break; }
+                catch (Exception e) when (e is FormatException || e is InvalidCastException || e is ArgumentException || e is IndexOutOfRangeException) { }
+            }
+            if (m != null) break;
+        }
+        if (m == null) throw new ArgumentException(type_name + " has no public method " + method + " taking " + (argument == null ? "no argument" : "the argument " + argument));
         object result;
         try { result = m.Invoke(target, args); }
         catch (TargetInvocationException e) { Debug.LogException(e.InnerException); result = null; }
@@ -92,11 +99,17 @@ public static class scene
         if (typeof(UnityEngine.EventSystems.BaseEventData).IsAssignableFrom(t))
         {
             var xy = value.Split(',').Select(v => float.Parse(v, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
-            return new UnityEngine.EventSystems.PointerEventData(null) { position = new Vector2(xy[0], xy[1]) };
+            return new UnityEngine.EventSystems.PointerEventData(null) { position = new Vector2(xy[0], xy[1]), pressPosition = new Vector2(xy[0], xy[1]) };
         }
         if (t == typeof(string)) return value;
         if (t == typeof(Color)) { var c = value.Split(',').Select(x => float.Parse(x, System.Globalization.CultureInfo.InvariantCulture)).ToArray(); return new Color(c[0], c[1], c[2], c.Length > 3 ? c[3] : 1f); }
         if (t == typeof(Vector2)) { var v = value.Split(',').Select(x => float.Parse(x, System.Globalization.CultureInfo.InvariantCulture)).ToArray(); return new Vector2(v[0], v[1]); }
+        // An object the button is wired to: the scene's object of that name (an active one first), or a data asset of that name.
+        if (typeof(UnityEngine.Object).IsAssignableFrom(t))
+            return UnityEngine.Object.FindObjectsOfType(t, true).Where(o => o.name == value)
+                    .OrderBy(o => !(o is Component c ? c.gameObject : o as GameObject)?.activeInHierarchy ?? false).FirstOrDefault()
+                ?? System.IO.Directory.GetDirectories(Resources.root).Select(d => Resources.Load(System.IO.Path.GetFileName(d) + "/" + value, t)).FirstOrDefault(o => o != null)
+                ?? throw new ArgumentException("no " + t.Name + " named " + value);
         return Convert.ChangeType(value, t, System.Globalization.CultureInfo.InvariantCulture);
     }
 
