@@ -10,6 +10,7 @@ public static class content
 
     public static void add(GameManager gm)
     {
+        var hud = find<ui_hud>();
         var data = find<DataManager>();
         data.marina_list = new[] { add_marina("marina_0", false, gm) };
         data.port_list = new[] { add_marina("port_0", true, gm) };
@@ -27,27 +28,26 @@ public static class content
         find<CareerManager>().base_metrics = new[] { "marina_count", "money_made", "total_boat_count", "total_chest_count", "total_contract_count",
             "total_crustacean_count", "total_fish_count", "total_shellfish_count", "total_trophy_count" };
 
-        add_materials(find<ui_hud>());
+        add_materials(hud);
         add_pools();
         add_fishing();
-        add_dock_mods(gm, find<ui_hud>());
+        add_dock_mods(gm, hud);
         gm.current_fishing_profile.isEmpty = true;
-        add_rod_fishing(gm, find<ui_hud>());
-        find<ui_hud>().gameplay_menu_state = menu_state.dock;
-        find<ui_hud>().main_menu.home.tips = new[] { "Traps fill from the fish zone under them.", "Sell your catch at a marina to fill contracts." };
-        find<ui_hud>().map_menu.waypoints = new waypoint[5];
+        add_rod_fishing(gm, hud);
+        hud.gameplay_menu_state = menu_state.dock;
+        hud.main_menu.home.tips = new[] { "Traps fill from the fish zone under them.", "Sell your catch at a marina to fill contracts." };
+        hud.map_menu.waypoints = new waypoint[5];
 
         gm.rig_camera.vcam_follow.AddCinemachineComponent<Cinemachine.CinemachineTransposer>();
         gm.map.vcam_overhead.AddCinemachineComponent<Cinemachine.CinemachineTransposer>();
-        find<ui_hud>().aquarium.vcam_fish.AddCinemachineComponent<Cinemachine.CinemachineFramingTransposer>();
+        hud.aquarium.vcam_fish.AddCinemachineComponent<Cinemachine.CinemachineFramingTransposer>();
 
         var detector = gm.time_hack_detector;
         detector.errorEvent.AddListener(gm.timer_warning);
         detector.detectionEvent.AddListener(gm.timer_cheat);
-        add_career(gm, find<ui_hud>());
+        add_career(gm, hud);
 
         // Screens start switched off; the HUD switches on the one the game asks for.
-        var hud = find<ui_hud>();
         foreach (var screen in new Component[] { hud.shop, hud.transfer, hud.screenshot, hud.tools, hud.boat_controls, hud.dock, hud.map_menu, hud.results,
             hud.tacklebox, hud.main_menu, hud.purchase, hud.fishing_controls, hud.aquarium, hud.help_menu, hud.dinghy_menu, hud.minigame_menu, hud.drone_controls, hud.info_stripe,
             gm.map, gm.loot_scene, gm.drone_controller })
@@ -103,17 +103,15 @@ public static class content
 
         var bc = hud.boat_controls;
         var t = hud.tools;
-        var panels = new (Component part, GameObject panel)[] {
-            (bc.gear_button, bc.gear), (bc.gear_icon, bc.gear), (bc.gear_guage, bc.gear), (bc.gear_title, bc.gear), (bc.gear_health, bc.gear),
-            (bc.line_remaining, bc.drop_line), (bc.inventory_content, bc.inventory), (t.icon, t.gear_window), (t.stars, t.gear_window),
-            (t.title, t.gear_window), (t.value, t.gear_window), (t.button_depth, t.gear_window), (t.button_bait, t.gear_window),
-            (t.depth, t.button_depth.gameObject), (t.bait, t.button_bait.gameObject), (t.bait_cost, t.button_bait.gameObject),
-            (hud.info_stripe.tow_cash_value, hud.info_stripe.tow), (hud.info_stripe.tow_blue_chip_value, hud.info_stripe.tow),
-            (hud.info_stripe.radio_menu_contracts_slots, hud.info_stripe.radio_menu), (hud.info_stripe.radio_menu_timemachine_blue_chip_value, hud.info_stripe.radio_menu) };
-        foreach (var (part, panel) in panels) part.transform.SetParent(panel.transform, false);
-        foreach (var go in new[] { bc.gear_button_check, bc.gear_button_retrieve, bc.gear_retrieve_prompt, bc.gear_super_soaked })
-            go.transform.SetParent(bc.gear.transform, false);
-        foreach (var go in new[] { t.arrow_left, t.arrow_right }) go.transform.SetParent(t.gear_window.transform, false);
+        under(bc.gear, bc.gear_button, bc.gear_icon, bc.gear_guage, bc.gear_title, bc.gear_health,
+            bc.gear_button_check, bc.gear_button_retrieve, bc.gear_retrieve_prompt, bc.gear_super_soaked);
+        under(bc.drop_line, bc.line_remaining);
+        under(bc.inventory, bc.inventory_content);
+        under(t.gear_window, t.icon, t.stars, t.title, t.value, t.button_depth, t.button_bait, t.arrow_left, t.arrow_right);
+        under(t.button_depth, t.depth);
+        under(t.button_bait, t.bait, t.bait_cost);
+        under(hud.info_stripe.tow, hud.info_stripe.tow_cash_value, hud.info_stripe.tow_blue_chip_value);
+        under(hud.info_stripe.radio_menu, hud.info_stripe.radio_menu_contracts_slots, hud.info_stripe.radio_menu_timemachine_blue_chip_value);
         bc.gear.SetActive(false);
         System.Func<string, Animator[]> icons = row => Enumerable.Range(0, 3).Select(i => {
             var icon = new GameObject(row + "_" + i);
@@ -145,11 +143,9 @@ public static class content
     {
         foreach (var m in find<DataManager>().marina_list.Concat(find<DataManager>().port_list)) m.flag_country_id = "flag_country";
         var s = hud.info_stripe;
-        foreach (var c in new Component[] { s.contract_posting_marina, s.contract_posting_reward_cash, s.contract_posting_reward_exp, s.contract_posting_content })
-            c.transform.SetParent(s.contract_posting.transform, false);
-        foreach (var go in new[] { s.contract_posting_prompt, s.contract_posting_complete, s.contract_posting_button_decline, s.contract_posting_button_accept,
-            s.contract_posting_button_cancel_contract, s.contract_posting_button_return })
-            go.transform.SetParent(s.contract_posting.transform, false);
+        under(s.contract_posting, s.contract_posting_marina, s.contract_posting_reward_cash, s.contract_posting_reward_exp, s.contract_posting_content,
+            s.contract_posting_prompt, s.contract_posting_complete, s.contract_posting_button_decline, s.contract_posting_button_accept,
+            s.contract_posting_button_cancel_contract, s.contract_posting_button_return);
     }
 
     // Chests: a chest point at the marina, the chest
@@ -254,7 +250,7 @@ public static class content
         box.size = new Vector3(100f, 20f, 100f);
         region.AddComponent<Rigidbody>().isKinematic = true;
         // The level-up dialog's text sits in its window.
-        hud.info_stripe.level_up_text.transform.SetParent(hud.info_stripe.level_up.transform, false);
+        under(hud.info_stripe.level_up, hud.info_stripe.level_up_text);
     }
 
     static marina add_marina(string name, bool port, GameManager gm)
@@ -327,13 +323,14 @@ public static class content
         }
         data.port_list[0].transform.position = new Vector3(-1000f, 0f, 0f);
         gm.shop.transform.position = new Vector3(0f, 0f, -500f);
-        var texts = new (Component text, GameObject panel)[] {
-            (hud.boat_controls.notification_text, hud.boat_controls.notification), (hud.info_stripe.sell_dialog, hud.info_stripe.sell),
-            (hud.shop.price_cash, hud.shop.button_buy_cash), (hud.shop.price_gold, hud.shop.button_buy_gold), (hud.shop.level, hud.shop.button_unlock_level),
-            (hud.dock.pier_spot_price_cash, hud.dock.dock_boat_build_pier_spot), (hud.dock.pier_spot_price_gold, hud.dock.dock_boat_build_pier_spot),
-            (hud.dock.dock_boat_button_autosoak_cost, hud.dock.dock_boat_button_autosoak),
-            (hud.top_bar.boat_title, hud.top_bar.boat_info), (hud.top_bar.boat_class, hud.top_bar.boat_info), (hud.top_bar.boat_star, hud.top_bar.boat_info) };
-        foreach (var (text, panel) in texts) text.transform.SetParent(panel.transform, false);
+        under(hud.boat_controls.notification, hud.boat_controls.notification_text);
+        under(hud.info_stripe.sell, hud.info_stripe.sell_dialog);
+        under(hud.shop.button_buy_cash, hud.shop.price_cash);
+        under(hud.shop.button_buy_gold, hud.shop.price_gold);
+        under(hud.shop.button_unlock_level, hud.shop.level);
+        under(hud.dock.dock_boat_build_pier_spot, hud.dock.pier_spot_price_cash, hud.dock.pier_spot_price_gold);
+        under(hud.dock.dock_boat_button_autosoak, hud.dock.dock_boat_button_autosoak_cost);
+        under(hud.top_bar.boat_info, hud.top_bar.boat_title, hud.top_bar.boat_class, hud.top_bar.boat_star);
     }
 
     // J15, J16: the skiff's gear slots, stat rows, paint groups and name label; the customize bars hold their contents.
@@ -381,12 +378,16 @@ public static class content
         var c = hud.dock.customize;
         foreach (var panel in new[] { "name", "decal", "paint", "flag" })
             nest(c, (GameObject)typeof(customize).GetField(panel).GetValue(c), f => f.Name.StartsWith(panel + "_") || panel == "decal" && f.Name.StartsWith("layer_"));
-        foreach (var (child, parent) in new (Component, GameObject)[] { (u.cash, u.button_buy_cash), (u.gold, u.button_buy_gold), (u.requirement_text, u.requirement),
-            (u.guage_deterioration_rate, u.info_gear), (u.guage_max_yield, u.info_gear), (u.guage_speed, u.info_engine), (u.guage_reliability, u.info_engine),
-            (u.guage_efficiency, u.info_engine), (c.flag_bar_national_content, c.flag_bar_national), (c.flag_bar_regional_content, c.flag_bar_regional),
-            (c.flag_bar_novelty_content, c.flag_bar_novelty), (c.paint_bar_material_fabric_content, c.paint_bar_material), (c.paint_bar_material_metal_content, c.paint_bar_material),
-            (c.paint_bar_material_plastic_content, c.paint_bar_material), (c.paint_bar_material_wood_content, c.paint_bar_material) })
-            child.transform.SetParent(parent.transform, false);
+        under(u.button_buy_cash, u.cash);
+        under(u.button_buy_gold, u.gold);
+        under(u.requirement, u.requirement_text);
+        under(u.info_gear, u.guage_deterioration_rate, u.guage_max_yield);
+        under(u.info_engine, u.guage_speed, u.guage_reliability, u.guage_efficiency);
+        under(c.flag_bar_national, c.flag_bar_national_content);
+        under(c.flag_bar_regional, c.flag_bar_regional_content);
+        under(c.flag_bar_novelty, c.flag_bar_novelty_content);
+        under(c.paint_bar_material, c.paint_bar_material_fabric_content, c.paint_bar_material_metal_content, c.paint_bar_material_plastic_content,
+            c.paint_bar_material_wood_content);
     }
 
     static void nest(Component owner, GameObject panel, System.Func<System.Reflection.FieldInfo, bool> pick)
@@ -587,10 +588,10 @@ public static class content
 
         // The cast stick sits in the cast panel and the tilt stick in the reel panel.
         var fc = hud.fishing_controls;
-        fc.joystick_cast_base.transform.SetParent(fc.cast.transform, false);
-        fc.joystick_cast.transform.SetParent(fc.joystick_cast_base.transform, false);
-        fc.joystick_tilt_base.transform.SetParent(fc.reel.transform, false);
-        fc.joystick_tilt.transform.SetParent(fc.joystick_tilt_base.transform, false);
+        under(fc.cast, fc.joystick_cast_base);
+        under(fc.joystick_cast_base, fc.joystick_cast);
+        under(fc.reel, fc.joystick_tilt_base);
+        under(fc.joystick_tilt_base, fc.joystick_tilt);
         fc.rod_holder.slots_2 = new[] {
             (rod_slot)SceneBuilder.build(typeof(rod_slot), fc.rod_holder.slots_2_root.transform, "rod_slot_0"),
             (rod_slot)SceneBuilder.build(typeof(rod_slot), fc.rod_holder.slots_2_root.transform, "rod_slot_1") };

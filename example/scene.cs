@@ -51,8 +51,8 @@ public static class scene
         settle();
     }
 
-    /// Runs a second of frames, then on until no coroutine is left running but those started in the last half second, or for ten seconds
-    /// of game time at most.
+    /// Runs a second of frames, then on until no coroutine is left running but those started in the last half
+    /// second, or for ten seconds of game time at most.
     public static void settle()
     {
         for (int i = 0; i < 300; i++)

@@ -186,13 +186,9 @@ namespace UnityEngine
             var now_set = new HashSet<Renderer>(now, ReferenceEqualityComparer.Instance);
             var gone = seen.Where(r => !now_set.Contains(r)).ToList();
             seen.RemoveAll(r => !now_set.Contains(r));
-            foreach (var r in gone) if (!r.m_destroyed) message(r.m_game_object, "OnBecameInvisible");
+            foreach (var r in gone) if (!r.m_destroyed) r.m_game_object.SendMessage("OnBecameInvisible", SendMessageOptions.DontRequireReceiver);
             var seen_set = new HashSet<Renderer>(seen, ReferenceEqualityComparer.Instance);
-            foreach (var r in now) if (!seen_set.Contains(r)) { seen.Add(r); message(r.m_game_object, "OnBecameVisible"); }
-        }
-        static void message(GameObject go, string name)
-        {
-            foreach (var c in go.m_components.ToArray()) if (c is MonoBehaviour b && !b.m_destroyed) call(b, name);
+            foreach (var r in now) if (!seen_set.Contains(r)) { seen.Add(r); r.m_game_object.SendMessage("OnBecameVisible", SendMessageOptions.DontRequireReceiver); }
         }
 
         // ---- coroutines ----
