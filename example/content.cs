@@ -62,6 +62,35 @@ public static class content
         add_small_screens(gm, hud);
         add_sea(gm, hud);
         add_map(gm, hud);
+        add_clips(gm, hud);
+    }
+
+    // The clips whose events the game's methods wait for, each a second long: the strip's "open" ends in callback and its
+    // "close" in finish_message, each notice's parts inside its panel; the soak clock, hidden until a soak, ends in show_payout and hides; the fish results'
+    // "close" ends in reset_fish; the chest's "enter" ends in open_sfx.
+    static void add_clips(GameManager gm, ui_hud hud)
+    {
+        hud.info_stripe.anim = clips(hud.info_stripe.gameObject, "open: callback", "close: finish_message");
+        var s = hud.info_stripe;
+        under(s.text, s.text_message); under(s.picture, s.picture_sprite, s.picture_message); under(s.flag, s.flag_texture, s.flag_message);
+        under(s.achievement, s.achievement_stars, s.achievement_title, s.achievement_description, s.achievement_completed, s.achievement_reward_gold,
+            s.achievement_reward_cash, s.achievement_reward_exp, s.achievement_prompt);
+        gm.loot_scene.anim = clips(gm.loot_scene.gameObject, "enter: open_sfx", "open");
+        var clock = hud.overlay.clock.gameObject;
+        clock.AddComponent<ui_util>().go = clock;
+        clips(clock, "spin: show_payout, turn_off_go", "spin_long: show_payout, turn_off_go");
+        clock.SetActive(false);
+        gm.rig_fishing.fish_results_anim.gameObject.AddComponent<ui_util>();
+        clips(gm.rig_fishing.fish_results_anim.gameObject, "open", "close: reset_fish");
+    }
+
+    // Each clip as "name: event, event", its events at its end.
+    static Animator clips(GameObject go, params string[] list)
+    {
+        var anim = go.GetComponent<Animator>() ?? go.AddComponent<Animator>();
+        anim.runtimeAnimatorController = new RuntimeAnimatorController { animationClips = list.Select(c => c.Split(':')).Select(c => new AnimationClip { name = c[0],
+            events = c.Skip(1).SelectMany(f => f.Split(',')).Select(f => new AnimationEvent { time = 1f, functionName = f.Trim() }).ToArray() }).ToArray() };
+        return anim;
     }
 
     // J8-J10 at sea: the camera moves the world's origin only past 2 km, beyond this small world; gear left three hours
@@ -444,7 +473,7 @@ public static class content
         b.engine = new[] { new gear_data { gear_id = "engine_outboard", unlocked = true, equipped = true, health = 1f } };
         b.gameObject.layer = LayerMask.NameToLayer("boat");
         b.rb = b.gameObject.AddComponent<Rigidbody>();
-        b.floatingObject = b.gameObject.AddComponent<FloatingObject>();
+        (b.floatingObject = b.gameObject.AddComponent<FloatingObject>()).water = gm.water;
         b.gameObject.AddComponent<BoxCollider>().size = new Vector3(3f, 2f, 5f);
         b.pickup_sensor.gameObject.AddComponent<SphereCollider>().isTrigger = true;
         b.gameObject.SetActive(false);

@@ -52,13 +52,13 @@ public static class scene
     }
 
     /// Runs a second of frames, then on until no coroutine is left running but those started in the last half
-    /// second, or for ten seconds of game time at most.
+    /// second and no clip has an event still to fire, or for ten seconds of game time at most.
     public static void settle()
     {
         for (int i = 0; i < 300; i++)
         {
             EngineHost.frame();
-            if (i >= 30 && EngineHost.running_coroutines(15) == 0) break;
+            if (i >= 30 && EngineHost.running_coroutines(15) == 0 && !EngineHost.animating()) break;
         }
     }
 

@@ -77,16 +77,6 @@ public class level_tests : game
 // J18: career, discoveries and the journal.
 public class career_tests : game
 {
-    // The stripe's animation events: its callback as a notice opens, then finish_message as it closes.
-    static void read_notices()
-    {
-        for (int i = 0; i < 20 && ui_hud.instance.info_stripe.queue.Count > 0; i++)
-        {
-            scene.tap("info_stripe", "callback");
-            scene.tap("info_stripe", "finish_message");
-        }
-    }
-
     [Fact]
     public void an_achievement_reached_pays_its_rewards_and_shows_on_the_career_screen()
     {

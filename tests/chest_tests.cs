@@ -7,13 +7,6 @@ public class chest_tests : game
 {
     static GameManager gm => GameManager.instance;
 
-    // Each notice's reward is paid when its opening animation ends; the player's tap closes it.
-    static void read_notices()
-    {
-        var strip = ui_hud.instance.info_stripe;
-        while (strip.queue.Count > 0) { scene.tap("info_stripe", "callback"); scene.tap("info_stripe", "finish_message"); }
-    }
-
     static void open_chest()
     {
         scene.tap("loot_scene", "toggle_open_chest");

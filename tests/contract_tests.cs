@@ -12,12 +12,6 @@ public class contract_tests : game
         scene.tap("shop", "toggle_buy_gold");
     }
 
-    // The strip's close clip calls finish_message when a notice is closed; here each notice is closed in turn.
-    static void close_notices()
-    {
-        while (ui_hud.instance.info_stripe.queue.Count > 0) scene.tap("info_stripe", "finish_message");
-    }
-
     static contract order_for(string id, int total)
     {
         var c = new contract { marina = GameManager.instance.current_marina };
@@ -38,11 +32,11 @@ public class contract_tests : game
 
         scene.tap("info_stripe", "toggle_contract_accept");
         Assert.Same(offer, CareerManager.instance.contract_A);
-        close_notices();
+        read_notices();
         foreach (var o in offer.order_dictionary.Values.ToList()) CareerManager.instance.fill_contracts(o.metadata, o.total_quantity);
         Assert.True(stripe.contract_posting_complete.activeSelf);
         Assert.Null(CareerManager.instance.contract_A);
-        close_notices();
+        read_notices();
         Assert.Equal(offer.reward_cash, GameManager.instance.cash);
         Assert.True(GameManager.instance.level > 0 || GameManager.instance.exp >= offer.reward_exp);
         Assert.Equal(1, CareerManager.instance.metric_dictionary["total_contract_count"].value);

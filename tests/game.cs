@@ -14,6 +14,13 @@ public abstract class game : IDisposable
 
     protected void restart() { scene.load(save); }
 
+    // The player closes each notice in turn; its reward is paid as its opening clip ends.
+    protected static void read_notices()
+    {
+        var strip = ui_hud.instance.info_stripe;
+        for (int i = 0; i < 20 && strip.gameObject.activeSelf && strip.queue.Count > 0; i++) scene.tap("info_stripe", "toggle_stripe");
+    }
+
     protected static T screen<T>() where T : Component { return UnityEngine.Object.FindObjectOfType<T>(true); }
 
     public void Dispose()

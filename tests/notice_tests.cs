@@ -20,53 +20,49 @@ public class notice_tests : game
     public void notices_are_shown_in_order_and_pay_their_reward()
     {
         Assert.Contains("text_message: You received $0 for upgrading to the new version of iCrabbing.", scene.screen());
-        scene.tap("info_stripe", "finish_message");
+        scene.tap("info_stripe", "toggle_stripe");
         stripe.send_message(ui_hud.instance.icon_gold, "Five gold for you", pay(5));
         stripe.send_message(ui_hud.instance.flags[0].texture, "A new flag");
         stripe.send_message(CareerManager.instance.achievement_list[0]);
         Assert.Contains(scene.screen(), l => l.StartsWith("text_message: System Error"));
-        scene.tap("info_stripe", "callback");
-        scene.tap("info_stripe", "finish_message");
+        Assert.Equal(0, gm.gold);
+        scene.tap("info_stripe", "toggle_stripe");
         Assert.Contains("picture_message: Five gold for you", scene.screen());
         Assert.False(stripe.text.activeSelf);
-        Assert.Equal(0, gm.gold);
-        scene.tap("info_stripe", "callback");
         Assert.Equal(5, gm.gold);
-        scene.tap("info_stripe", "finish_message");
+        scene.tap("info_stripe", "toggle_stripe");
         Assert.Contains("flag_message: A new flag", scene.screen());
-        scene.tap("info_stripe", "finish_message");
+        scene.tap("info_stripe", "toggle_stripe");
         Assert.Contains("achievement_title: " + CareerManager.instance.achievement_list[0].title, scene.screen());
-        scene.tap("info_stripe", "finish_message");
+        scene.tap("info_stripe", "toggle_stripe");
         Assert.False(stripe.gameObject.activeSelf);
 
         stripe.send_message(ui_hud.instance.icon_gold, "Paid on finishing", pay(7), true);
-        scene.tap("info_stripe", "callback");
+        scene.settle();
         Assert.Equal(5, gm.gold);
-        scene.tap("info_stripe", "finish_message");
+        scene.tap("info_stripe", "toggle_stripe");
         Assert.Equal(12, gm.gold);
     }
 
     [Fact]
     public void a_high_rating_opens_the_store_and_a_low_one_the_support_page_each_paying_five_gold()
     {
-        while (stripe.gameObject.activeSelf) scene.tap("info_stripe", "finish_message");
+        read_notices();
         scene.tap("purchase", "toggle_center_tile");
         scene.tap("info_stripe", "toggle_star", "5");
         Assert.Equal(Color.white, stripe.rate_star_5.color);
         scene.tap("info_stripe", "toggle_send_rating");
         Assert.Equal("https://store.example/rate", Application.opened_urls.Last());
         Assert.True(gm.reward_rating_claimed);
-        scene.tap("info_stripe", "callback");
         Assert.Equal(5, gm.gold);
 
-        scene.tap("info_stripe", "finish_message");
+        scene.tap("info_stripe", "toggle_stripe");
         stripe.open_rating_dialog();
         scene.tap("info_stripe", "toggle_star", "2");
         scene.tap("info_stripe", "toggle_send_rating");
         Assert.True(stripe.message.activeSelf);
         scene.tap("info_stripe", "toggle_send_message");
         Assert.Equal("https://support.example/contact", Application.opened_urls.Last());
-        scene.tap("info_stripe", "callback");
         Assert.Equal(10, gm.gold);
     }
 

@@ -184,4 +184,17 @@ public class save_tests : game
         Assert.Equal(5, Assert.Single(b.pin_list).fish_inventory["rock_crab"].quantity);
         Assert.Equal(3, b.fish_inventory["cod"].quantity);
     }
+
+    [Fact]
+    public void an_empty_or_cut_off_user_file_starts_a_new_game_and_is_written_anew()
+    {
+        string path = Path.Combine(save, "usr.txt");
+        foreach (string text in new[] { "", File.ReadAllText(path).Substring(0, 100) })
+        {
+            File.WriteAllText(path, text);
+            restart();
+            Assert.Equal(menu_state.main_menu_home, ui_hud.instance.menu_state);
+            Assert.NotNull(JsonNode.Parse(File.ReadAllText(path))["username"]);
+        }
+    }
 }

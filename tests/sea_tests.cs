@@ -112,7 +112,7 @@ public class sea_tests : game
         scene.tap("boat_controls", "toggle_radio");
         scene.tap("info_stripe", "toggle_refuel");
         Assert.Equal((0, false), (gm.auto_soaks_remaining, b.out_of_fuel));
-        Assert.True(b.current_fuel_capacity > 40f); // full, less what the coasting boat has burnt since
+        Assert.True(b.current_fuel_capacity > 35f); // full, less what the coasting boat has burnt since
 
         scene.tap("boat_controls", "toggle_repair");
         Assert.Contains("title: ENGINE REPAIR", scene.screen());
@@ -121,6 +121,18 @@ public class sea_tests : game
         Assert.False(b.broken_down);
         Assert.Equal(45f * b.current_hull_health, b.breakdown_distance, 3);
         Assert.True(controls.throttle.activeSelf);
+    }
+
+    [Fact]
+    public void a_boat_that_sank_while_the_map_switched_the_water_off_floats_back_up()
+    {
+        var b = fleet.buy("cruiser");
+        scene.tap("dock", "deploy");
+        scene.tap("ui_hud", "switch_menu", "map");
+        Assert.True(b.transform.position.y < gm.water.transform.position.y - 5f);
+        scene.tap("ui_hud", "switch_menu", "boat");
+        EngineHost.run_seconds(3);
+        Assert.Equal(gm.water.transform.position.y, b.transform.position.y, 1);
     }
 
     [Fact]

@@ -48,7 +48,6 @@ public class soak_tests : game
 
         scene.tap("map_menu", "toggle_soak");
         Assert.Equal((0, true), (gm.auto_soaks_remaining, menu.button_continue.activeSelf));
-        scene.tap("map_menu", "show_payout");
         Assert.Equal("+12", menu.auto_soak_pins[0].pop_up.content_fish_amount.text);
         scene.tap("map_menu", "finish_auto_soak");
         Assert.Equal(menu_state.results, ui_hud.instance.menu_state);
@@ -70,7 +69,6 @@ public class soak_tests : game
         Assert.Equal((true, 3), (ui_hud.instance.info_stripe.super_soak.activeSelf, gm.auto_soaks_remaining));
         scene.tap("info_stripe", "toggle_super_soak_yes");
         Assert.Equal(1, gm.auto_soaks_remaining);
-        scene.tap("map_menu", "show_payout");
         Assert.All(menu.auto_soak_pins, p => Assert.Equal(36, catch_of(p)));
     }
 

@@ -7,13 +7,6 @@ public class store_tests : game, IDisposable
 {
     static GameManager gm => GameManager.instance;
 
-    // Each notice's reward is paid when its opening animation ends; the player's tap closes it.
-    static void read_notices()
-    {
-        var strip = ui_hud.instance.info_stripe;
-        while (strip.queue.Count > 0) { scene.tap("info_stripe", "callback"); scene.tap("info_stripe", "finish_message"); }
-    }
-
     public new void Dispose() { StoreStandIn.clear(); base.Dispose(); }
 
     [Fact]

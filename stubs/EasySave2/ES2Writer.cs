@@ -25,11 +25,14 @@ public class ES2Writer : IDisposable
         pending[tag] = new JsonObject { ["type"] = ES2File.type_name(typeof(T)), ["value"] = ES2File.to_node(value, typeof(T)) };
     }
 
-    /// <summary>Writes the buffered tags into the file: they replace tags of the same name, other tags stay.</summary>
+    /// <summary>Writes the buffered tags into the file: they replace tags of the same name, other tags stay; a file that cannot
+    /// be read is replaced whole.</summary>
     public void Save()
     {
         if (disposed) throw new ObjectDisposedException("ES2Writer");
-        JsonObject tags = File.Exists(path) ? ES2File.load(path) : new JsonObject();
+        JsonObject tags = new JsonObject();
+        try { if (File.Exists(path)) tags = ES2File.load(path); }
+        catch (Exception e) when (e is System.Text.Json.JsonException || e is InvalidDataException) { }
         foreach (KeyValuePair<string, JsonObject> e in pending) tags[e.Key] = e.Value.DeepClone();
         ES2File.save(path, tags);
     }

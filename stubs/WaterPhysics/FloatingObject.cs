@@ -19,7 +19,7 @@ public class FloatingObject : MonoBehaviour
 
     /// <summary>Each fixed step: touching when the lowest point (collider bottom, else the pivot) is at or below the surface of active water.
     /// A body on this object that is not kinematic then moves by its velocity: gravity pulls it down and its drag slows it
-    /// while out of the water; the water holds it at the surface and slows it by waterDrag.</summary>
+    /// while out of the water; the water holds it at the surface, lifts its pivot back up to the surface from below and slows it by waterDrag.</summary>
     private void FixedUpdate()
     {
         if (water == null) return;
@@ -31,9 +31,12 @@ public class FloatingObject : MonoBehaviour
         if (body == null || body.isKinematic) return;
         float dt = Time.fixedDeltaTime;
         Vector3 v = body.velocity;
+        float depth = water.transform.position.y - transform.position.y;
         if (body.useGravity && !isTouchingWater) v += Physics.gravity * dt;
+        if (isTouchingWater && depth > 0f) v.y -= Physics.gravity.y * Mathf.Min(depth, 1f) * dt;
         v /= 1f + (isTouchingWater ? waterDrag : body.drag) * dt;
         if (isTouchingWater && v.y < 0f) v.y = 0f;
+        if (isTouchingWater && v.y * dt > depth) v.y = Mathf.Max(depth, 0f) / dt;
         body.velocity = v;
         transform.position += v * dt;
     }

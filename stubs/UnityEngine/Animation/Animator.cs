@@ -1,6 +1,7 @@
-// Stand-in for the Unity engine's UnityEngine.Animator: keeps its parameters and each layer's current state.
-// There are no clips, so every state lasts one second at speed 1.
+// Stand-in for the Unity engine's UnityEngine.Animator: keeps its parameters and each layer's current state, which plays the
+// controller's clip of that name (a state with no clip lasts one second) and fires the clip's events as it passes them.
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -8,13 +9,16 @@ namespace UnityEngine
     {
         const float state_length = 1f;
 
-        class LayerState { public string name = ""; public float base_time, clock_start; }
+        class LayerState { public string name = ""; public float time, fired = -1f; public int plays; }
 
         readonly Dictionary<int, float> floats = new Dictionary<int, float>();
         readonly Dictionary<int, int> ints = new Dictionary<int, int>();
         readonly Dictionary<int, bool> bools = new Dictionary<int, bool>();
         readonly Dictionary<int, LayerState> layers = new Dictionary<int, LayerState>();
         [System.NonSerialized] float m_Speed = 1f;
+        [System.NonSerialized] bool object_off = true;
+
+        public RuntimeAnimatorController runtimeAnimatorController { get; set; }
 
         public static int StringToHash(string name)
         {
@@ -27,13 +31,44 @@ namespace UnityEngine
         }
 
         LayerState layer(int index) { if (!layers.TryGetValue(index, out var s)) layers[index] = s = new LayerState(); return s; }
-        float time_of(LayerState s) => s.base_time + (Time.time - s.clock_start) * m_Speed / state_length;
+        AnimationClip clip(string name) => runtimeAnimatorController?.animationClips?.FirstOrDefault(c => c != null && c.name == name);
+        float length_of(string name) => clip(name)?.length ?? state_length;
 
-        public float speed
+        public float speed { get => m_Speed; set => m_Speed = value; }
+
+        // Switched on with its object, it starts its first clip from 0.
+        void OnEnable()
         {
-            get => m_Speed;
-            set { foreach (var s in layers.Values) { s.base_time = time_of(s); s.clock_start = Time.time; } m_Speed = value; }
+            var first = runtimeAnimatorController?.animationClips?.FirstOrDefault();
+            if (object_off && first != null) Play(first.name, 0, 0f);
+            object_off = false;
         }
+        void OnDisable() { object_off = !gameObject.activeInHierarchy; }
+
+        // Each frame after the coroutines: each layer's clip runs on to its end, firing once each event whose time it passes
+        // on the scripts of this object; an event that plays another state or stops the animator ends the step.
+        internal void step(float dt)
+        {
+            foreach (var s in layers.Values.ToArray())
+            {
+                var c = clip(s.name);
+                s.time += dt * m_Speed;
+                if (c != null && s.time >= c.length - 1e-4f) s.time = c.length;
+                float from = s.fired;
+                s.fired = s.time;
+                if (c == null) continue;
+                int plays = s.plays;
+                foreach (var e in (c.events ?? new AnimationEvent[0]).Where(e => e.time > from && e.time <= s.time).OrderBy(e => e.time).ToArray())
+                {
+                    if (s.plays != plays || !isActiveAndEnabled) break;
+                    EngineHost.last_event_frame = Time.frameCount;
+                    gameObject.SendMessage(e.functionName, string.IsNullOrEmpty(e.stringParameter) ? null : e.stringParameter);
+                }
+            }
+        }
+
+        /// Whether a layer's clip has an event still to fire.
+        internal bool pending => isActiveAndEnabled && layers.Values.Any(s => clip(s.name)?.events?.Any(e => e.time > s.fired) == true);
 
         public void SetFloat(string name, float value) => SetFloat(StringToHash(name), value);
         public void SetFloat(int id, float value) => floats[id] = value;
@@ -59,8 +94,9 @@ namespace UnityEngine
             var s = this.layer(Mathf.Max(layer, 0));
             if (float.IsNegativeInfinity(normalizedTime) && s.name == stateName) return;
             s.name = stateName;
-            s.base_time = float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime;
-            s.clock_start = Time.time;
+            s.time = (float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime) * length_of(stateName);
+            s.fired = s.time - 1e-6f;
+            s.plays++;
         }
 
         // The fade is not blended: the new state becomes current at once.
@@ -75,7 +111,8 @@ namespace UnityEngine
         {
             var s = layer(layerIndex);
             string full = (layerIndex == 0 ? "Base Layer" : "Layer " + layerIndex) + "." + s.name;
-            return new AnimatorStateInfo(StringToHash(s.name), StringToHash(full), time_of(s), state_length, m_Speed);
+            float length = length_of(s.name);
+            return new AnimatorStateInfo(StringToHash(s.name), StringToHash(full), s.time / length, length, m_Speed);
         }
     }
 }

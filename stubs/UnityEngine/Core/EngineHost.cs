@@ -35,11 +35,15 @@ namespace UnityEngine
             Screen.reset();
             roots.Clear(); coroutines.Clear(); invokes.Clear(); pending_destroys.Clear(); seen.Clear();
             Time.time = Time.unscaledTime = Time.fixedTime = Time.realtimeSinceStartup = 0f;
-            Time.frameCount = 0; Time.timeScale = 1f; fixed_accumulator = 0f;
+            Time.frameCount = 0; Time.timeScale = 1f; fixed_accumulator = 0f; last_event_frame = int.MinValue / 2;
         }
         static float fixed_accumulator;
         /// The coroutines still running that were started more than `frames` frames ago.
         public static int running_coroutines(int frames) { return coroutines.Count(c => !c.m_done && c.m_owner && Time.frameCount - c.m_start_frame > frames); }
+        /// Whether an animator still has a clip event to fire, or fired one in the last half second.
+        public static bool animating() { return Time.frameCount - last_event_frame <= 15 || animators().Any(a => a.pending); }
+        internal static int last_event_frame = int.MinValue / 2;
+        static List<Animator> animators() { return all_objects(false).SelectMany(g => g.m_components.OfType<Animator>()).Where(a => !a.m_destroyed).ToList(); }
         public static void run_frames(int count) { for (int i = 0; i < count; i++) frame(); }
         public static void run_seconds(float seconds) { run_frames(Mathf.CeilToInt(seconds / frame_time)); }
 
@@ -80,6 +84,7 @@ namespace UnityEngine
                 if (i.owner) call(i.owner, i.method);
             }
             step_coroutines(w => w == null || w is WaitForSeconds || w is IEnumerator || w is Coroutine);
+            foreach (var a in animators()) if (a.isActiveAndEnabled) a.step(Time.deltaTime);
             foreach (var b in behaviours) if (b.m_started && b.isActiveAndEnabled) call(b, "LateUpdate");
             step_coroutines(w => w is WaitForEndOfFrame);
             foreach (var d in pending_destroys.ToArray())
