@@ -234,7 +234,7 @@ public class CareerManager : MonoBehaviour
 
         // If every candidate was discarded the method retries recursively; a marina offering
         // nothing allowed at the current tier never returns.
-        if (c.order_dictionary.Count > 0)
+        if (c.order_dictionary != null)
         {
             c.calculate_payout();
             return c;

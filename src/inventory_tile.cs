@@ -80,7 +80,6 @@ public class inventory_tile : MonoBehaviour
                     break;
             }
         }
-        button_repair.gameObject.SetActive(false);
     }
     public void toggle_modify()
     {

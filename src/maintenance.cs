@@ -127,8 +127,6 @@ public class maintenance : MonoBehaviour
       button_repair_gear.gameObject.SetActive(true);
       repair_gear_pointer.set_target(GameManager.instance.current_boat.pt_gear);
     }
-    // The gear button ends up hidden on every path, even when the branch above has just shown it.
-    button_repair_gear.gameObject.SetActive(false);
 
 
     // sale

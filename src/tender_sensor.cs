@@ -10,9 +10,10 @@ public class tender_sensor : MonoBehaviour
     /// </summary>
     public void OnTriggerEnter(Collider other)
     {
-        obj = other.GetComponent<FloatingObject>();
-        if (obj != null && obj != GameManager.instance.current_boat.floatingObject)
+        FloatingObject o = other.GetComponent<FloatingObject>();
+        if (o != null && o != GameManager.instance.current_boat.floatingObject)
         {
+            obj = o;
             ui_hud.instance.boat_controls.open_notification(notification_type.tender, "Tap to transfer fish from " + this.obj.boat.boat_name + ".");
         }
     }

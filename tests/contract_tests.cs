@@ -84,4 +84,17 @@ public class contract_tests : game
         Assert.NotNull(CareerManager.instance.contract_A);
         Assert.NotNull(CareerManager.instance.contract_C);
     }
+
+    [Fact]
+    public void ten_finds_in_a_row_each_offer_a_new_contract()
+    {
+        buy_boat();
+        contract last = null;
+        for (int i = 0; i < 10; i++)
+        {
+            scene.tap("info_stripe", "toggle_find_contract");
+            Assert.NotSame(last, last = ui_hud.instance.info_stripe.contract_data);
+            scene.tap("info_stripe", "toggle_stripe");
+        }
+    }
 }

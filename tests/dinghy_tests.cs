@@ -127,4 +127,19 @@ public class dinghy_tests : game
         Assert.Equal(1f, cruiser.current_fuel_capacity);
         Assert.Equal("There is not enough fuel on this boat to refuel your dinghy.", ui_hud.instance.info_stripe.queue.Last().message);
     }
+
+    [Fact]
+    public void a_collider_with_no_floating_object_entering_the_tender_sensor_leaves_the_tender_to_transfer()
+    {
+        var (cruiser, dinghy) = fleet.launch();
+        dinghy.add_fish(cod, 15);
+        ui_hud.instance.info_stripe.open_switch_boat(cruiser);
+        scene.tap("info_stripe", "toggle_switch_boat");
+        dinghy.transform.position += Vector3.left; // drifting closer, its pickup sensor enters too
+        scene.settle();
+        scene.tap("boat_controls", "toggle_notification");
+        scene.tap("dinghy_menu", "toggle_set_all_max");
+        scene.tap("dinghy_menu", "toggle_transfer_continue");
+        Assert.Equal(15, cruiser.fish_inventory["cod"].quantity);
+    }
 }

@@ -125,4 +125,24 @@ public class fleet_tests : game
         Assert.Equal(0, gm.gold);
         Assert.Equal(1f, gm.current_boat.current_hull_health);
     }
+
+    [Fact]
+    public void worn_gear_shows_its_repair_buttons_and_is_repaired_as_priced()
+    {
+        var b = upgrade_tests.boat_at_dock(0, 1000);
+        scene.tap("upgrade", "load_gear_menu", "traps");
+        for (int i = 0; i < 2; i++) scene.tap("upgrade", "toggle_buy_cash");
+        b.gear_inventory.ForEach(g => g.health = 0.5f);
+        int price = b.gear_inventory[0].calculate_repair_cost();
+        scene.tap("upgrade", "load_inventory");
+        Assert.True(screen<inventory_tile>().button_repair.gameObject.activeSelf);
+        scene.tap("inventory_tile", "toggle_repair");
+        Assert.Equal(1000 - 300 - price, gm.cash);
+        scene.tap("ui_hud", "switch_menu", "dock");
+        scene.tap("dock", "go_to_maintenance");
+        Assert.True(screen<maintenance>().button_repair_gear.gameObject.activeSelf);
+        scene.tap("maintenance", "toggle_repair_gear");
+        Assert.Equal(1000 - 300 - 2 * price, gm.cash);
+        Assert.All(b.gear_inventory, g => Assert.Equal(1f, g.health));
+    }
 }

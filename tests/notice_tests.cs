@@ -136,4 +136,19 @@ public class notice_tests : game
         restart();
         Assert.True(gm.drone_unlocked);
     }
+
+    [Fact]
+    public void back_from_the_chip_store_a_refused_refuel_or_time_machine_opens_returns_to_the_boat()
+    {
+        fleet.buy("dinghy");
+        scene.tap("dock", "deploy");
+        foreach (var dialog in new[] { "toggle_refuel", "toggle_time_machine" })
+        {
+            scene.tap("boat_controls", "toggle_radio");
+            scene.tap("info_stripe", dialog);
+            Assert.Equal(menu_state.purchase_blue_chip, ui_hud.instance.menu_state);
+            scene.tap("ui_hud", "back");
+            Assert.Equal(menu_state.boat, ui_hud.instance.menu_state);
+        }
+    }
 }
