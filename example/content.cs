@@ -12,6 +12,8 @@ public static class content
     {
         var hud = find<ui_hud>();
         var data = find<DataManager>();
+        // The sea lies at the height of 20 the code takes it at; the marinas and discoveries sit on it.
+        gm.water.transform.position = gm.locations.transform.position = gm.discovery.transform.position = new Vector3(0f, 20f, 0f);
         data.marina_list = new[] { add_marina("marina_0", false, gm) };
         data.port_list = new[] { add_marina("port_0", true, gm) };
         data.engine_profiles = new[] {
@@ -217,11 +219,11 @@ public static class content
 
         var water = new GameObject("map_water") { tag = "Water", layer = LayerMask.NameToLayer("Water") };
         water.transform.SetParent(map.transform, false);
-        water.transform.localPosition = new Vector3(0f, -0.5f, 0f);
+        water.transform.localPosition = new Vector3(0f, 19.5f, 0f);
         water.AddComponent<BoxCollider>().size = new Vector3(20000f, 1f, 20000f);
         var island = new GameObject("island") { tag = "Terrain", layer = LayerMask.NameToLayer("terrain") };
         island.transform.SetParent(gm.world.transform, false);
-        island.transform.position = new Vector3(0f, 0f, 1000f);
+        island.transform.position = new Vector3(0f, 20f, 1000f);
         island.AddComponent<Terrain>();
         island.AddComponent<BoxCollider>().size = new Vector3(400f, 40f, 200f);
         var menu = hud.map_menu;
@@ -240,7 +242,7 @@ public static class content
         var data = find<DataManager>();
         var port = add_marina("port_1", true, gm);
         port.title = "East Port"; port.locked = true; port.flag_country_id = "flag_country";
-        port.transform.position = new Vector3(1500f, 0f, -600f);
+        port.transform.position = new Vector3(1500f, 20f, -600f);
         data.port_list = data.port_list.Append(port).ToArray();
         foreach (var m in data.marina_list.Concat(data.port_list))
         {
@@ -269,7 +271,7 @@ public static class content
 
         var region = new GameObject("region_north");
         region.transform.SetParent(gm.discovery.transform, false);
-        region.transform.position = new Vector3(0f, 0f, -500f);
+        region.transform.position = new Vector3(0f, 20f, -500f);
         var p = region.AddComponent<pin>();
         p.type = pin_type.region;
         p.title = "North Banks";
@@ -350,8 +352,8 @@ public static class content
             }
             m.boat_points[m.boat_points.Length - 1].invert_index_increment = true;
         }
-        data.port_list[0].transform.position = new Vector3(-1000f, 0f, 0f);
-        gm.shop.transform.position = new Vector3(0f, 0f, -500f);
+        data.port_list[0].transform.position = new Vector3(-1000f, 20f, 0f);
+        gm.shop.transform.position = new Vector3(0f, 20f, -500f);
         under(hud.boat_controls.notification, hud.boat_controls.notification_text);
         under(hud.info_stripe.sell, hud.info_stripe.sell_dialog);
         under(hud.shop.button_buy_cash, hud.shop.price_cash);
@@ -514,7 +516,7 @@ public static class content
             group.transform.SetParent(zones, false);
             var go = new GameObject(id + "_zone");
             go.transform.SetParent(group.transform, false);
-            go.transform.localPosition = new Vector3(200f + 150f * i++, -5f, 200f);
+            go.transform.localPosition = new Vector3(200f + 150f * i++, 15f, 200f);
             var mesh = new Mesh { vertices = new[] { new Vector3(-50, 0, -50), new Vector3(50, 0, -50), new Vector3(50, 0, 50), new Vector3(-50, 0, 50) } };
             go.AddComponent<MeshFilter>().mesh = mesh;
             go.AddComponent<MeshRenderer>();

@@ -118,7 +118,7 @@ public class career_tests : game
         var boat = GameManager.instance.current_boat;
         boat.driving = true;
         ui_hud.instance.menu_state = menu_state.boat;
-        boat.transform.position = new Vector3(0f, 0f, -500f);
+        boat.transform.position = new Vector3(0f, 20f, -500f);
         scene.settle();
         Assert.True(CareerManager.instance.discovery_dictionary["region_north"].discovered);
         Assert.Equal(1, CareerManager.instance.metric_dictionary["total_region_count"].value);
@@ -126,7 +126,7 @@ public class career_tests : game
         Assert.Contains("title_text: North Banks", scene.screen());
         boat.transform.position = Vector3.zero;
         scene.settle();
-        boat.transform.position = new Vector3(0f, 0f, -500f);
+        boat.transform.position = new Vector3(0f, 20f, -500f);
         scene.settle();
         Assert.Equal(1, CareerManager.instance.metric_dictionary["total_region_count"].value);
         restart();

@@ -105,7 +105,7 @@ public class dock_tests : game
         scene.tap("dock", "deploy");
         b.transform.position = berth(0).transform.position + new Vector3(0f, 0f, 12f);
         scene.settle();
-        b.transform.position = new Vector3(0f, 0f, 40f);
+        b.transform.position = new Vector3(0f, 20f, 40f);
         scene.settle();
         Assert.Null(gm.current_boat_point);
         b.current_hull_health = 0.4f;

@@ -99,15 +99,15 @@ public class map_tests : game
         for (int i = 0; i < 10; i++) scene.tap("map_menu", "toggle_minus");
         EngineHost.run_seconds(2f);
         scene.tap("map_menu", "toggle_gps");
-        scene.tap("map_menu", "place_waypoint", at(new Vector3(0f, 0f, -5000f)));
+        scene.tap("map_menu", "place_waypoint", at(new Vector3(0f, 20f, -5000f)));
         Assert.False(menu.button_waypoint.activeSelf);
         var w = menu.waypoints[0];
-        near(new Vector3(0f, 0f, -5000f), w.transform.position);
+        near(new Vector3(0f, 20f, -5000f), w.transform.position);
         Assert.Equal(Color.red, w.pin.pop_up.waypoint_icon.color);
         scene.tap("ui_hud", "back");
-        near(new Vector3(0f, 0f, -4000f), w.transform.position);
+        near(new Vector3(0f, 20f, -4000f), w.transform.position);
         restart();
-        near(new Vector3(0f, 0f, -5000f), menu.waypoints[0].transform.position);
+        near(new Vector3(0f, 20f, -5000f), menu.waypoints[0].transform.position);
         Assert.Equal(Color.red, menu.waypoints[0].color);
     }
 
@@ -118,16 +118,16 @@ public class map_tests : game
         for (int i = 0; i < 5; i++)
         {
             scene.tap("map_menu", "toggle_gps");
-            scene.tap("map_menu", "place_waypoint", at(new Vector3(100f * i, 0f, -300f)));
+            scene.tap("map_menu", "place_waypoint", at(new Vector3(100f * i, 20f, -300f)));
         }
         scene.tap("map_menu", "toggle_gps");
         Assert.False(menu.button_waypoint.activeSelf);
         Assert.StartsWith("All waypoints have been used.", ui_hud.instance.info_stripe.queue.Last().message);
         menu.waypoints[2].pin.pop_up.toggle_waypoint();
         scene.tap("map_menu", "toggle_gps");
-        scene.tap("map_menu", "place_waypoint", at(new Vector3(0f, 0f, 400f)));
+        scene.tap("map_menu", "place_waypoint", at(new Vector3(0f, 20f, 400f)));
         Assert.Equal(Color.green, menu.waypoints[2].color);
-        near(new Vector3(0f, 0f, 400f), menu.waypoints[2].transform.position);
+        near(new Vector3(0f, 20f, 400f), menu.waypoints[2].transform.position);
     }
 
     [Fact]
@@ -137,12 +137,12 @@ public class map_tests : game
         float fuel = b.current_fuel_capacity;
         scene.tap("ui_hud", "switch_menu", "map");
         scene.tap("map_menu", "toggle_quick_travel");
-        pan_to(new Vector3(600f, 0f, 0f));
+        pan_to(new Vector3(600f, 20f, 0f));
         scene.tap("map_menu", "toggle_place_pin");
-        pan_to(new Vector3(600f, 0f, 800f));
+        pan_to(new Vector3(600f, 20f, 800f));
         Assert.Equal("95%", menu.drag_pin.pop_up.content_fuel_amount.text);
         scene.tap("map_menu", "toggle_travel_here");
-        near(new Vector3(600f, 0f, 800f), b.transform.position);
+        near(new Vector3(600f, 20f, 800f), b.transform.position);
         Assert.Equal(fuel - 2.5f * 1400f, b.current_fuel_capacity, 2.0);
         Assert.True(b.current_hull_health < 1f);
         Assert.Equal(menu_state.boat, ui_hud.instance.menu_state);
@@ -156,15 +156,15 @@ public class map_tests : game
         var b = trawler_at_sea();
         scene.tap("ui_hud", "switch_menu", "map");
         scene.tap("map_menu", "toggle_quick_travel");
-        pan_to(new Vector3(0f, 0f, 1500f));
+        pan_to(new Vector3(0f, 20f, 1500f));
         scene.tap("map_menu", "toggle_travel_here");
         scene.tap("map_menu", "toggle_place_pin");
         Assert.Equal("INVALID LOCATION", ui_hud.instance.overlay.caption_text.text);
         b.current_fuel_capacity = 2.5f * 450f;
-        pan_to(new Vector3(500f, 0f, 0f));
+        pan_to(new Vector3(500f, 20f, 0f));
         Assert.Equal("0%", menu.drag_pin.pop_up.content_fuel_amount.text);
         scene.tap("map_menu", "toggle_travel_here");
-        Assert.Equal(Vector3.zero, b.transform.position);
+        Assert.Equal(new Vector3(0f, 20f, 0f), b.transform.position);
         Assert.Single(menu.quick_travel_pins);
         scene.tap("ui_hud", "back");
         Assert.Equal(menu_state.map, ui_hud.instance.menu_state);

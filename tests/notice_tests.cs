@@ -122,7 +122,7 @@ public class notice_tests : game
         scene.tap("boat_controls", "toggle_drone");
         Assert.Equal(menu_state.drone, ui_hud.instance.menu_state);
         var drone = gm.drone_controller.transform;
-        Assert.Equal(22f, drone.position.y, 3);
+        Assert.Equal(35f, drone.position.y, 3);
         Vector3 start = drone.position;
         scene.tap("drone_controls", "set_left_stick", "0,1");
         Assert.True(drone.position.z > start.z + 1f);

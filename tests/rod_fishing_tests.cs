@@ -9,14 +9,14 @@ public class rod_fishing_tests : game
     static fishing_profile rod => GameManager.instance.current_fishing_profile;
     static int held(string id) => FishingManager.instance.gear_inventory[id];
 
-    // A boat bought, deployed over the cod ground, its first rod spot opened, and cash for tackle.
-    static void open_rod()
+    // A boat bought, deployed over the cod ground (or another), its first rod spot opened, and cash for tackle.
+    static void open_rod(float x = 200f)
     {
         scene.tap("ui_hud", "switch_menu", "shop");
         scene.tap("GameManager", "apply_gold_profit", "100");
         scene.tap("shop", "toggle_buy_gold");
         scene.tap("dock", "deploy");
-        GameManager.instance.current_boat.transform.position = new Vector3(200f, 0f, 190f);
+        GameManager.instance.current_boat.transform.position = new Vector3(x, 20f, 190f);
         scene.tap("GameManager", "apply_cash_profit", "1000");
         scene.tap("rig_fishing", "open");
     }
@@ -55,6 +55,15 @@ public class rod_fishing_tests : game
         run_until(() => ui_hud.instance.menu_state == menu_state.fishing_reel, 20f);
     }
 
+    // Waits for a bite, strikes and reels the fish in to the results.
+    static void land()
+    {
+        run_until(() => FishingManager.instance.fish_hooked, 600f);
+        ui_hud.instance.fishing_controls.joystick_tilt.OnDrag(new PointerEventData(null) { position = new Vector2(0f, -100f) });
+        scene.tap("rig_fishing", "reel_hold");
+        run_until(() => ui_hud.instance.menu_state == menu_state.fishing_results, 120f);
+    }
+
     static void run_until(System.Func<bool> done, float seconds)
     {
         for (int i = 0; i < seconds * 30 && !done(); i++) EngineHost.frame();
@@ -70,10 +79,7 @@ public class rod_fishing_tests : game
         Assert.Equal(menu_state.fishing_reel, ui_hud.instance.menu_state);
         Assert.True(rf.floating_object_lure_active.isTouchingWater);
 
-        run_until(() => FishingManager.instance.fish_hooked, 600f);
-        ui_hud.instance.fishing_controls.joystick_tilt.OnDrag(new PointerEventData(null) { position = new Vector2(0f, -100f) });
-        scene.tap("rig_fishing", "reel_hold");
-        run_until(() => ui_hud.instance.menu_state == menu_state.fishing_results, 120f);
+        land();
         Assert.Contains("results_title: Atlantic Cod", scene.screen());
 
         var boat = GameManager.instance.current_boat;
@@ -87,6 +93,18 @@ public class rod_fishing_tests : game
         Assert.Equal(weight, record.weight);
         Assert.Equal("rod_light", record.rod_id);
         Assert.True(GameManager.instance.exp > 0 || GameManager.instance.level > 0);
+    }
+
+    [Fact]
+    public void a_popper_on_the_surface_over_the_mackerel_ground_gets_a_bite_and_lands_the_fish()
+    {
+        open_rod(350f);
+        fit("rod_light", "reel_spinning", "line_mono", "lure_popper");
+        cast();
+        land();
+        Assert.Contains("results_title: Mackerel", scene.screen());
+        scene.tap("fishing_controls", "toggle_keep");
+        Assert.True(FishingManager.instance.aquarium_dictionary["mackerel"].discovered);
     }
 
     [Fact]

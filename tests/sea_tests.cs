@@ -12,7 +12,7 @@ public class sea_tests : game
     static zone ground(string id) { return ZoneManager.instance.fish_zones[id][0]; }
     static boat_point berth(int i) { return DataManager.instance.marina_list[0].boat_points[i]; }
     static int fish(boat b, string id) { return b.fish_inventory.TryGetValue(id, out var f) ? f.quantity : 0; }
-    static readonly Vector3 crab_ground = new Vector3(800f, 0f, 190f);
+    static readonly Vector3 crab_ground = new Vector3(800f, 20f, 190f);
 
     /// The shop's skiff bought for gold with the given number of crab traps bought at the dock, then put to sea.
     static boat skiff_at_sea(int traps = 0)
@@ -171,7 +171,7 @@ public class sea_tests : game
     {
         var b = skiff_at_sea();
         gm.cash = 100;
-        var spot = new Vector3(300f, 0f, 300f);
+        var spot = new Vector3(300f, 20f, 300f);
         sail_to(b, spot);
         foreach (var bp in DataManager.instance.marina_list[0].boat_points) bp.locked = true;
         scene.tap("boat_controls", "toggle_radio");
@@ -261,7 +261,7 @@ public class sea_tests : game
     [Fact]
     public void a_net_lowered_from_its_rig_fills_as_it_is_towed_over_the_ground_and_is_raised_into_the_hold()
     {
-        var b = rigged_skiff_at_sea(0, new Vector3(500f, 0f, 160f)); // herring
+        var b = rigged_skiff_at_sea(0, new Vector3(500f, 20f, 160f)); // herring
         scene.tap("boat_controls", "toggle_tools", "True");
         Assert.Contains("depth: PELAGRIC", scene.screen());
         scene.tap("tools", "toggle_gear_selection");
@@ -288,7 +288,7 @@ public class sea_tests : game
     [Fact]
     public void a_baited_long_line_pays_each_stretch_over_the_ground_and_is_hauled_in_the_retrieve_game()
     {
-        var b = rigged_skiff_at_sea(2, new Vector3(200f, 0f, 160f)); // cod, on the bottom, taking squid
+        var b = rigged_skiff_at_sea(2, new Vector3(200f, 20f, 160f)); // cod, on the bottom, taking squid
         scene.tap("boat_controls", "toggle_tools", "True");
         scene.tap("tools", "toggle_depth");
         scene.tap("tools", "toggle_depth");
@@ -322,7 +322,7 @@ public class sea_tests : game
     [Fact]
     public void a_gill_net_is_checked_in_the_check_game_and_soaks_on()
     {
-        var b = rigged_skiff_at_sea(3, new Vector3(350f, 0f, 160f)); // mackerel, at the top
+        var b = rigged_skiff_at_sea(3, new Vector3(350f, 20f, 160f)); // mackerel, at the top
         float cash = gm.cash;
         set_gear();
         Assert.Equal(cash, gm.cash);

@@ -7,7 +7,7 @@ public class soak_tests : game
 {
     static GameManager gm => GameManager.instance;
     static map_menu menu => ui_hud.instance.map_menu;
-    static readonly Vector3 crab_zone = new Vector3(800f, 0f, 200f);
+    static readonly Vector3 crab_zone = new Vector3(800f, 20f, 200f);
 
     /// The skiff at the dock with its crab block fitted, the given traps aboard and blue chips, in the soak menu.
     static boat skiff_soaking(int traps, int chips)
@@ -40,7 +40,7 @@ public class soak_tests : game
         int stock = zone.current_amount;
         float cash = gm.cash;
         set_trap(crab_zone);
-        set_trap(new Vector3(950f, 0f, 200f));
+        set_trap(new Vector3(950f, 20f, 200f));
         Assert.Empty(b.gear_inventory);
         Assert.Equal(12, menu.auto_soak_pins[0].fish_inventory["rock_crab"].quantity);
         Assert.Equal(stock - 12, zone.current_amount);
@@ -78,9 +78,9 @@ public class soak_tests : game
         var b = skiff_soaking(1, 1);
         scene.tap("map_menu", "toggle_soak");
         Assert.StartsWith("No traps have been deployed yet.", ui_hud.instance.info_stripe.queue.Last().message);
-        set_trap(new Vector3(0f, 0f, 1000f));
+        set_trap(new Vector3(0f, 20f, 1000f));
         Assert.Equal("Invalid location", ui_hud.instance.overlay.caption_text.text);
-        set_trap(new Vector3(0f, 0f, -5200f));
+        set_trap(new Vector3(0f, 20f, -5200f));
         Assert.Equal("Out of range", ui_hud.instance.overlay.caption_text.text);
         Assert.Equal((0, 1, 1), (menu.auto_soak_pins.Count, b.gear_inventory.Count, gm.auto_soaks_remaining));
     }
@@ -97,12 +97,12 @@ public class soak_tests : game
         scene.tap("dock", "toggle_auto_soak");
         scene.tap("tools", "toggle_depth");
         scene.tap("tools", "toggle_depth");
-        set_trap(new Vector3(160f, 0f, 200f));
+        set_trap(new Vector3(160f, 20f, 200f));
         Assert.Equal("PLACE LONGLINE", menu.button_place_drag_pin_text.text);
-        map_tests.pan_to(new Vector3(600f, 0f, 200f));
+        map_tests.pan_to(new Vector3(600f, 20f, 200f));
         scene.tap("map_menu", "toggle_place_pin");
         Assert.Equal("INVALID LOCATION", ui_hud.instance.overlay.caption_text.text);
-        map_tests.pan_to(new Vector3(240f, 0f, 200f));
+        map_tests.pan_to(new Vector3(240f, 20f, 200f));
         scene.tap("map_menu", "toggle_place_pin");
         var p = Assert.Single(menu.auto_soak_pins);
         Assert.True(catch_of(p) > 0);

@@ -64,7 +64,7 @@ public class stock_tests : game
         var tuna = zone_of("tuna");
         var data = new handline_fishing_data();
         Assert.False(ZoneManager.instance.grab_fish(tuna.center, depth_profile.bottom, data));
-        Assert.False(ZoneManager.instance.grab_fish(new Vector3(0f, 0f, -2000f), depth_profile.top, data));
+        Assert.False(ZoneManager.instance.grab_fish(new Vector3(0f, 20f, -2000f), depth_profile.top, data));
         Assert.True(ZoneManager.instance.grab_fish(tuna.center, depth_profile.top, data));
         Assert.Equal(tuna.amount_total, tuna.current_amount);
         tuna.extract_fish(tuna.current_amount);
