@@ -12,8 +12,12 @@ public static class content
     {
         var hud = find<ui_hud>();
         var data = find<DataManager>();
-        // The sea lies at the height of 20 the code takes it at; the marinas and discoveries sit on it.
+        // The sea lies at the height of 20 the code takes it at, over a seabed at 0; the marinas and discoveries sit on it.
         gm.water.transform.position = gm.locations.transform.position = gm.discovery.transform.position = new Vector3(0f, 20f, 0f);
+        var seabed = new GameObject("seabed");
+        seabed.transform.SetParent(gm.world.transform, false);
+        seabed.AddComponent<BoxCollider>().size = new Vector3(20000f, 1f, 20000f);
+        seabed.transform.position = new Vector3(0f, -0.5f, 0f);
         data.marina_list = new[] { add_marina("marina_0", false, gm) };
         data.port_list = new[] { add_marina("port_0", true, gm) };
         data.engine_profiles = new[] {
@@ -602,7 +606,7 @@ public static class content
     }
 
     // The rod rig as the scene holds it: two rod spots on the boat (the second bought with gold), the rig's
-    // parts and limits, a lure body that floats, and rod props with their guides.
+    // parts and limits, a lure body that floats on top-water density and sinks on the others, and rod props with their guides.
     static void add_rod_fishing(GameManager gm, ui_hud hud)
     {
         var b = find<boat>();
@@ -642,7 +646,7 @@ public static class content
         lure.gameObject.tag = "lure";
         lure.mass = 2f;
         lure.drag = 0.2f;
-        lure.gameObject.AddComponent<SphereCollider>().radius = 0.1f;
+        lure.gameObject.AddComponent<SphereCollider>().radius = 0.035f;
         rf.floating_object_lure_active = rf.floatingObject_lure_active = lure.gameObject.AddComponent<FloatingObject>();
         rf.floating_object_lure_active.water = gm.water;
         rf.floating_object_lure_active.waterDrag = 4f;

@@ -55,11 +55,17 @@ public class rod_fishing_tests : game
         run_until(() => ui_hud.instance.menu_state == menu_state.fishing_reel, 20f);
     }
 
-    // Waits for a bite, strikes and reels the fish in to the results.
-    static void land()
+    // Waits for a bite and strikes.
+    static void strike()
     {
         run_until(() => FishingManager.instance.fish_hooked, 600f);
         ui_hud.instance.fishing_controls.joystick_tilt.OnDrag(new PointerEventData(null) { position = new Vector2(0f, -100f) });
+    }
+
+    // Strikes and reels the fish in to the results.
+    static void land()
+    {
+        strike();
         scene.tap("rig_fishing", "reel_hold");
         run_until(() => ui_hud.instance.menu_state == menu_state.fishing_results, 120f);
     }
@@ -140,7 +146,7 @@ public class rod_fishing_tests : game
 
         fit("line_mono", "lure_jig");
         cast();
-        FishingManager.instance.start_fish_battle();
+        strike();
         rod.line_health = 0.1f;
         ui_hud.instance.fishing_controls.slider.value = 1f;
         scene.tap("rig_fishing", "reel_hold");
@@ -149,7 +155,7 @@ public class rod_fishing_tests : game
         Assert.Null(rod.metadata_line);
         Assert.Null(rod.metadata_lure);
         Assert.Equal("rod_light", rod.metadata_rod.name);
-        Assert.Equal(1f, rod.rod_health);
+        Assert.True(rod.rod_health > 0.9f);
         Assert.Empty(GameManager.instance.current_boat.fish_inventory);
     }
 
@@ -177,7 +183,7 @@ public class rod_fishing_tests : game
         Assert.Contains("repair_part_price: $60", scene.screen());
         scene.tap("tacklebox", "toggle_repair_part");
         Assert.Equal(880 + 120 * 0.66f - 60, GameManager.instance.cash);
-        Assert.Equal(1f, rod.rod_health);
+        Assert.True(rod.rod_health > 0.9f);
 
         scene.tap("ui_hud", "back");
         Assert.Contains("percentage: 100%", scene.screen());

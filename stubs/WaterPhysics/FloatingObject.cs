@@ -1,6 +1,7 @@
 // Stands in for the water-physics asset's FloatingObject: knows its water and density and whether it touches the water,
 // floats a body on its own object (the engine stand-in moves no bodies); also holds the game's boat.
 using System;
+using System.Linq;
 using UnityEngine;
 
 public class FloatingObject : MonoBehaviour
@@ -19,12 +20,15 @@ public class FloatingObject : MonoBehaviour
 
     /// <summary>Each fixed step: touching when the lowest point (collider bottom, else the pivot) is at or below the surface of active water.
     /// A body on this object that is not kinematic then moves by its velocity: gravity pulls it down and its drag slows it
-    /// while out of the water; the water holds it at the surface, lifts its pivot back up to the surface from below and slows it by waterDrag.</summary>
+    /// while out of the water. A body heavier than fluidDensity times its collider's box sinks, slowed by the water it displaces
+    /// and by waterDrag; any other is held at the surface, its pivot lifted back up to it from below. A falling body stops on
+    /// a solid collider of the default layer with no body of its own, such as the seabed.</summary>
     private void FixedUpdate()
     {
         if (water == null) return;
         Collider col = GetComponent<Collider>();
-        float bottom = col != null && col.enabled ? col.bounds.min.y : transform.position.y;
+        bool solid = col != null && col.enabled;
+        float bottom = solid ? col.bounds.min.y : transform.position.y;
         isTouchingWater = water.activeInHierarchy && bottom <= water.transform.position.y;
 
         Rigidbody body = GetComponent<Rigidbody>();
@@ -32,11 +36,20 @@ public class FloatingObject : MonoBehaviour
         float dt = Time.fixedDeltaTime;
         Vector3 v = body.velocity;
         float depth = water.transform.position.y - transform.position.y;
+        float displaced = solid ? fluidDensity * col.bounds.size.x * col.bounds.size.y * col.bounds.size.z : float.PositiveInfinity;
+        bool sinks = body.mass > displaced;
         if (body.useGravity && !isTouchingWater) v += Physics.gravity * dt;
-        if (isTouchingWater && depth > 0f) v.y -= Physics.gravity.y * Mathf.Min(depth, 1f) * dt;
+        else if (body.useGravity && sinks) v += Physics.gravity * (1f - displaced / body.mass) * dt;
+        if (isTouchingWater && !sinks && depth > 0f) v.y -= Physics.gravity.y * Mathf.Min(depth, 1f) * dt;
         v /= 1f + (isTouchingWater ? waterDrag : body.drag) * dt;
-        if (isTouchingWater && v.y < 0f) v.y = 0f;
-        if (isTouchingWater && v.y * dt > depth) v.y = Mathf.Max(depth, 0f) / dt;
+        if (isTouchingWater && !sinks && v.y < 0f) v.y = 0f;
+        if (isTouchingWater && !sinks && v.y * dt > depth) v.y = Mathf.Max(depth, 0f) / dt;
+        foreach (RaycastHit hit in v.y < 0f ? Physics.RaycastAll(new Vector3(transform.position.x, bottom + 0.01f, transform.position.z), Vector3.down, 0.01f - v.y * dt, 1).OrderBy(h => h.distance).ToArray() : new RaycastHit[0])
+            if (!hit.collider.isTrigger && hit.collider.attachedRigidbody == null && hit.collider != col)
+            {
+                v.y = (hit.point.y - bottom) / dt;
+                break;
+            }
         body.velocity = v;
         transform.position += v * dt;
     }
