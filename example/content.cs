@@ -605,8 +605,9 @@ public static class content
         return p;
     }
 
-    // The rod rig as the scene holds it: two rod spots on the boat (the second bought with gold), the rig's
-    // parts and limits, a lure body that floats on top-water density and sinks on the others, and rod props with their guides.
+    // The rod rig as the scene holds it: two rod spots on the boat (the second bought with gold), the rig's parts and
+    // limits, a lure body, hidden until cast, that floats on top-water density and sinks on the others, and rod props
+    // with their guides.
     static void add_rod_fishing(GameManager gm, ui_hud hud)
     {
         var b = find<boat>();
@@ -651,6 +652,7 @@ public static class content
         rf.floating_object_lure_active.water = gm.water;
         rf.floating_object_lure_active.waterDrag = 4f;
         rf.lure_pt.SetParent(lure.transform, false);
+        lure.gameObject.SetActive(false);
         // The resting lure hangs from the rod tip on the fishing rope.
         rf.rb_lure_static.gameObject.AddComponent<Obi.ObiRigidbody>();
         gm.rope_fishing.rope.end_attachment = rf.rb_lure_static.transform;
