@@ -1301,6 +1301,7 @@ public class info_stripe : MonoBehaviour {
         }
         else {
             this.toggle_stripe();
+            ui_hud.instance.pre_purchase_menu_state = ui_hud.instance.menu_state;
             ui_hud.instance.switch_menu(menu_state.purchase_blue_chip);
         }
     }
@@ -1322,6 +1323,7 @@ public class info_stripe : MonoBehaviour {
         }
         else {
             this.toggle_stripe();
+            ui_hud.instance.pre_purchase_menu_state = ui_hud.instance.menu_state;
             ui_hud.instance.switch_menu(menu_state.purchase_blue_chip);
         }
     }

@@ -19,6 +19,8 @@ public class stock_tests : game
         scene.tap("info_stripe", "toggle_fish_population_yes");
         Assert.Equal(menu_state.purchase_blue_chip, ui_hud.instance.menu_state);
         Assert.Equal(0, zone_of("rock_crab").current_amount);
+        scene.tap("ui_hud", "back");
+        Assert.Equal(menu_state.map, ui_hud.instance.menu_state);
 
         gm.auto_soaks_remaining = 12;
         scene.tap("info_stripe", "open_fish_population_dialog");
