@@ -90,8 +90,10 @@ public class rod_fishing_tests : game
 
         var boat = GameManager.instance.current_boat;
         float weight = FishingManager.instance.fish_data.weight;
+        var fish = FishingManager.instance.current_fish;
         scene.tap("fishing_controls", "toggle_keep");
         Assert.Equal(menu_state.fishing_cast, ui_hud.instance.menu_state);
+        Assert.False(fish.gameObject.activeSelf); // hidden as the results close
         Assert.Equal((int)weight, boat.fish_inventory["cod"].quantity);
         Assert.Contains(CareerManager.instance.journal_list[0].logs, l => l.Contains("Caught a Atlantic Cod"));
         var record = FishingManager.instance.aquarium_dictionary["cod"];
