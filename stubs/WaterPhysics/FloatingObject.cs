@@ -43,14 +43,16 @@ public class FloatingObject : MonoBehaviour
         if (isTouchingWater && !sinks && depth > 0f) v.y -= Physics.gravity.y * Mathf.Min(depth, 1f) * dt;
         v /= 1f + (isTouchingWater ? waterDrag : body.drag) * dt;
         if (isTouchingWater && !sinks && v.y < 0f) v.y = 0f;
-        if (isTouchingWater && !sinks && v.y * dt > depth) v.y = Mathf.Max(depth, 0f) / dt;
-        foreach (RaycastHit hit in v.y < 0f ? Physics.RaycastAll(new Vector3(transform.position.x, bottom + 0.01f, transform.position.z), Vector3.down, 0.01f - v.y * dt, 1).OrderBy(h => h.distance).ToArray() : new RaycastHit[0])
+        float rise = v.y * dt;
+        if (isTouchingWater && !sinks && depth > 0f && rise > depth) { rise = depth; v.y = 0f; }
+        foreach (RaycastHit hit in rise < 0f ? Physics.RaycastAll(new Vector3(transform.position.x, bottom + 0.01f, transform.position.z), Vector3.down, 0.01f - rise, 1).OrderBy(h => h.distance).ToArray() : new RaycastHit[0])
             if (!hit.collider.isTrigger && hit.collider.attachedRigidbody == null && hit.collider != col)
             {
-                v.y = (hit.point.y - bottom) / dt;
+                rise = hit.point.y - bottom;
+                v.y = 0f;
                 break;
             }
         body.velocity = v;
-        transform.position += v * dt;
+        transform.position += new Vector3(v.x * dt, rise, v.z * dt);
     }
 }
