@@ -72,12 +72,12 @@ public static class content
     }
 
     // The clips whose events the game's methods wait for, each a second long: the strip's "open" ends in callback and its
-    // "close" in finish_message, each notice's parts inside its panel; the soak clock, hidden until a soak, ends in show_payout and hides; the fish results'
-    // "close" ends in reset_fish; the chest's "enter" ends in open_sfx.
+    // "close" in finish_message (each notice's parts sit inside its panel); the soak clock, hidden until a soak, ends in
+    // show_payout and hides; the fish results' "close" ends in reset_fish; the chest's "enter" ends in open_sfx.
     static void add_clips(GameManager gm, ui_hud hud)
     {
-        hud.info_stripe.anim = clips(hud.info_stripe.gameObject, "open: callback", "close: finish_message");
         var s = hud.info_stripe;
+        s.anim = clips(s.gameObject, "open: callback", "close: finish_message");
         under(s.text, s.text_message); under(s.picture, s.picture_sprite, s.picture_message); under(s.flag, s.flag_texture, s.flag_message);
         under(s.achievement, s.achievement_stars, s.achievement_title, s.achievement_description, s.achievement_completed, s.achievement_reward_gold,
             s.achievement_reward_cash, s.achievement_reward_exp, s.achievement_prompt);
