@@ -69,6 +69,7 @@ public static class content
         add_sea(gm, hud);
         add_map(gm, hud);
         add_clips(gm, hud);
+        add_layers(gm);
     }
 
     // The clips whose events the game's methods wait for, each a second long: the strip's "open" ends in callback and its
@@ -342,7 +343,6 @@ public static class content
             b.gameObject.layer = LayerMask.NameToLayer("boat");
             b.rb = b.GetComponent<Rigidbody>() ?? b.gameObject.AddComponent<Rigidbody>();
             (b.GetComponent<BoxCollider>() ?? b.gameObject.AddComponent<BoxCollider>()).size = new Vector3(4f, 2f, 10f);
-            b.davit_rig.line.positionCount = 4;
         }
         var data = find<DataManager>();
         foreach (var m in data.marina_list.Concat(data.port_list))
@@ -447,25 +447,51 @@ public static class content
             decal_color_A = Color.white, decal_scale_A = Vector2.one, decal_color_B = Color.white, decal_scale_B = Vector2.one };
     }
 
-    // J26: a cruiser with a davit and a tender sensor reaching the next berth, and a dinghy to ride on it; both float
-    // on the boat layer with a body and a hull collider on the boat's own object.
+    // J26: a cruiser with a davit and a dinghy to ride on it; both float on the boat layer with a body and a hull collider on
+    // the boat's own object. A boat's davit object is its davit extra's rig, taken as davit_rig once the davit is fitted; each
+    // boat's tender sensor reaches the next berth, and its cull sensor shows the boat as the current boat's tender sensor
+    // comes within 60 m.
     static void add_dinghy(GameManager gm, ui_hud hud)
     {
-        var cruiser = fleet_boat(gm, "cruiser", "Cruiser", 3, 60, 200f, 600f);
+        var cruiser = fleet_boat(gm, "cruiser", "Cruiser", 3, 60, 2000f, 600f);
         var davit_rig = (rig)SceneBuilder.add(cruiser.davit_rig.gameObject, typeof(rig));
         davit_rig.type = rig_type.davit;
         cruiser.extras = new[] { new gear_data { gear_id = "davit", rig = davit_rig, unlocked = true, equipped = true, health = 1f } };
-        foreach (var sensor in new Component[] { davit_rig, cruiser.tender_sensor })
-        {
-            sensor.transform.localPosition = new Vector3(6f, 0f, 0f);
-            var box = sensor.gameObject.AddComponent<BoxCollider>();
-            box.isTrigger = true;
-            box.size = new Vector3(10f, 4f, 8f);
-        }
-        var dinghy = fleet_boat(gm, "dinghy", "Dinghy", 1, 5, 30f, 60f);
+        var dinghy = fleet_boat(gm, "dinghy", "Dinghy", 1, 5, 300f, 60f);
         dinghy.dinghy = true;
-        dinghy.davit_rig = null;
         foreach (var d in Object.FindObjectsOfType<davit>(true)) d.line.positionCount = 4;
+        int cull = LayerMask.NameToLayer("cull"), tender = LayerMask.NameToLayer("tender");
+        foreach (var b in gm.shop.GetComponentsInChildren<boat>(true))
+        {
+            b.davit_rig = null;
+            foreach (var sensor in b == cruiser ? new Component[] { davit_rig, b.tender_sensor } : new Component[] { b.tender_sensor })
+            {
+                sensor.transform.localPosition = new Vector3(6f, 0f, 0f);
+                var box = sensor.gameObject.AddComponent<BoxCollider>();
+                box.isTrigger = true;
+                box.size = new Vector3(10f, 4f, 8f);
+            }
+            b.tender_sensor.gameObject.layer = tender;
+            b.cull_sensor.terrain = b.gameObject;
+            b.cull_sensor.gameObject.layer = cull;
+            var sphere = b.cull_sensor.gameObject.AddComponent<SphereCollider>();
+            sphere.isTrigger = true;
+            sphere.radius = 60f;
+        }
+    }
+
+    // The project's layer collision matrix: a stored boat's no_collision layer meets nothing; a cull sensor meets only the current
+    // boat's tender sensor, which leaves the cast lure alone; the map's water plane leaves the map's regions alone.
+    static void add_layers(GameManager gm)
+    {
+        int cull = LayerMask.NameToLayer("cull"), tender = LayerMask.NameToLayer("tender");
+        for (int i = 0; i < 32; i++)
+        {
+            Physics.IgnoreLayerCollision(LayerMask.NameToLayer("no_collision"), i);
+            Physics.IgnoreLayerCollision(cull, i, i != tender);
+        }
+        Physics.IgnoreLayerCollision(tender, gm.rig_fishing.rb_lure_active.gameObject.layer = LayerMask.NameToLayer("lure"));
+        Physics.IgnoreLayerCollision(LayerMask.NameToLayer("map"), LayerMask.NameToLayer("Water"));
     }
 
     static boat fleet_boat(GameManager gm, string id, string title, int stars, int gold, float fuel, float hold)

@@ -92,6 +92,7 @@ public class davit : MonoBehaviour
         boat.parent_sale_index = parent_boat.sale_index;
         boat.disable_collision();
         GameManager.instance.set_current_boat(parent_boat);
+        parent_boat.driving = true;
         ui_hud.instance.switch_menu(menu_state.dinghy_menu);
         boat.transform.SetParent(projection_point);
         boat.transform.localPosition = Vector3.zero;
@@ -120,6 +121,8 @@ public class davit : MonoBehaviour
         beam.SetActive(true);
         parent_boat.stored_boat.enable_collision();
         GameManager.instance.set_current_boat(parent_boat.stored_boat);
+        parent_boat.stored_boat.last_location = parent_boat.stored_boat.transform.position;
+        parent_boat.stored_boat.driving = true;
         parent_boat.stored_boat.transform.SetParent(GameManager.instance.boat_group.transform);
         vcam_davit.gameObject.SetActive(false);
         ui_hud.instance.switch_menu(menu_state.boat);

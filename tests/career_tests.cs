@@ -109,28 +109,51 @@ public class career_tests : game
         Assert.Equal(1, GameManager.instance.gold);
     }
 
-    [Fact]
-    public void driving_into_a_region_discovers_it_once()
+    static pin north_banks => CareerManager.instance.discovery_dictionary["region_north"];
+
+    // The claimed skiff deployed at the marina, 500 m from the region.
+    static boat deploy_skiff()
     {
         scene.tap("ui_hud", "switch_menu", "dock");
         scene.tap("dock", "go_to_shop");
         scene.tap("shop", "toggle_claim");
-        var boat = GameManager.instance.current_boat;
-        boat.driving = true;
-        ui_hud.instance.menu_state = menu_state.boat;
-        boat.transform.position = new Vector3(0f, 20f, -500f);
+        scene.tap("dock", "deploy");
+        return GameManager.instance.current_boat;
+    }
+
+    // Driven north from just south of the region, through it.
+    static void drive_through_the_region(boat boat)
+    {
+        fleet.sail_to(boat, new Vector3(0f, 20f, -580f));
+        scene.tap("boat_controls", "force_throttle", "1");
+        EngineHost.run_seconds(4f);
+        scene.tap("boat_controls", "force_throttle", "0");
         scene.settle();
-        Assert.True(CareerManager.instance.discovery_dictionary["region_north"].discovered);
+    }
+
+    [Fact]
+    public void driving_into_a_region_discovers_it_once()
+    {
+        var boat = deploy_skiff();
+        drive_through_the_region(boat);
+        Assert.True(north_banks.discovered);
         Assert.Equal(1, CareerManager.instance.metric_dictionary["total_region_count"].value);
         Assert.Equal(1, GameManager.instance.level);
         Assert.Contains("title_text: North Banks", scene.screen());
-        boat.transform.position = Vector3.zero;
-        scene.settle();
-        boat.transform.position = new Vector3(0f, 20f, -500f);
-        scene.settle();
+        drive_through_the_region(boat);
         Assert.Equal(1, CareerManager.instance.metric_dictionary["total_region_count"].value);
         restart();
-        Assert.True(CareerManager.instance.discovery_dictionary["region_north"].discovered);
+        Assert.True(north_banks.discovered);
+    }
+
+    [Fact]
+    public void opening_and_closing_the_map_away_from_a_region_discovers_nothing()
+    {
+        deploy_skiff();
+        scene.tap("top_bar", "toggle_map");
+        scene.tap("ui_hud", "back");
+        Assert.False(north_banks.discovered);
+        Assert.DoesNotContain("title_text: North Banks", scene.screen());
     }
 
     [Fact]

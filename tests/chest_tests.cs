@@ -111,8 +111,7 @@ public class chest_tests : game
         scene.tap("dock", "deploy");
         scene.tap("DataManager", "check_chest_spawn");
         Assert.True(gm.chest.activeInHierarchy);
-        gm.current_boat.transform.position = gm.chest.transform.position;
-        scene.settle();
+        fleet.sail_to(gm.current_boat, gm.chest.transform.position);
         Assert.Equal("BONUS CHEST", ui_hud.instance.boat_controls.gear_title.text);
         scene.tap("boat_controls", "toggle_gear");
         Assert.False(gm.chest.activeSelf);

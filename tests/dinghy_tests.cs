@@ -28,6 +28,14 @@ public static class fleet
         scene.tap("dock", "deploy");
         return (cruiser, dinghy);
     }
+
+    /// Moves the boat to a spot without counting the way there.
+    public static void sail_to(boat b, Vector3 spot)
+    {
+        b.transform.position = spot;
+        b.update_world_position();
+        scene.settle();
+    }
 }
 
 // J26: a dinghy stored on its parent's davit, the dinghy menu's transfer and refuel, and a tender transfer.
@@ -47,6 +55,14 @@ public class dinghy_tests : game
         Assert.True(dinghy.stored && !dinghy.deployed);
         Assert.Same(cruiser.davit_rig.projection_point, dinghy.transform.parent);
         Assert.Equal(menu_state.dinghy_menu, ui_hud.instance.menu_state);
+        scene.tap("ui_hud", "back");
+        Assert.Contains("[button_dinghy]", scene.screen());
+        scene.tap("boat_controls", "force_throttle", "1");
+        EngineHost.run_seconds(1f);
+        scene.tap("boat_controls", "force_throttle", "0");
+        Assert.True(cruiser.current_fuel_capacity < cruiser.fuel_capacity);
+        Assert.Contains("notification_text: Tap to dock boat.", scene.screen());
+        scene.tap("boat_controls", "toggle_notification");
 
         restart();
         var parent = DataManager.instance.owned_boats.Single(b => b.id == "cruiser");
@@ -54,6 +70,10 @@ public class dinghy_tests : game
         Assert.Same(stored, parent.stored_boat);
         Assert.True(stored.stored && !stored.deployed);
         Assert.Same(parent.davit_rig.projection_point, stored.transform.parent);
+        scene.tap("ui_hud", "switch_menu", "dock");
+        scene.tap("dock", "deploy");
+        Assert.Same(parent, gm.current_boat);
+        Assert.DoesNotContain(scene.screen(), l => l.StartsWith("notification_text"));
     }
 
     [Fact]
@@ -84,6 +104,44 @@ public class dinghy_tests : game
         Assert.True(dinghy.deployed && !dinghy.stored);
         Assert.Null(cruiser.stored_boat);
         Assert.Equal(menu_state.boat, ui_hud.instance.menu_state);
+        scene.tap("boat_controls", "force_throttle", "1");
+        EngineHost.run_seconds(2f);
+        scene.tap("boat_controls", "force_throttle", "0");
+        Assert.True(dinghy.current_fuel_capacity < dinghy.fuel_capacity);
+
+        fleet.sail_to(dinghy, cruiser.transform.position + new Vector3(-6f, 0f, 0f)); // alongside, on the side away from the davit
+        Assert.Contains("notification_text: Tap to transfer fish from Cruiser.", scene.screen());
+        scene.tap("boat_controls", "toggle_notification");
+        scene.tap("dinghy_menu", "toggle_set_all_max");
+        scene.tap("dinghy_menu", "toggle_transfer_continue");
+        Assert.Equal(20, dinghy.fish_inventory["cod"].quantity);
+        Assert.Empty(cruiser.fish_inventory);
+    }
+
+    [Fact]
+    public void a_cruiser_parked_at_sea_shows_again_as_the_dinghy_comes_near_and_stores_it()
+    {
+        var cruiser = fleet.buy("cruiser");
+        scene.tap("dock_navigation", "move_left");
+        var dinghy = fleet.buy("dinghy");
+        scene.tap("dock_navigation", "move_right");
+        scene.tap("dock", "deploy");
+        fleet.sail_to(cruiser, new Vector3(0f, 20f, 200f));
+        scene.tap("top_bar", "toggle_map");
+        scene.tap("info_stripe", "open_port_dialog", "marina_0_marker");
+        scene.tap("info_stripe", "toggle_port_go_here");
+        scene.tap("dock", "go_to_shop");
+        scene.tap("ui_hud", "back");
+        scene.tap("dock_navigation", "move_left");
+        scene.tap("dock", "deploy");
+        Assert.False(cruiser.gameObject.activeSelf);
+        fleet.sail_to(dinghy, new Vector3(6f, 20f, 150f));
+        Assert.True(cruiser.gameObject.activeSelf);
+        EngineHost.run_seconds(5f); // the cruiser floats back up
+        fleet.sail_to(dinghy, cruiser.transform.position + new Vector3(6f, 0f, 0f));
+        Assert.Contains("notification_text: Tap to store this boat.", scene.screen());
+        scene.tap("boat_controls", "toggle_notification");
+        Assert.Same(dinghy, cruiser.stored_boat);
     }
 
     [Fact]

@@ -16,8 +16,9 @@ public class rod_fishing_tests : game
         scene.tap("GameManager", "apply_gold_profit", "100");
         scene.tap("shop", "toggle_buy_gold");
         scene.tap("dock", "deploy");
-        GameManager.instance.current_boat.transform.position = new Vector3(x, 20f, 190f);
+        fleet.sail_to(GameManager.instance.current_boat, new Vector3(x, 20f, 190f));
         scene.tap("GameManager", "apply_cash_profit", "1000");
+        Assert.Contains("[button_fishing]", scene.screen());
         scene.tap("rig_fishing", "open");
     }
 

@@ -41,7 +41,7 @@ public class sea_tests : game
         }
         scene.tap("ui_hud", "switch_menu", "dock");
         scene.tap("dock", "deploy");
-        sail_to(gm.current_boat, spot);
+        fleet.sail_to(gm.current_boat, spot);
         return gm.current_boat;
     }
 
@@ -52,14 +52,6 @@ public class sea_tests : game
         scene.tap("shop", "toggle_buy_gold");
         scene.tap("GameManager", "apply_cash_profit", cash.ToString());
         scene.tap("dock", "go_to_upgrade");
-    }
-
-    /// Moves the boat to a spot without counting the way there.
-    static void sail_to(boat b, Vector3 spot)
-    {
-        b.transform.position = spot;
-        b.update_world_position();
-        scene.settle();
     }
 
     /// Opens the gear panel and sets the gear it shows.
@@ -148,7 +140,7 @@ public class sea_tests : game
         scene.tap("boat_controls", "toggle_gps");
         Assert.True(controls.gps.activeSelf && gm.rig_camera.minimap_cam.gameObject.activeSelf);
         scene.tap("boat_controls", "toggle_gps");
-        sail_to(b, ground("cod").hot_spots[0].transform.position);
+        fleet.sail_to(b, ground("cod").hot_spots[0].transform.position);
         scene.tap("boat_controls", "toggle_sonar");
         Assert.All(controls.sonar_fish_bottom, icon => Assert.True(icon.gameObject.activeSelf)); // cod, right on a hot spot
         Assert.False(controls.sonar_fish_top[0].gameObject.activeSelf || controls.sonar_mud[0].gameObject.activeSelf);
@@ -172,7 +164,7 @@ public class sea_tests : game
         var b = skiff_at_sea();
         gm.cash = 100;
         var spot = new Vector3(300f, 20f, 300f);
-        sail_to(b, spot);
+        fleet.sail_to(b, spot);
         foreach (var bp in DataManager.instance.marina_list[0].boat_points) bp.locked = true;
         scene.tap("boat_controls", "toggle_radio");
         scene.tap("info_stripe", "toggle_tow");
@@ -193,7 +185,7 @@ public class sea_tests : game
         var service = b.extras.Single(e => e.gear_id == "tow_service");
         service.unlocked = service.equipped = true;
         scene.tap("dock", "deploy");
-        sail_to(b, spot);
+        fleet.sail_to(b, spot);
         scene.tap("boat_controls", "toggle_radio");
         scene.tap("info_stripe", "toggle_tow");
         Assert.DoesNotContain(scene.screen(), l => l.StartsWith("tow_cash_value"));
@@ -206,7 +198,7 @@ public class sea_tests : game
     public void a_trap_leaves_the_inventory_fills_from_the_ground_under_it_and_comes_back_with_the_catch()
     {
         var b = skiff_at_sea(1);
-        sail_to(b, crab_ground);
+        fleet.sail_to(b, crab_ground);
         scene.tap("boat_controls", "toggle_tools", "True");
         Assert.Contains("title: CRAB TRAP", scene.screen());
         Assert.DoesNotContain(scene.screen(), l => l.StartsWith("bait"));
@@ -236,7 +228,7 @@ public class sea_tests : game
         var b = skiff_at_sea(1);
         b.add_fish(DataManager.instance.fish_dictionary["lobster"], 45);
         Assert.Equal((0, 45), (b.current_fish_quota, b.current_crustacean_quota));
-        sail_to(b, crab_ground);
+        fleet.sail_to(b, crab_ground);
         set_gear();
         soak(b.pin_list[0], 60);
         scene.tap("boat_controls", "toggle_gear");
@@ -308,7 +300,7 @@ public class sea_tests : game
         Assert.Equal(caught, first.fish_inventory["cod"].quantity);
         Assert.Equal(200 - caught, ground("cod").current_amount);
 
-        sail_to(b, first.transform.position);
+        fleet.sail_to(b, first.transform.position);
         soak(first, 30);
         scene.tap("boat_controls", "toggle_gear");
         Assert.Contains("title: RETRIEVE GEAR", scene.screen());
@@ -329,7 +321,7 @@ public class sea_tests : game
         var first = b.longline_pin;
         var p = run_line(b);
         int caught = first.fish_inventory["mackerel"].quantity;
-        sail_to(b, first.transform.position);
+        fleet.sail_to(b, first.transform.position);
         soak(first, 45);
         scene.tap("boat_controls", "toggle_check_gear");
         Assert.Contains("title: CHECK GEAR", scene.screen());

@@ -12,6 +12,11 @@ namespace UnityEngine
         public static bool queriesHitTriggers = true;
         public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
 
+        // The layer collision matrix: pairs of layers whose colliders never touch.
+        static readonly bool[,] ignored_layers = new bool[32, 32];
+
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true) => ignored_layers[layer1, layer2] = ignored_layers[layer2, layer1] = ignore;
+
         static List<Collider> live_colliders() => Object.FindObjectsOfType<Collider>().Where(c => c.live).ToList();
 
         static List<RaycastHit> cast(Vector3 origin, Vector3 direction, float radius, float max_distance, int mask, bool hit_from_inside)
@@ -82,7 +87,7 @@ namespace UnityEngine
                     if (!has_body[i] && !has_body[j]) continue;
                     Collider a = cols[i], b = cols[j];
                     Rigidbody ra = bodies[i], rb = bodies[j];
-                    if (ra != null && ra == rb) continue;
+                    if (ra != null && ra == rb || ignored_layers[a.gameObject.layer, b.gameObject.layer]) continue;
                     bool trigger = a.isTrigger || b.isTrigger;
                     bool ok = trigger ? (ra != null || rb != null) : ((ra != null && !ra.isKinematic) || (rb != null && !rb.isKinematic));
                     if (!ok || !boxes[i].Intersects(boxes[j])) continue;
