@@ -480,8 +480,9 @@ public static class content
         }
     }
 
-    // The project's layer collision matrix: a stored boat's no_collision layer meets nothing; a cull sensor meets only the current
-    // boat's tender sensor, which leaves the cast lure alone; the map's water plane leaves the map's regions alone.
+    // The project's layer collision matrix: a stored boat's no_collision layer meets nothing; a cull sensor meets only tender
+    // sensors, which only the current boat has on; a tender sensor leaves the cast lure alone; the map's water plane leaves the
+    // map's regions alone.
     static void add_layers(GameManager gm)
     {
         int cull = LayerMask.NameToLayer("cull"), tender = LayerMask.NameToLayer("tender");
