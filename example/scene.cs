@@ -19,6 +19,7 @@ public static class scene
     {
         if (back_references.Contains(f.DeclaringType.Name + "." + f.Name)) return false;
         if (f.DeclaringType == typeof(boat_controls) && f.Name == "davit_rig") return true;
+        if (f.DeclaringType == typeof(pin) && f.Name == "pop_up") return true;
         if (runtime_types.Contains(f.FieldType)) return true;
         if (f.FieldType == typeof(boat_point) && f.DeclaringType != typeof(sensor_dock)) return true;
         return typeof(ScriptableObject).IsAssignableFrom(f.FieldType) && f.FieldType.Namespace == null;

@@ -43,6 +43,25 @@ public class map_tests : game
     }
 
     [Fact]
+    public void after_a_restart_the_boat_pop_up_takes_the_player_back_to_the_boat_left_at_sea()
+    {
+        var b = trawler_at_sea();
+        fleet.sail_to(b, new Vector3(0f, 20f, -600f));
+        scene.tap("boat_controls", "toggle_map");
+        restart();
+        read_notices();
+        scene.tap("ui_hud", "switch_menu", "dock");
+        scene.tap("top_bar", "toggle_map");
+        scene.tap("pop_up_pin", "toggle_boat");
+        b = gm.current_boat;
+        Assert.Equal(("trawler", true, menu_state.boat), (b.id, b.driving, ui_hud.instance.menu_state));
+        float fuel = b.current_fuel_capacity;
+        scene.tap("boat_controls", "force_throttle", "1");
+        EngineHost.run_seconds(2f);
+        Assert.True(b.transform.position.z > -590f && b.current_fuel_capacity < fuel, b.transform.position.ToString());
+    }
+
+    [Fact]
     public void the_compass_turns_the_map_zoom_stays_between_0_and_1_and_a_drag_pans_it()
     {
         scene.tap("ui_hud", "switch_menu", "map");
