@@ -15,11 +15,13 @@ public static class scene
     // Parts of a boat point back at the boat they are built in.
     static readonly HashSet<string> back_references = new HashSet<string> { "cull_sensor.boat", "davit.parent_boat", "pickup_sensor.boat" };
 
+    // Fields the game sets at runtime: the fitted davit's rig, and a pin's pop-up while the map shows it.
+    static readonly HashSet<string> runtime_fields = new HashSet<string> { "boat_controls.davit_rig", "pin.pop_up" };
+
     static bool runtime_state(FieldInfo f)
     {
         if (back_references.Contains(f.DeclaringType.Name + "." + f.Name)) return false;
-        if (f.DeclaringType == typeof(boat_controls) && f.Name == "davit_rig") return true;
-        if (f.DeclaringType == typeof(pin) && f.Name == "pop_up") return true;
+        if (runtime_fields.Contains(f.DeclaringType.Name + "." + f.Name)) return true;
         if (runtime_types.Contains(f.FieldType)) return true;
         if (f.FieldType == typeof(boat_point) && f.DeclaringType != typeof(sensor_dock)) return true;
         return typeof(ScriptableObject).IsAssignableFrom(f.FieldType) && f.FieldType.Namespace == null;
