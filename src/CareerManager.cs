@@ -155,22 +155,21 @@ public class CareerManager : MonoBehaviour
         for (i = 0; i < count; ++i)
         {
             order o = new order();
-            // Chooses fish, shellfish or crustaceans evenly; the chosen marina list must not be
-            // empty or the index is out of range.
+            // Chooses fish, shellfish or crustaceans evenly; an empty marina list gives no order.
             int j = UnityEngine.Random.Range(0, 3);
             switch (j)
             {
                 case 0:
                     k = UnityEngine.Random.Range(0, c.marina.fish.Count);
-                    o.metadata = c.marina.fish[k];
+                    o.metadata = k < c.marina.fish.Count ? c.marina.fish[k] : null;
                     break;
                 case 1:
                     k = UnityEngine.Random.Range(0, c.marina.shellfish.Count);
-                    o.metadata = c.marina.shellfish[k];
+                    o.metadata = k < c.marina.shellfish.Count ? c.marina.shellfish[k] : null;
                     break;
                 case 2:
                     k = UnityEngine.Random.Range(0, c.marina.crustaceans.Count);
-                    o.metadata = c.marina.crustaceans[k];
+                    o.metadata = k < c.marina.crustaceans.Count ? c.marina.crustaceans[k] : null;
                     break;
             }
 
@@ -204,10 +203,10 @@ public class CareerManager : MonoBehaviour
             // first.
             o.total_quantity = quantity;
 
-            bool process = true;
+            bool process = o.metadata != null;
 
             // Below tier 2, bottom-depth fish and all shellfish are discarded.
-            if (tier_index < 2)
+            if (tier_index < 2 && process)
             {
                 switch (o.metadata.type)
                 {
@@ -233,11 +232,16 @@ public class CareerManager : MonoBehaviour
 
 
         // If every candidate was discarded the method retries recursively; a marina offering
-        // nothing allowed at the current tier never returns.
+        // nothing allowed at the current tier gives no contract.
         if (c.order_dictionary != null)
         {
             c.calculate_payout();
             return c;
+        }
+
+        if (marina.crustaceans.Count == 0 && (tier_index < 2 ? !marina.fish.Exists(f => f.depth != depth_profile.bottom) : marina.fish.Count + marina.shellfish.Count == 0))
+        {
+            return null;
         }
 
         return generate_random_contract(marina);

@@ -216,7 +216,6 @@ public class GameManager : MonoBehaviour
         if (!boats_recovered)
         {
             boats_recovered = true;
-            SaveManager.instance.save_user_data();
             int boat_count = DataManager.instance.owned_boats.Count;
             int cash_recovery = 0;
             for (int i = 0; i < boat_count; i++)
@@ -225,6 +224,7 @@ public class GameManager : MonoBehaviour
             }
             ui_hud.instance.info_stripe.send_message("You received $" + cash_recovery + " for upgrading to the new version of iCrabbing.");
             apply_cash_profit(cash_recovery);
+            SaveManager.instance.save_user_data();
         }
         
         DataManager.instance.load_world_references();

@@ -194,6 +194,14 @@ public class SaveManager : MonoBehaviour
             writer.Dispose();
         }
     }
+    // A timestamp that will not parse in the current culture keeps the value given.
+    System.DateTime read_time(ES2Reader reader, string tag, System.DateTime current)
+    {
+        System.DateTime time;
+        return System.DateTime.TryParse(reader.Read<string>(tag), out time) ? time : current;
+    }
+
+
     /// <summary>
     /// The starting marina and first boat point are set before reading, so they remain the location
     /// when the file or the saved marina is missing. marina_list and its boat_points must each have
@@ -208,17 +216,17 @@ public class SaveManager : MonoBehaviour
         const string save_file = "usr.txt";
 
 
-        // Any error in the fields before the NEW region aborts the whole load silently, leaving
-        // the remaining GameManager values at their defaults.
+        // Any other error in the fields before the NEW region aborts the whole load silently,
+        // leaving the remaining GameManager values at their defaults.
         try
         {
             using (ES2Reader reader = ES2Reader.Create(save_file))
             {
                 GameManager.instance.version_number = reader.Read<string>("version_number");
                 GameManager.instance.username = reader.Read<string>("username");
-                // DateTime.ToString and DateTime.Parse both use the current culture, so timestamps
-                // read back correctly only in a culture that parses the written form.
-                GameManager.instance.last_logged_in_timestamp = System.DateTime.Parse(reader.Read<string>("last_logged_in_timestamp"));
+                // DateTime.ToString and DateTime.Parse both use the current culture; a timestamp
+                // written in another culture keeps its current value.
+                GameManager.instance.last_logged_in_timestamp = read_time(reader, "last_logged_in_timestamp", GameManager.instance.last_logged_in_timestamp);
                 GameManager.instance.time_counter_fish_stock = reader.Read<float>("time_counter_fish_stock");
                 GameManager.instance.time_counter_gold_bonus = reader.Read<float>("time_counter_gold_bonus");
 
@@ -244,9 +252,9 @@ public class SaveManager : MonoBehaviour
                 GameManager.instance.chest_basic_count = reader.Read<int>("chest_basic_count");
                 GameManager.instance.chest_pro_count = reader.Read<int>("chest_pro_count");
                 GameManager.instance.chest_elite_count = reader.Read<int>("chest_elite_count");
-                GameManager.instance.basic_chest_time_stamp = System.DateTime.Parse(reader.Read<string>("basic_chest_time_stamp"));
+                GameManager.instance.basic_chest_time_stamp = read_time(reader, "basic_chest_time_stamp", GameManager.instance.basic_chest_time_stamp);
                 GameManager.instance.timed_basic_chest_primed = reader.Read<bool>("timed_basic_chest_primed");
-                GameManager.instance.pro_chest_time_stamp = System.DateTime.Parse(reader.Read<string>("pro_chest_time_stamp"));
+                GameManager.instance.pro_chest_time_stamp = read_time(reader, "pro_chest_time_stamp", GameManager.instance.pro_chest_time_stamp);
                 GameManager.instance.timed_pro_chest_primed = reader.Read<bool>("timed_pro_chest_primed");
                 GameManager.instance.claim_exclusive_boat_id = reader.Read<string>("claim_exclusive_boat_id");
                 GameManager.instance.claim_exclusive_boat = reader.Read<bool>("claim_exclusive_boat");
@@ -257,13 +265,13 @@ public class SaveManager : MonoBehaviour
                 // the exception.
                 try
                 {
-                    GameManager.instance.chest_spawn_timestamp = System.DateTime.Parse(reader.Read<string>("chest_spawn_timestamp"));
+                    GameManager.instance.chest_spawn_timestamp = read_time(reader, "chest_spawn_timestamp", GameManager.instance.chest_spawn_timestamp);
                     GameManager.instance.controls_index = reader.Read<int>("controls_index");
                     GameManager.instance.draw_distance_index = reader.Read<int>("draw_distance_index");
 
                     // quest system random mode
                     CareerManager.instance.weekly_reward_count = reader.Read<int>("weekly_reward_count");
-                    CareerManager.instance.weekly_reward_time_stamp = System.DateTime.Parse(reader.Read<string>("weekly_reward_time_stamp"));
+                    CareerManager.instance.weekly_reward_time_stamp = read_time(reader, "weekly_reward_time_stamp", CareerManager.instance.weekly_reward_time_stamp);
 
                     // contracts
                     try
@@ -295,8 +303,8 @@ public class SaveManager : MonoBehaviour
                     {
                         // location
                         marina location = DataManager.instance.marina_dictionary[reader.Read<string>("current_marina")];
+                        boat_point bp = location.boat_points[reader.Read<int>("current_boat_point_index")];
                         GameManager.instance.current_marina = location;
-                        boat_point bp = GameManager.instance.current_marina.boat_points[reader.Read<int>("current_boat_point_index")];
                         GameManager.instance.current_boat_point = bp;
                     }
                     catch
@@ -310,7 +318,7 @@ public class SaveManager : MonoBehaviour
                     GameManager.instance.vo_lines = reader.Read<bool>("vo_lines");
                     GameManager.instance.imperial = reader.Read<bool>("imperial");
                     GameManager.instance.screenshot_mode = reader.Read<bool>("screenshot_mode");
-                    GameManager.instance.metric_reset_timestamp = System.DateTime.Parse(reader.Read<string>("metric_reset_timestamp"));
+                    GameManager.instance.metric_reset_timestamp = read_time(reader, "metric_reset_timestamp", GameManager.instance.metric_reset_timestamp);
 
                     // load reel profiles
                     FishingManager.instance.loadout_A_unlocked = reader.Read<bool>("loadout_A_unlocked");
@@ -735,7 +743,7 @@ public class SaveManager : MonoBehaviour
                 for (int i = 0; i < count; i++)
                 {
                     entry = new log_entry();
-                    entry.date = DateTime.Parse(reader.Read<string>(i.ToString() + "_date"));
+                    entry.date = read_time(reader, i.ToString() + "_date", entry.date);
                     subcount = reader.Read<int>(i.ToString() + "_entry_count");
                     for (int j = 0; j < subcount; j++)
                     {
@@ -1185,8 +1193,7 @@ public class SaveManager : MonoBehaviour
     /// <summary>
     /// Loads one boat per sale index from 0 to sale_count - 1, reading "boat_N.txt" and "dat_N.txt"
     /// for each. A missing or unreadable file is caught per index and logged, so gaps left by
-    /// delete_boat are skipped. An id that is not in boat_dictionary hits the break below, which
-    /// ends the whole loop, so no later sale index is loaded in that call.
+    /// delete_boat are skipped. An id that is not in boat_dictionary is skipped the same way.
     /// </summary>
     public void load_boats()
     {
@@ -1206,9 +1213,7 @@ public class SaveManager : MonoBehaviour
                     if (boat == null)
                     {
                         Debug.Log("load_boats() Error: boat id " + boat_string + " DNE.");
-                        // This leaves the for loop, not just this boat: boats with a higher sale
-                        // index are not loaded once an unknown id is met.
-                        break;
+                        continue;
                     }
                     else
                     {
@@ -1703,7 +1708,7 @@ public class SaveManager : MonoBehaviour
             // tag fails without creating a pin.
             string pin_id = reader.Read<string>("pin_" + index.ToString() + "_gear_id");
             int pin_tier_index = reader.Read<int>("pin_" + index.ToString() + "_tier_index");
-            System.DateTime pin_time = System.DateTime.Parse(reader.Read<string>("pin_" + index.ToString() + "_drop_time"));
+            System.DateTime pin_time = read_time(reader, "pin_" + index.ToString() + "_drop_time", System.DateTime.Now);
             int pin_max_payout = reader.Read<int>("pin_" + index.ToString() + "_max_payout");
             int pin_max_interval_payout = reader.Read<int>("pin_" + index.ToString() + "_max_interval_payout");
             bool pin_super_soaked = reader.Read<bool>("pin_" + index.ToString() + "_super_soaked");

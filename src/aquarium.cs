@@ -158,6 +158,7 @@ public class aquarium : MonoBehaviour
         current_fish = data;
 
         trophy.gameObject.SetActive(false);
+        legend.SetActive(false);
         fish_data.SetActive(false);
         window.SetActive(false);
 
@@ -170,7 +171,6 @@ public class aquarium : MonoBehaviour
                 trophy.gameObject.SetActive(true);
             }
 
-            // legend is switched off only in load_metadata, not when changing fish.
             if (data.legend)
             {
                 legend.SetActive(true);

@@ -40,12 +40,12 @@ public class exp_manager : MonoBehaviour
 
     public void flush_exp()
     {
+        update_tier_index();
         int count = exp_bars.Length;
         for (int i = 0; i < count; i++)
         {
             exp_bars[i].flush();
         }
-        update_tier_index();
     }
 
     /// <summary>
@@ -87,7 +87,7 @@ public class exp_manager : MonoBehaviour
         fx_mechanical.Play();
         fx_tone.Play();
 
-        while (remaining_exp > 0f)
+        while (remaining_exp > exp_rate / 2)
         { 
             exp_delta += exp_rate;
             remaining_exp -= exp_rate;
@@ -104,9 +104,9 @@ public class exp_manager : MonoBehaviour
 
 
             // Stops at the last step before the level check, so a gain ending exactly on the cap
-            // leaves the bar full without levelling. Float drift can leave a sliver of the last
-            // step, so under half a step counts as none.
-            if (remaining_exp < exp_rate / 2)
+            // leaves the bar full without levelling; one ending past it levels. Float drift can
+            // leave a sliver of the last step, so under half a step counts as none.
+            if (remaining_exp < exp_rate / 2 && Mathf.RoundToInt(current_exp) <= exp_cap)
             {
                 break;
             }

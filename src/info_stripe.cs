@@ -1369,6 +1369,11 @@ public class info_stripe : MonoBehaviour {
             }
 
             this.contract_data = CareerManager.instance.generate_random_contract(marina);
+            if (this.contract_data == null) {
+                this.send_message("No jobs are offered at " + marina.title + " for your level.");
+                this.queue_next();
+                return;
+            }
 
             this.open_contract_dialog(this.contract_data);
         }

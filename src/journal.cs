@@ -60,7 +60,7 @@ public class journal : MonoBehaviour
             }
             else
             {
-                y -= newJournalTile.rt.sizeDelta.y;
+                y -= journal_tiles[i - 1].rt.sizeDelta.y / 2 + newJournalTile.rt.sizeDelta.y / 2;
             }
 
             newPos.x = 0;

@@ -176,8 +176,7 @@ public class loot_scene : MonoBehaviour
     {
         int reward = 0;
         UnityEvent ev = new UnityEvent();
-        // Random.Range(0, 100) gives 0 to 99, so the number == 100 branches never run here; 99
-        // leaves the reward at 0 with no sound.
+        // Random.Range(0, 100) gives 0 to 99; 99 is the top payout, with its sound.
         int number = Random.Range(0, 100);
         switch (this.chest_type)
         {
@@ -195,7 +194,7 @@ public class loot_scene : MonoBehaviour
                 {
                     reward = 2500;
                 }
-                else if(number == 100)
+                else if(number == 99)
                 {
                     reward = 5000;
                     //We only want the sfx to play on a good payout
@@ -215,7 +214,7 @@ public class loot_scene : MonoBehaviour
                 {
                     reward = 10000;
                 }
-                else if(number==100)
+                else if(number==99)
                 {
                     reward = 25000; 
                     ev.AddListener(() => { AudioManager.instance.Play("fx_yes", 1.0f); });
@@ -235,7 +234,7 @@ public class loot_scene : MonoBehaviour
                 {
                     reward = 100000;
                 }
-                else if (number==100)
+                else if (number==99)
                 {
                     reward = 250000;
                     ev.AddListener(() => { AudioManager.instance.Play("fx_yes", 1.0f); });

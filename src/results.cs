@@ -26,9 +26,8 @@ public class results : MonoBehaviour {
         float slide = 0f;
         if (GameManager.instance.current_boat.crew_enabled)
         {
-            // The crew cut is only shown when crew level is 10, and at that level the slide is
-            // forced to 0%. Every other level falls into the branch with no cut.
-            if (GameManager.instance.current_boat.crew_level == 10)
+            // Crew levels 0-10 take a cut; at level 10 the slide is forced to 0%.
+            if (GameManager.instance.current_boat.crew_level <= 10)
             {
                 // std slide is 0-35%, we want 10%-35%
                 slide = 0.1f + 0.25f * (1f - GameManager.instance.current_boat.crew_level / 9f);

@@ -69,9 +69,8 @@ public class top_bar : MonoBehaviour
         }
         title.text = "Greenhorn";
 
-        // This overwrites the text set by the star block above, so the raw level is what is shown,
-        // padded to two digits: level 7 shows "07".
-        this.level.text = string.Format("{0:00}",GameManager.instance.level);
+        // The level or its remainder is padded to two digits: level 7 shows "07".
+        if(this.level.text != "MAX") this.level.text = string.Format("{0:00}",level);
         // The fill is exp over the cap, so a cap of 0 gives infinity or NaN.
         exp_bar.fillAmount = (float) GameManager.instance.exp / (float)exp_manager.instance.get_exp_cap();
 

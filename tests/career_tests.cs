@@ -177,6 +177,8 @@ public class career_tests : game
         scene.tap("main_menu", "toggle_journal");
         var logs = scene.screen().Where(l => l.StartsWith("log:")).ToList();
         Assert.Equal(new[] { "log: You purchased the Skiff. /  / Sold 5 lbs of tuna. /  / ", "log: Sold 10 lbs of cod. /  / " }, logs);
+        var tiles = screen<journal>().journal_tiles.Select(t => t.rt).ToList();
+        Assert.Equal(tiles[0].anchoredPosition.y - tiles[0].sizeDelta.y / 2, tiles[1].anchoredPosition.y + tiles[1].sizeDelta.y / 2);
         Assert.Contains("date: " + DateTime.Now.Month + "/" + DateTime.Now.Day, scene.screen());
     }
 }

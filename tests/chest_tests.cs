@@ -86,6 +86,19 @@ public class chest_tests : game
     }
 
     [Fact]
+    public void a_basic_chest_can_pay_its_top_cash_prize()
+    {
+        var strip = ui_hud.instance.info_stripe;
+        gm.loot_scene.chest_type = chest_type.basic;
+        for (int i = 0; i < 2000 && !strip.queue.Exists(p => p.message == "You won $5000!"); i++)
+        {
+            strip.queue.Clear();
+            gm.loot_scene.give_reward_cash();
+        }
+        Assert.Contains(strip.queue, p => p.message == "You won $5000!");
+    }
+
+    [Fact]
     public void an_exclusive_boat_won_in_a_chest_is_claimed_at_the_shop()
     {
         for (int i = 0; i < 300 && !gm.claim_exclusive_boat; i++) scene.tap("loot_scene", "give_reward_boat");

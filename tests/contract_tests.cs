@@ -80,6 +80,18 @@ public class contract_tests : game
     }
 
     [Fact]
+    public void a_marina_with_nothing_for_the_tier_offers_no_contract()
+    {
+        buy_boat();
+        var m = GameManager.instance.current_boat.find_closest_marina();
+        m.crustaceans.Clear();
+        m.fish.RemoveAll(f => f.depth != depth_profile.bottom);
+        scene.tap("info_stripe", "toggle_find_contract");
+        Assert.Null(ui_hud.instance.info_stripe.contract_data);
+        Assert.Contains(ui_hud.instance.info_stripe.queue, p => p.message != null && p.message.StartsWith("No jobs are offered"));
+    }
+
+    [Fact]
     public void ten_finds_in_a_row_each_offer_a_new_contract()
     {
         buy_boat();

@@ -273,5 +273,13 @@ public class rod_fishing_tests : game
         Assert.Contains("rod: Light Rod", lines);
         Assert.Contains("reel: Spinning Reel", lines);
         Assert.Contains("lure: -", lines);
+
+        var aquarium = ui_hud.instance.aquarium;
+        FishingManager.instance.aquarium_dictionary["cod"].legend = true;
+        aquarium.load_window(FishingManager.instance.aquarium_dictionary["mackerel"]);
+        scene.tap("aquarium_tile", "toggle");
+        Assert.True(aquarium.legend.activeSelf);
+        aquarium.load_window(FishingManager.instance.aquarium_dictionary["mackerel"]);
+        Assert.False(aquarium.legend.activeSelf);
     }
 }

@@ -51,6 +51,19 @@ public class sale_tests : game
     }
 
     [Fact]
+    public void a_crew_below_the_top_level_takes_its_cut()
+    {
+        var b = dock_with_catch();
+        b.crew_enabled = true;
+        b.crew_level = 9;
+        float paid = 40 * GameManager.instance.current_marina.get_market_price("cod") + 30 * GameManager.instance.current_marina.get_market_price("rock_crab");
+        scene.tap("transfer", "toggle_set_max");
+        scene.tap("transfer", "toggle_continue");
+        Assert.Contains("crew_cut_label: Crew Cut (10%)", scene.screen());
+        Assert.Equal(paid * 0.9f, GameManager.instance.cash, 2);
+    }
+
+    [Fact]
     public void a_sale_with_nothing_selected_sells_nothing_and_returns_to_the_dock()
     {
         var b = dock_with_catch();

@@ -1,5 +1,7 @@
 using System;
+using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
@@ -175,14 +177,36 @@ public class save_tests : game
         SaveManager.instance.save_boat(b);
         write("dat_0.txt", "pin_0_gear_id", "trap_retired");
         File.Copy(Path.Combine(save, "boat_0.txt"), Path.Combine(save, "boat_1.txt"));
+        File.Copy(Path.Combine(save, "boat_0.txt"), Path.Combine(save, "boat_2.txt"));
+        File.Copy(Path.Combine(save, "dat_0.txt"), Path.Combine(save, "dat_2.txt"));
         write("boat_1.txt", "id", "boat_retired");
-        write("usr.txt", "sale_count", 2);
+        write("usr.txt", "sale_count", 3);
 
         restart();
-        b = Assert.Single(data.owned_boats);
-        Assert.Equal("trap_basic", Assert.Single(b.gear_inventory).gear_id);
-        Assert.Equal(5, Assert.Single(b.pin_list).fish_inventory["rock_crab"].quantity);
-        Assert.Equal(3, b.fish_inventory["cod"].quantity);
+        Assert.Equal(new[] { 0, 2 }, data.owned_boats.Select(o => o.sale_index));
+        foreach (var owned in data.owned_boats)
+        {
+            Assert.Equal("trap_basic", Assert.Single(owned.gear_inventory).gear_id);
+            Assert.Equal(5, Assert.Single(owned.pin_list).fish_inventory["rock_crab"].quantity);
+            Assert.Equal(3, owned.fish_inventory["cod"].quantity);
+        }
+    }
+
+    [Fact]
+    public void a_game_saved_under_another_culture_keeps_its_progress()
+    {
+        var culture = CultureInfo.CurrentCulture;
+        try
+        {
+            CultureInfo.CurrentCulture = new CultureInfo("en-GB");
+            GameManager.instance.level = 4;
+            GameManager.instance.last_logged_in_timestamp = new DateTime(2026, 12, 15);
+            SaveManager.instance.save_user_data();
+            CultureInfo.CurrentCulture = new CultureInfo("en-US");
+            restart();
+            Assert.Equal(4, GameManager.instance.level);
+        }
+        finally { CultureInfo.CurrentCulture = culture; }
     }
 
     [Fact]
