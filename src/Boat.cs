@@ -840,16 +840,17 @@ public class boat : MonoBehaviour{
                 return;
         }
 
-        // Only paravanes can be forced. The method exits early if the paravane is already
-        // equipped.
+        // Only paravanes can be forced. The method exits early, with the flag as it was, if the
+        // paravane is already equipped.
+        bool was_equipped = secondary_rig_equipped;
         secondary_rig_equipped = false;
-        bool was_equipped = false;
         gear_data to_be_equipped = null;
         int len = extras.Length;
         if( len > 0 ){
             for(int i = 0;i < len;i ++){
                 if(extras[i].metadata_gear.type == type ){
                     if(extras[i].equipped){
+                        secondary_rig_equipped = was_equipped;
                         return;
                     }
                     extras[i].equipped = true;

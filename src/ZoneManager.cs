@@ -229,9 +229,10 @@ public class ZoneManager : MonoBehaviour
         float proximity=0;
         int payout=0;
         int min_payout=0;
-        // y is cleared after scaling, so on a slope each step moves less than 25 units
+        // Each sample moves two half steps, so samples fall at the middle of each 25-unit stretch.
+        // y is cleared after scaling, so on a slope each step moves less than 12.5 units
         // horizontally.
-        Vector3 dir = (pin.transform.position - pin.child.transform.position).normalized*25;
+        Vector3 dir = (pin.transform.position - pin.child.transform.position).normalized*12.5f;
         dir.y = 0;
         Vector3 position = pin.child.transform.position + Vector3.up * 100;
         Debug.Log(pin.transform.position);
@@ -241,8 +242,6 @@ public class ZoneManager : MonoBehaviour
         float bait_mod = 1f;
         for(int i=0;i<line_count;i++){
 
-            // With the second step at the end of the loop, samples fall 25 units from the child
-            // and then every 50 units after that.
             position += dir;
             hits = Physics.RaycastAll(position, Vector3.down, Mathf.Infinity, mask);
             hits_count = hits.Length;
@@ -252,7 +251,7 @@ public class ZoneManager : MonoBehaviour
                 
                 if(zone.metadata.match_trap(pin.gear_data)){
                     bait_mod = zone.metadata.bait_modifier(pin.gear_data);
-                    proximity = zone.calculate_hotspot_proximity(pin.transform.position);
+                    proximity = zone.calculate_hotspot_proximity(position - Vector3.up * 100);
                     Debug.Log("proximity: "+proximity);
                     payout = (int)(proximity*interval_payout*zone.metadata.payout_conversion_rate*bait_mod);
                     // The floor leaves out bait_mod, so bait raises payouts only above the
@@ -366,10 +365,12 @@ public class ZoneManager : MonoBehaviour
                 if(proximity<=0) proximity = UnityEngine.Random.Range(0f,0.25f);
                 zone.metadata.generate_fish(proximity, data);
                 has_caught_fish = true;
-                // Stock is changed here only when the catch outweighs what remains, and then it is
-                // set to 0.
+                // The catch's weight comes off the stock, which stops at 0.
                 if(zone.current_amount-data.weight<0){
                     zone.current_amount = 0;
+                }
+                else{
+                    zone.current_amount -= Mathf.CeilToInt(data.weight);
                 }
             }
             

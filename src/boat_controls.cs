@@ -1213,17 +1213,18 @@ public class boat_controls : MonoBehaviour
         if (drop_line.activeSelf == true)
         {
             distance = Vector3.Distance(GameManager.instance.current_boat.longline_pin.transform.position, GameManager.instance.current_boat.transform.position);
+            int line_length = GameManager.instance.current_boat.longline_pin.gear_data.profile.flag_int;
 
             // flag_int acts as the maximum line length. Once the boat moves farther than this from
-            // the longline pin, the line drops automatically.
-            if (distance > GameManager.instance.current_boat.longline_pin.gear_data.profile.flag_int)
+            // the longline pin, the line drops automatically, which clears longline_pin.
+            if (distance > line_length)
             {
                 toggle_drop_line();
             }
 
             // Remaining length is truncated to an int and shown in yards or metres. The number
             // itself is not converted between units.
-            line_remaining.text = ((int)(GameManager.instance.current_boat.longline_pin.gear_data.profile.flag_int - distance)).ToString();
+            line_remaining.text = ((int)(line_length - distance)).ToString();
 
             // SEGMENT - Unit localization
             if (GameManager.instance.imperial == true)
@@ -1342,6 +1343,7 @@ public class boat_controls : MonoBehaviour
 
             scale = gps_arrow_rt.localEulerAngles;
             scale.z = GameManager.instance.current_boat.transform.eulerAngles.y;
+            gps_arrow_rt.localEulerAngles = scale;
         }
 
         if (scanner.activeSelf == true && target_scanner_value != scanner_guage.fillAmount)

@@ -602,7 +602,7 @@ public class FishingManager : MonoBehaviour
                 this.fish_hooked = false;
 
             }
-            else if(bite_roll + 0.2f <= this.fish_data.hook_chance)
+            else if(bite_roll - 0.2f <= this.fish_data.hook_chance)
             {
                 ui_hud.instance.fishing_controls.exclamation.gameObject.SetActive(true);
                 ui_hud.instance.fishing_controls.exclamation_instructions.text = "Wait";

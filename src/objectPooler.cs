@@ -41,6 +41,10 @@ public class objectPooler : MonoBehaviour {
 		objectToPool = this.gameObject;
 
 		pool = new List<GameObject>();
+		if (fo != null)
+		{
+			fo.water = GameManager.instance.water;
+		}
 		for (int i = 0; i < amountToPool; i++)
 		{
 			GameObject obj = Instantiate(objectToPool) as GameObject;
@@ -49,11 +53,6 @@ public class objectPooler : MonoBehaviour {
 			// Parenting under the manager keeps all copies together regardless of which container
 			// holds the template.
 			obj.transform.parent = ObjectManager.instance.transform;
-
-			if (fo != null)
-			{
-				fo.water = GameManager.instance.water;
-			}
 		}
 	}
 

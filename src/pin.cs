@@ -213,9 +213,7 @@ public class pin : MonoBehaviour
         this.drop_time = this.drop_time.AddHours(-1);
         if (child != null)
         {
-            // The child ends up two hours before its parent's old drop time, not one, because this
-            // line reads the parent's already shifted value.
-            child.drop_time = this.drop_time.AddHours(-1);
+            child.drop_time = child.drop_time.AddHours(-1);
         }
     }
 

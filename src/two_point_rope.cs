@@ -60,10 +60,10 @@ public class two_point_rope : MonoBehaviour
             if (is_curved_line)
             {
                 temp_int = 0;
-                // Float steps can drift, so the last step may land just above 1 and be skipped;
-                // with 10 vertices up to 11 points are set, and the LineRenderer must have room
-                // for them.
-                for (float ratio = 0; ratio <= 1; ratio += 1.0f / bezier_vertex_count)
+                // Float steps can drift, so the bound allows half a step over 1 and Lerp clamps the
+                // last point to the child end; with 10 vertices 11 points are set, and the
+                // LineRenderer must have room for them.
+                for (float ratio = 0; ratio <= 1 + 0.5f / bezier_vertex_count; ratio += 1.0f / bezier_vertex_count)
                 {
                     temp_A = Vector3.Lerp(root_controller.end_pt.position, sag_pt.position, ratio);
                     temp_B = Vector3.Lerp(sag_pt.position, child_controller.end_pt.position, ratio);

@@ -120,6 +120,8 @@ public class zone : MonoBehaviour
     {
         current_amount = 0;
         depleted = true;
+
+        update_zone_color();
     }
 
     public void update_zone_color()

@@ -86,8 +86,10 @@ public class rod_fishing_tests : game
         Assert.Equal(menu_state.fishing_reel, ui_hud.instance.menu_state);
         Assert.True(rf.floating_object_lure_active.isTouchingWater);
 
+        int stock = ZoneManager.instance.fish_zones["cod"][0].current_amount;
         land();
         Assert.Contains("results_title: Atlantic Cod", scene.screen());
+        Assert.True(ZoneManager.instance.fish_zones["cod"][0].current_amount <= stock - Mathf.CeilToInt(FishingManager.instance.fish_data.weight));
 
         var boat = GameManager.instance.current_boat;
         float weight = FishingManager.instance.fish_data.weight;
@@ -250,6 +252,15 @@ public class rod_fishing_tests : game
         scene.tap("tacklebox", "set_submenu_index", "0");
         Assert.Equal("rod_light", tb.current_gear.name);
         Assert.False(tb.incompatible.activeSelf);
+    }
+
+    [Fact]
+    public void a_near_miss_nibbles_without_hooking()
+    {
+        rig_up();
+        cast();
+        var controls = ui_hud.instance.fishing_controls;
+        run_until(() => controls.exclamation.gameObject.activeSelf && controls.exclamation_instructions.text == "Wait" && !FishingManager.instance.fish_biting, 600f);
     }
 
     [Fact]

@@ -156,6 +156,8 @@ public class sea_tests : game
         scene.tap("boat_controls", "force_throttle", "1");
         EngineHost.run_seconds(3);
         Assert.True(b.transform.forward.x > 0.2f); // steered to starboard
+        scene.tap("boat_controls", "toggle_gps");
+        Assert.True(Mathf.Abs(Mathf.DeltaAngle(b.transform.eulerAngles.y, controls.gps_arrow_rt.localEulerAngles.z)) < 5f);
     }
 
     [Fact]
@@ -281,6 +283,7 @@ public class sea_tests : game
     public void a_baited_long_line_pays_each_stretch_over_the_ground_and_is_hauled_in_the_retrieve_game()
     {
         var b = rigged_skiff_at_sea(2, new Vector3(200f, 20f, 160f)); // cod, on the bottom, taking squid
+        foreach (var h in ground("cod").hot_spots) h.transform.position = new Vector3(0f, 20f, -5000f);
         scene.tap("boat_controls", "toggle_tools", "True");
         scene.tap("tools", "toggle_depth");
         scene.tap("tools", "toggle_depth");
@@ -309,6 +312,20 @@ public class sea_tests : game
         Assert.Equal(caught, fish(b, "cod"));
         Assert.Empty(b.pin_list);
         Assert.Equal("long_line_basic", Assert.Single(b.gear_inventory).gear_id);
+    }
+
+    [Fact]
+    public void a_line_run_out_past_its_length_drops_its_second_end()
+    {
+        var b = rigged_skiff_at_sea(2, new Vector3(200f, 20f, 160f));
+        set_gear();
+        var first = b.longline_pin;
+        (b.current_fuel_capacity, b.breakdown_distance) = (1000f, 10000f); // a tank for the line's 300 m
+        scene.tap("boat_controls", "force_throttle", "1");
+        for (int i = 0; i < 120 * 30 && controls.drop_line.activeSelf; i++) EngineHost.frame();
+        scene.tap("boat_controls", "force_throttle", "0");
+        Assert.False(controls.drop_line.activeSelf);
+        Assert.Same(first, Assert.Single(b.pin_list).child);
     }
 
     [Fact]

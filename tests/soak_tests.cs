@@ -89,6 +89,8 @@ public class soak_tests : game
     public void a_long_line_is_set_by_two_taps_within_its_length_and_catches_along_it()
     {
         var b = upgrade_tests.boat_at_dock(0, 0);
+        var cod = ZoneManager.instance.fish_zones["cod"][0];
+        foreach (var h in cod.hot_spots) h.transform.position = new Vector3(0f, 20f, -5000f);
         var line = new gear_data(DataManager.instance.gear_dictionary["long_line_basic"]) { health = 1f };
         line.load_metadata(b);
         b.gear_inventory.Add(line);
@@ -105,9 +107,15 @@ public class soak_tests : game
         map_tests.pan_to(new Vector3(240f, 20f, 200f));
         scene.tap("map_menu", "toggle_place_pin");
         var p = Assert.Single(menu.auto_soak_pins);
-        Assert.True(catch_of(p) > 0);
+        Assert.Equal(15, catch_of(p)); // three 25 m stretches over the cod ground, each at its floor of 5
         Assert.Equal(catch_of(p), catch_of(p.child));
         Assert.Equal((0, true), (b.gear_inventory.Count, menu.button_soak.gameObject.activeSelf));
+
+        cod.hot_spots[0].transform.position = p.child.transform.position + (p.transform.position - p.child.transform.position).normalized * 12.5f;
+        ZoneManager.instance.payout(p);
+        Assert.True(catch_of(p) > 30); // the first stretch lies on a hot spot
+        scene.tap("map_menu", "toggle_soak");
+        Assert.Equal(p.drop_time, p.child.drop_time);
     }
 
     [Fact]

@@ -13,6 +13,7 @@ public class stock_tests : game
     {
         scene.tap("ZoneManager", "deplete_population");
         Assert.All(ZoneManager.instance.fish_zones.Values.SelectMany(z => z), z => Assert.Equal(0, z.current_amount));
+        Assert.Same(ui_hud.instance.material_zone_low, zone_of("cod").mesh_renderer.sharedMaterial);
         scene.tap("ui_hud", "switch_menu", "map");
         gm.auto_soaks_remaining = 9;
         scene.tap("map_menu", "toggle_restore_fish");
@@ -68,7 +69,7 @@ public class stock_tests : game
         Assert.False(ZoneManager.instance.grab_fish(tuna.center, depth_profile.bottom, data));
         Assert.False(ZoneManager.instance.grab_fish(new Vector3(0f, 20f, -2000f), depth_profile.top, data));
         Assert.True(ZoneManager.instance.grab_fish(tuna.center, depth_profile.top, data));
-        Assert.Equal(tuna.amount_total, tuna.current_amount);
+        Assert.Equal(tuna.amount_total - Mathf.CeilToInt(data.weight), tuna.current_amount);
         tuna.extract_fish(tuna.current_amount);
         Assert.True(ZoneManager.instance.grab_fish(tuna.hot_spots[0].transform.position, depth_profile.top, data));
         Assert.Equal(0.1618f, data.hook_chance);
