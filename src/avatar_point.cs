@@ -8,7 +8,7 @@ public class avatar_point : MonoBehaviour
 
     /// <summary>
     /// Only the player point fills in the avatar. It is then parented here and its pose is set from
-    /// this point's animation.
+    /// this point's animation; a crew point leaves it empty and does nothing.
     /// </summary>
     public void load(boat boat)
     {
@@ -105,6 +105,8 @@ public class avatar_point : MonoBehaviour
 
 
         }
+        if (avatar == null)
+            return;
 
         // Stored so that Reset and turn_on replay the same clip.
         avatar.current_anim = anim_name;

@@ -51,6 +51,21 @@ public class dock_tests : game
     }
 
     [Fact]
+    public void a_boat_with_a_crew_point_deploys_with_the_player_on_the_player_point()
+    {
+        var b = buy_skiff();
+        var crew = new GameObject("crew_point").AddComponent<avatar_point>();
+        var player = new GameObject("player_point").AddComponent<avatar_point>();
+        crew.type = avatar_point_type.crew_A;
+        crew.transform.SetParent(b.transform);
+        player.transform.SetParent(b.transform);
+        b.avatar_points = new[] { crew, player };
+        scene.tap("dock", "deploy");
+        Assert.Null(berth(0).boat);
+        Assert.Same(player.transform, gm.player_avatar.transform.parent);
+    }
+
+    [Fact]
     public void a_pier_spot_is_built_for_cash_or_gold_and_kept()
     {
         scene.tap("ui_hud", "switch_menu", "dock");
