@@ -419,7 +419,7 @@ public class rig_camera : MonoBehaviour {
         }
 
         // The flag is cleared every frame, so orbits are recomputed only on frames where a zoom
-        // value still moved.
+        // value still moved or a snap raised it.
         flag_update_camera = false;
 
         //Panning
@@ -515,13 +515,13 @@ public class rig_camera : MonoBehaviour {
     }
 
     /// <summary>
-    /// Sets both the current and target minimum, so the zoom floor jumps at once. A value of 0.3
-    /// gives zoom_delta 0.7.
+    /// Sets both the current and target minimum, so the zoom floor jumps at once, and raises the
+    /// flag so the next Update recomputes the orbits. A value of 0.3 gives zoom_delta 0.7.
     /// </summary>
     public void orbit_snap(float value) {
         zoom_minimum = zoom_min_target = value;
         zoom_delta = 1 - zoom_min_target;
-        flag_update_camera = false;
+        flag_update_camera = true;
     }
 
     /// <summary>

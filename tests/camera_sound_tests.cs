@@ -1,4 +1,5 @@
 using System.Linq;
+using UnityEngine;
 using Xunit;
 
 // J29: the camera modes and weather, the sound manager, the screenshot mode and the help pages.
@@ -29,6 +30,16 @@ public class camera_sound_tests : game
         Assert.False(gm.rig_camera.rain.activeSelf);
         Assert.Same(gm.rig_camera.cloudy_snow_night.skybox_material, gm.rig_camera.skybox.sharedMaterial);
         Assert.Same(gm.rig_camera.cloudy_snow_night.sound, AudioManager.instance.weather.clip);
+    }
+
+    [Fact]
+    public void a_snap_of_the_zoom_floor_once_the_zoom_has_settled_sets_the_camera_zoom_at_once()
+    {
+        fleet.buy("dinghy");
+        scene.tap("dock", "deploy");
+        EngineHost.run_seconds(5f);
+        scene.tap("rig_camera", "orbit_snap", "0.8");
+        Assert.Equal(0.8f, gm.rig_camera.zoom_modifier, 3);
     }
 
     [Fact]
