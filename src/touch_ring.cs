@@ -2,7 +2,8 @@ using UnityEngine;
 using Lean.Touch;
 using UnityEngine.EventSystems;
 /// <summary>
-/// Places the on-screen joystick ring under a finger and hides it when that finger lifts.
+/// Places the on-screen joystick ring under a finger and hides it when that finger lifts or the
+/// system cancels its touch.
 /// </summary>
 public class touch_ring : MonoBehaviour
 {
@@ -39,6 +40,7 @@ public class touch_ring : MonoBehaviour
         // checked again.
         switch (touch.phase)
         {
+            case TouchPhase.Canceled:
             case TouchPhase.Ended:
                 Debug.Log("ENDED");
                 gameObject.SetActive(false);

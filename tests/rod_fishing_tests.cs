@@ -78,6 +78,23 @@ public class rod_fishing_tests : game
     }
 
     [Fact]
+    public void the_stick_ring_hides_when_its_touch_is_cancelled_and_takes_the_next_press()
+    {
+        var ring = new GameObject("touch_ring").AddComponent<touch_ring>();
+        ring.transform.SetParent(ui_hud.instance.transform);
+        ring.joystick = ui_hud.instance.fishing_controls.joystick_cast;
+        ring.rt = (RectTransform)ring.transform;
+        ring.gameObject.SetActive(false);
+        ring.register(new PointerEventData(null) { position = new Vector2(100f, 100f), pointerId = 2 });
+        Input.host_touches.Add(new Touch { fingerId = 2, phase = TouchPhase.Canceled });
+        EngineHost.frame();
+        Input.host_touches.Clear();
+        Assert.False(ring.gameObject.activeSelf);
+        ring.register(new PointerEventData(null) { position = new Vector2(300f, 200f), pointerId = 3 });
+        Assert.Equal(new Vector3(300f, 200f, 0f), ring.rt.position);
+    }
+
+    [Fact]
     public void a_struck_fish_is_reeled_in_and_kept_in_the_hold_the_journal_and_the_aquarium()
     {
         rig_up();
