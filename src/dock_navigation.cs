@@ -153,9 +153,9 @@ public class dock_navigation : MonoBehaviour
     // set default navigation icons based on active dock and slip
     if(GameManager.instance.current_marina.boat_points.Length > 1)
     {
-      // Here the raw orbit angle is compared with no marina-yaw offset, while Update adds yaw+180
-      // before the same comparison, so the two can choose different sides.
-      float angle = GameManager.instance.rig_camera.vcam_freelook.m_XAxis.Value;
+      // The orbit angle plus a half turn on the marina yaw, as Update compares it, so both choose
+      // the same side.
+      float angle = GameManager.instance.rig_camera.vcam_freelook.m_XAxis.Value + (GameManager.instance.current_marina.transform.eulerAngles.y + 180);
 
       // we're between the side-switch angles
       if(angle > GameManager.instance.current_boat_point.side_switch_min_angle && angle <= GameManager.instance.current_boat_point.side_switch_max_angle)

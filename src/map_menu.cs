@@ -891,6 +891,8 @@ public class map_menu : MonoBehaviour
 
         Ray ray = GameManager.instance.map.camera_map.ScreenPointToRay(pointer_data.pressPosition);
         RaycastHit[] hits = Physics.RaycastAll(ray, Mathf.Infinity, layermask);
+        // RaycastAll returns hits in no guaranteed order; the nearest is the surface actually seen.
+        System.Array.Sort(hits, (a, b) => a.distance.CompareTo(b.distance));
         // If the tap hits nothing, no waypoint is placed, but the button still closes and data is
         // still saved.
         if (hits.Length > 0)

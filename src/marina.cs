@@ -134,9 +134,10 @@ public class marina : MonoBehaviour
             if (locked)
             {
                 gameObject.SetActive(false);
-                cull_sensor.SetActive(false);
+                if (cull_sensor != null)
+                    cull_sensor.SetActive(false);
             }
-            else
+            else if (cull_sensor != null)
             {
                 cull_sensor.SetActive(true);
             }

@@ -404,11 +404,12 @@ public class pop_up_pin : MonoBehaviour
       position = GameManager.instance.map.camera_map.WorldToScreenPoint(pin.transform.position);
 
         // When the point is behind the camera, z is negative and the projected x and y come out
-        // mirrored. Flipping their signs keeps the marker on the correct side of the screen.
+        // mirrored about the screen centre. Mirroring them back keeps the marker on the correct
+        // side of the screen.
         if (position.z < 0)
         {
-            position.x *= -1;
-            position.y *= -1; 
+            position.x = Screen.width - position.x;
+            position.y = Screen.height - position.y;
         }
    
       // z is cleared so the marker stays on the canvas plane.

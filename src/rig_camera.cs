@@ -470,6 +470,7 @@ public class rig_camera : MonoBehaviour {
 
     public void touch_pan_hold() {
         panning = true;
+        prev_position = Input.mousePosition;
     }
 
     public void touch_pan_release() {
