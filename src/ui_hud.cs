@@ -618,11 +618,12 @@ public class ui_hud : MonoBehaviour
                 {
                     AudioManager.instance.set_lowpass(22000);
                     GameManager.instance.world.SetActive(true);
-                    GameManager.instance.rig_camera.track(GameManager.instance.current_boat.transform);
+                    // The rig keeps what the boat or dock view aimed at, an empty berth included.
+                    GameManager.instance.rig_camera.track(GameManager.instance.rig_camera.target);
                     GameManager.instance.rig_camera.register_touchbox(screenshot.touchbox);
                     GameManager.instance.rig_camera.gameObject.SetActive(true);
                     GameManager.instance.rig_camera.update_camera_mode();
-                    GameManager.instance.rig_camera.orbit_snap(GameManager.instance.current_boat.min_camera_zoom);
+                    GameManager.instance.rig_camera.orbit_snap(GameManager.instance.rig_camera.zoom_min_target);
                 }
                 else if (this.prev_menu_state == menu_state.shop)
                 {

@@ -63,6 +63,20 @@ public class camera_sound_tests : game
     }
 
     [Fact]
+    public void five_fingers_at_an_empty_berth_open_the_screenshot_mode_on_the_berth()
+    {
+        scene.tap("settings", "toggle_screenshot_mode");
+        scene.tap("ui_hud", "switch_menu", "dock");
+        for (int i = 0; i < 5; i++) Input.host_touches.Add(new Touch { fingerId = i, phase = TouchPhase.Ended });
+        EngineHost.frame();
+        Input.host_touches.Clear();
+        scene.settle();
+        Assert.Equal(menu_state.screenshot, ui_hud.instance.menu_state);
+        Assert.Same(ui_hud.instance.screenshot.touchbox, gm.rig_camera.touchbox);
+        Assert.Same(DataManager.instance.marina_list[0].boat_points[0].transform, gm.rig_camera.target);
+    }
+
+    [Fact]
     public void the_screenshot_mode_returns_to_the_boat_and_the_help_pages_stop_at_both_ends()
     {
         fleet.buy("dinghy");
