@@ -1,4 +1,5 @@
 using System.Linq;
+using UnityEngine;
 using Xunit;
 
 // J29: the camera modes and weather, the sound manager, the screenshot mode and the help pages.
@@ -32,6 +33,16 @@ public class camera_sound_tests : game
     }
 
     [Fact]
+    public void a_snap_of_the_zoom_floor_once_the_zoom_has_settled_sets_the_camera_zoom_at_once()
+    {
+        fleet.buy("dinghy");
+        scene.tap("dock", "deploy");
+        EngineHost.run_seconds(5f);
+        scene.tap("rig_camera", "orbit_snap", "0.8");
+        Assert.Equal(0.8f, gm.rig_camera.zoom_modifier, 3);
+    }
+
+    [Fact]
     public void sounds_play_on_a_free_buffer_and_voice_lines_follow_the_setting()
     {
         var buffer = AudioManager.instance.sound_buffers[0];
@@ -49,6 +60,20 @@ public class camera_sound_tests : game
         Assert.Equal(1f, buffer.pitch);
         scene.tap("AudioManager", "set_volume", "music 0.25");
         Assert.True(AudioManager.instance.audio_mixer.GetFloat("music", out float db) && db == -60f);
+    }
+
+    [Fact]
+    public void five_fingers_at_an_empty_berth_open_the_screenshot_mode_on_the_berth()
+    {
+        scene.tap("settings", "toggle_screenshot_mode");
+        scene.tap("ui_hud", "switch_menu", "dock");
+        for (int i = 0; i < 5; i++) Input.host_touches.Add(new Touch { fingerId = i, phase = TouchPhase.Ended });
+        EngineHost.frame();
+        Input.host_touches.Clear();
+        scene.settle();
+        Assert.Equal(menu_state.screenshot, ui_hud.instance.menu_state);
+        Assert.Same(ui_hud.instance.screenshot.touchbox, gm.rig_camera.touchbox);
+        Assert.Same(DataManager.instance.marina_list[0].boat_points[0].transform, gm.rig_camera.target);
     }
 
     [Fact]
