@@ -325,14 +325,12 @@ public class fishing_profile
                 if (metadata_line != null)
                     temp = metadata_line;
                 metadata_line = data;
+                line_health = 1;
                 break;
             case fishing_gear_type.lure:
                 if (metadata_lure != null)
                     temp = metadata_lure;
                 metadata_lure = data;
-                // Installing a lure resets line health, not a lure health, since lures have no
-                // health value.
-                line_health = 1;
                 break;
             case fishing_gear_type.rod:
                 if (metadata_rod != null)
@@ -717,10 +715,10 @@ public class fishing_profile
                     handle.transform.SetParent(GameManager.instance.rig_fishing.fishing_pole_root);
                     handle.transform.localPosition = handle.transform.localEulerAngles = Vector3.zero;
 
-                    if (reel != null)
+                    if (reel != null && metadata_reel != null)
                     {
-                        // Re-mounting an existing reel on a new handle reads metadata_reel, so it
-                        // expects a reel to be installed, not only previewed.
+                        // Re-mounting an existing reel on a new handle reads metadata_reel, so only
+                        // an installed reel is moved; a reel that is only previewed stays as it is.
                         switch (metadata_reel.flag)
                         {
                             case "casting":

@@ -568,8 +568,8 @@ public class tacklebox : MonoBehaviour
     }
 
     /// <summary>
-    /// Both header arrows just flip between ALL and COMPATIBLE. The tiles are not rebuilt here,
-    /// only the selection is re-snapped.
+    /// Both header arrows just flip between ALL and COMPATIBLE, then rebuild the tiles for that
+    /// filter and re-snap the selection.
     /// </summary>
     public void toggle_header_left()
     {
@@ -583,6 +583,7 @@ public class tacklebox : MonoBehaviour
             header_title.text = "ALL";
         }
 
+        load_sub_menu();
         snap_sub_menu_index();
 
         load_gear_window();
@@ -600,6 +601,7 @@ public class tacklebox : MonoBehaviour
             header_title.text = "ALL";
         }
 
+        load_sub_menu();
         snap_sub_menu_index();
 
         load_gear_window();

@@ -253,6 +253,39 @@ public class rod_fishing_tests : game
     }
 
     [Fact]
+    public void rods_are_shown_after_browsing_reels_with_none_fitted_and_the_header_arrows_refilter_the_list()
+    {
+        open_rod();
+        scene.tap("fishing_controls", "toggle_tacklebox");
+        scene.tap("tacklebox", "toggle_reel");
+        scene.tap("ui_hud", "back");
+        scene.tap("tacklebox", "toggle_rod");
+        var tb = screen<tacklebox>();
+        Assert.NotNull(rod.pole);
+        Assert.Contains("gear_title: " + tb.current_gear.title, scene.screen());
+
+        scene.tap("ui_hud", "back");
+        fit("reel_spinning");
+        scene.tap("fishing_controls", "toggle_tacklebox");
+        scene.tap("tacklebox", "toggle_rod");
+        scene.tap("tacklebox", "toggle_header_right");
+        Assert.Equal(new[] { "rod_light" }, tb.tacklebox_menu_tiles.Select(t => t.metadata.name));
+        scene.tap("tacklebox", "toggle_header_left");
+        Assert.Equal(2, tb.tacklebox_menu_tiles.Count);
+    }
+
+    [Fact]
+    public void a_new_line_comes_unworn_and_a_new_lure_leaves_the_lines_wear()
+    {
+        rig_up();
+        rod.line_health = 0.5f;
+        fit("lure_popper");
+        Assert.Equal(0.5f, rod.line_health);
+        fit("line_mono");
+        Assert.Equal(1f, rod.line_health);
+    }
+
+    [Fact]
     public void the_aquarium_shows_the_record_with_its_weight_length_date_and_gear()
     {
         rod.install_gear(FishingManager.instance.get_gear("rod_light"));
