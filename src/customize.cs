@@ -749,7 +749,7 @@ public class customize : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The search first walks down from the new index towards 1, then wraps and walks down from the
+	/// The search first walks down from the new index to group 0, then wraps and walks down from the
 	/// last group to just above the new index. It takes the first group with decals enabled. If no
 	/// group matches, nothing is reloaded.
 	/// </summary>
@@ -759,9 +759,9 @@ public class customize : MonoBehaviour
 
 		decal_layer_index--;
 
-		if (decal_layer_index > 0)
+		if (decal_layer_index >= 0)
 		{
-			for (int i = decal_layer_index; i > 0; i--)
+			for (int i = decal_layer_index; i >= 0; i--)
 			{
 				if (GameManager.instance.current_boat.material_groups [i].decal_enabled)
 				{
@@ -792,7 +792,7 @@ public class customize : MonoBehaviour
 
 		decal_layer_index++;
 
-		if (decal_layer_index < GameManager.instance.current_boat.material_groups.Length - 1)
+		if (decal_layer_index < GameManager.instance.current_boat.material_groups.Length)
 		{
 			for (int i = decal_layer_index; i < GameManager.instance.current_boat.material_groups.Length; i++)
 			{

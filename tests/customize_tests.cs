@@ -79,6 +79,19 @@ public class customize_tests : game
     }
 
     [Fact]
+    public void the_right_decal_arrow_reaches_the_last_group_with_decals()
+    {
+        var b = upgrade_tests.boat_at_dock(0, 0, "go_to_customize");
+        b.material_groups[2].decal_enabled = b.material_groups[3].decal_enabled = true;
+        scene.tap("customize", "toggle_decals");
+        Assert.Equal("canvas", menu.decal_part_title.text);
+        scene.tap("customize", "toggle_decal_right");
+        Assert.Equal("rails", menu.decal_part_title.text);
+        scene.tap("customize", "toggle_decal_right");
+        Assert.Equal("hull", menu.decal_part_title.text);
+    }
+
+    [Fact]
     public void yes_on_the_leave_dialog_with_short_gold_opens_the_gold_store_and_unlocks_nothing()
     {
         var b = upgrade_tests.boat_at_dock(20, 0, "go_to_customize");
