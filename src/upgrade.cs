@@ -102,7 +102,7 @@ public class upgrade : MonoBehaviour
     {
         ui_hud.instance.switch_menu(menu_state.dock_upgrade_selection);
 
-        guage.gameObject.SetActive(true);
+        guage.gameObject.SetActive(GameManager.instance.current_boat.gear_capacity > 0);
         main_menu.SetActive(false);
         upgrade_menu.gameObject.SetActive(false);
         captain_menu.SetActive(false);
@@ -175,7 +175,7 @@ public class upgrade : MonoBehaviour
     {
         ui_hud.instance.switch_menu(menu_state.dock_upgrade_selection);
 
-        guage.gameObject.SetActive(true);
+        guage.gameObject.SetActive(GameManager.instance.current_boat.gear_capacity > 0);
         main_menu.SetActive(false);
         upgrade_menu.gameObject.SetActive(false);
         captain_menu.SetActive(false);
@@ -232,6 +232,8 @@ public class upgrade : MonoBehaviour
         info_engine.SetActive(false);
         info_gear.SetActive(false);
         requirement.SetActive(false);
+        DataManager.instance.turn_off_props();
+        GameManager.instance.prop_scene.SetActive(false);
         GameManager.instance.rig_camera.enable_orbit_cam();
         GameManager.instance.rig_camera.register_touchbox(touchbox);
 
@@ -674,8 +676,8 @@ public class upgrade : MonoBehaviour
         GameManager.instance.current_boat.calculate_gear();
 
         guage.guage_ratio.text = GameManager.instance.current_boat.current_gear_value.ToString() + "/" + GameManager.instance.current_boat.gear_capacity.ToString();
-        // A zero gear_capacity makes this ratio infinite or NaN. load_metadata hides the gauge in
-        // that case.
+        // A zero gear_capacity makes this ratio infinite or NaN. The screens that show the gauge
+        // hide it in that case.
         guage.set_target(GameManager.instance.current_boat.current_gear_value / (float)GameManager.instance.current_boat.gear_capacity);
 
         // Reset inventory list

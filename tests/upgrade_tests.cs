@@ -96,6 +96,21 @@ public class upgrade_tests : game
     }
 
     [Fact]
+    public void the_viewer_hides_the_last_items_prop_on_an_item_without_one()
+    {
+        boat_at_dock(0, 0);
+        var net = new UnityEngine.GameObject("net").AddComponent<prop>();
+        DataManager.instance.props.Add(net);
+        DataManager.instance.prop_dictionary.Add("net", net);
+        scene.tap("upgrade", "load_gear_menu", "traps");
+        scene.tap("upgrade", "toggle_gear_right");
+        scene.tap("upgrade", "toggle_gear_right");
+        Assert.True(net.gameObject.activeSelf && GameManager.instance.prop_scene.activeSelf);
+        scene.tap("upgrade", "toggle_gear_left");
+        Assert.False(net.gameObject.activeSelf || GameManager.instance.prop_scene.activeSelf);
+    }
+
+    [Fact]
     public void a_davit_holding_a_dinghy_cannot_be_fitted()
     {
         var b = boat_at_dock(15, 0);
