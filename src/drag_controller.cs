@@ -45,6 +45,7 @@ public class drag_controller : MonoBehaviour
         if (GameManager.instance.current_fishing_profile.isEmpty)
         {
             gameObject.SetActive(false);
+            return;
         }
 
         gameObject.SetActive(true);

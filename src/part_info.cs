@@ -33,6 +33,7 @@ public class part_info : MonoBehaviour
                 if(profile.metadata_line == null)
                 {
                     exclamation.SetActive(true);
+                    target = null;
                 }
                 else
                 {
@@ -41,8 +42,6 @@ public class part_info : MonoBehaviour
                     title.text = profile.metadata_line.title;
                     // Health is floored to whole percent, e.g. 0.876 shows as "87%".
                     percentage.text = Mathf.Floor(profile.line_health * 100f) + "%";
-                    // Unlike the other parts, a missing line leaves target as it was, so the
-                    // marker keeps following the previous point.
                     target = GameManager.instance.rig_fishing.static_lure_pt;
                 }
 
