@@ -194,13 +194,13 @@ public class SaveManager : MonoBehaviour
             writer.Dispose();
         }
     }
+
     // A timestamp that will not parse in the current culture keeps the value given.
     System.DateTime read_time(ES2Reader reader, string tag, System.DateTime current)
     {
         System.DateTime time;
         return System.DateTime.TryParse(reader.Read<string>(tag), out time) ? time : current;
     }
-
 
     /// <summary>
     /// The starting marina and first boat point are set before reading, so they remain the location

@@ -7,6 +7,8 @@ public class sale_tests : game
     static metadata cod => DataManager.instance.fish_dictionary["cod"];
     static metadata crab => DataManager.instance.fish_dictionary["rock_crab"];
     static float money_made => CareerManager.instance.metric_dictionary["money_made"].value;
+    // What the marina pays for the catch dock_with_catch puts in the hold.
+    static float catch_price => 40 * GameManager.instance.current_marina.get_market_price("cod") + 30 * GameManager.instance.current_marina.get_market_price("rock_crab");
 
     // A boat bought at the berth, with catch in the hold, and the transfer screen opened as docking opens it.
     public static boat dock_with_catch()
@@ -29,7 +31,7 @@ public class sale_tests : game
         CareerManager.instance.add_contract(c);
         var b = dock_with_catch();
         Assert.Contains("quantity: 0/40 lbs", scene.screen());
-        float paid = 40 * GameManager.instance.current_marina.get_market_price("cod") + 30 * GameManager.instance.current_marina.get_market_price("rock_crab");
+        float paid = catch_price;
 
         scene.tap("transfer", "toggle_set_max");
         scene.tap("transfer", "toggle_continue");
@@ -56,7 +58,7 @@ public class sale_tests : game
         var b = dock_with_catch();
         b.crew_enabled = true;
         b.crew_level = 9;
-        float paid = 40 * GameManager.instance.current_marina.get_market_price("cod") + 30 * GameManager.instance.current_marina.get_market_price("rock_crab");
+        float paid = catch_price;
         scene.tap("transfer", "toggle_set_max");
         scene.tap("transfer", "toggle_continue");
         Assert.Contains("crew_cut_label: Crew Cut (10%)", scene.screen());

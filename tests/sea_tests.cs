@@ -10,6 +10,8 @@ public class sea_tests : game
     static boat_controls controls => ui_hud.instance.boat_controls;
     static menu_state menu => ui_hud.instance.menu_state;
     static zone ground(string id) { return ZoneManager.instance.fish_zones[id][0]; }
+    // Moves a ground's hot spots far off, so each stretch of a line over it pays the floor.
+    public static void clear_hot_spots(string id) { foreach (var h in ground(id).hot_spots) h.transform.position = new Vector3(0f, 20f, -5000f); }
     static boat_point berth(int i) { return DataManager.instance.marina_list[0].boat_points[i]; }
     static int fish(boat b, string id) { return b.fish_inventory.TryGetValue(id, out var f) ? f.quantity : 0; }
     static readonly Vector3 crab_ground = new Vector3(800f, 20f, 190f);
@@ -283,7 +285,7 @@ public class sea_tests : game
     public void a_baited_long_line_pays_each_stretch_over_the_ground_and_is_hauled_in_the_retrieve_game()
     {
         var b = rigged_skiff_at_sea(2, new Vector3(200f, 20f, 160f)); // cod, on the bottom, taking squid
-        foreach (var h in ground("cod").hot_spots) h.transform.position = new Vector3(0f, 20f, -5000f);
+        clear_hot_spots("cod");
         scene.tap("boat_controls", "toggle_tools", "True");
         scene.tap("tools", "toggle_depth");
         scene.tap("tools", "toggle_depth");

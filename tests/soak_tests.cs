@@ -89,8 +89,7 @@ public class soak_tests : game
     public void a_long_line_is_set_by_two_taps_within_its_length_and_catches_along_it()
     {
         var b = upgrade_tests.boat_at_dock(0, 0);
-        var cod = ZoneManager.instance.fish_zones["cod"][0];
-        foreach (var h in cod.hot_spots) h.transform.position = new Vector3(0f, 20f, -5000f);
+        sea_tests.clear_hot_spots("cod");
         var line = new gear_data(DataManager.instance.gear_dictionary["long_line_basic"]) { health = 1f };
         line.load_metadata(b);
         b.gear_inventory.Add(line);
@@ -111,7 +110,7 @@ public class soak_tests : game
         Assert.Equal(catch_of(p), catch_of(p.child));
         Assert.Equal((0, true), (b.gear_inventory.Count, menu.button_soak.gameObject.activeSelf));
 
-        cod.hot_spots[0].transform.position = p.child.transform.position + (p.transform.position - p.child.transform.position).normalized * 12.5f;
+        ZoneManager.instance.fish_zones["cod"][0].hot_spots[0].transform.position = p.child.transform.position + (p.transform.position - p.child.transform.position).normalized * 12.5f;
         ZoneManager.instance.payout(p);
         Assert.True(catch_of(p) > 30); // the first stretch lies on a hot spot
         scene.tap("map_menu", "toggle_soak");
