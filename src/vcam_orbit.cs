@@ -33,8 +33,6 @@ public struct vcam_orbit
 	/// </summary>
 	public bool match(CinemachineFreeLook vcam)
 	{
-		bool BINGBONG = vcam.m_Orbits[0].m_Radius == top_rig_radius;
-
-		return BINGBONG;
+		return vcam.m_Orbits[0].m_Radius == top_rig_radius;
 	}
 }
