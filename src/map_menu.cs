@@ -667,9 +667,9 @@ public class map_menu : MonoBehaviour
         else
         {
             // A result of -1 means all waypoint slots are full.
-            int count = find_empty_waypoint();
+            int index = find_empty_waypoint();
 
-            if (count >= 0)
+            if (index >= 0)
             {
                 button_waypoint.SetActive(true);
             }
@@ -1192,13 +1192,13 @@ public class map_menu : MonoBehaviour
                         vec = pin.transform.position;
                         vec.y = 0f;
                         GameManager.instance.trap_range.transform.position = vec;
-                        float sfloat;
+                        float ring_scale;
                         vec = Vector3.one;
                         // The longline and gill net ring is scaled to flag_int / 100, which keeps
                         // it the same size as the tether limit checked in Update. For example, a
                         // flag_int of 500 gives a ring scale of 5.
-                        vec.z = sfloat = ui_hud.instance.tools.selected_gear.profile.flag_int / 100f;
-                        vec.x = sfloat;
+                        vec.z = ring_scale = ui_hud.instance.tools.selected_gear.profile.flag_int / 100f;
+                        vec.x = ring_scale;
                         GameManager.instance.trap_range.transform.localScale = vec;
 
                         break;
@@ -1231,10 +1231,10 @@ public class map_menu : MonoBehaviour
                         vec = pin.transform.position;
                         vec.y = 0f;
                         GameManager.instance.trap_range.transform.position = vec;
-                        float sfloat;
+                        float ring_scale;
                         vec = Vector3.one;
-                        vec.z = sfloat = ui_hud.instance.tools.selected_gear.profile.flag_int / 100f;
-                        vec.x = sfloat;
+                        vec.z = ring_scale = ui_hud.instance.tools.selected_gear.profile.flag_int / 100f;
+                        vec.x = ring_scale;
                         GameManager.instance.trap_range.transform.localScale = vec;
 
                         break;
