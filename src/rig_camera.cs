@@ -253,8 +253,7 @@ public class rig_camera : MonoBehaviour {
             // Only a single-finger drag orbits. With two fingers this returns 0, so a pinch zoom
             // does not also rotate. A 20 px drag with sensitivity 10 gives 2.
             if (Input.touchCount == 1) {
-                Vector2 delta = Input.touches[0].deltaPosition;
-                return delta.x / TouchSensitivity_x;
+                return Input.touches[0].deltaPosition.x / TouchSensitivity_x;
             }
             break;
             case "Mouse Y":
@@ -485,11 +484,9 @@ public class rig_camera : MonoBehaviour {
         DataManager.instance.reset_terrain_objects();
         DataManager.instance.pack_boats();
 
-        var targetPos = target.position;
-
         // The origin becomes origin minus target on x and z. An origin at (0,0,0) and a target at
         // (1200, 3, -50) give (-1200, 0, 50); y is left at 0.
-        Vector3 offset = GameManager.instance.point_of_origin.transform.position - targetPos;
+        Vector3 offset = GameManager.instance.point_of_origin.transform.position - target.position;
         offset.y = 0;
         GameManager.instance.point_of_origin.transform.position = offset;
         
@@ -608,8 +605,7 @@ public class rig_camera : MonoBehaviour {
         // A profile without fog leaves the previous fog ramp and colours in place.
         if (profile.fog_enabled) {
             fog_renderer.SetTexture("_ColorRamp", profile.fog_texture);
-            Color color = profile.fog_color;
-            RenderSettings.fogColor = root_cam.backgroundColor = color;
+            RenderSettings.fogColor = root_cam.backgroundColor = profile.fog_color;
         }
 
         if (profile.loot_spotlight_enabled)
