@@ -305,7 +305,7 @@ public class fishing_profile
     /// </summary>
     public void install_gear(metadata_fishing_gear data)
     {
-        metadata_fishing_gear temp = null;
+        metadata_fishing_gear replaced = null;
 
         switch (data.type)
         {
@@ -313,41 +313,41 @@ public class fishing_profile
                 break;
             case fishing_gear_type.floater:
                 if (metadata_floater != null)
-                    temp = metadata_floater;
+                    replaced = metadata_floater;
                 metadata_floater = data;
                 break;
             case fishing_gear_type.hook:
                 if (metadata_hook != null)
-                    temp = metadata_hook;
+                    replaced = metadata_hook;
                 metadata_hook = data;
                 break;
             case fishing_gear_type.line:
                 if (metadata_line != null)
-                    temp = metadata_line;
+                    replaced = metadata_line;
                 metadata_line = data;
                 line_health = 1;
                 break;
             case fishing_gear_type.lure:
                 if (metadata_lure != null)
-                    temp = metadata_lure;
+                    replaced = metadata_lure;
                 metadata_lure = data;
                 break;
             case fishing_gear_type.rod:
                 if (metadata_rod != null)
-                    temp = metadata_rod;
+                    replaced = metadata_rod;
                 metadata_rod = data;
                 rod_health = 1;
                 break;
             case fishing_gear_type.reel:
                 if (metadata_reel != null)
-                    temp = metadata_reel;
+                    replaced = metadata_reel;
                 metadata_reel = data;
                 reel_health = 1;
                 break;
         }
 
-        if (temp != null)
-            FishingManager.instance.gear_inventory[temp.name]++;
+        if (replaced != null)
+            FishingManager.instance.gear_inventory[replaced.name]++;
 
         load_props();
     }

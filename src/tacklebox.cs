@@ -284,7 +284,7 @@ public class tacklebox : MonoBehaviour
         }
         tacklebox_menu_tiles.Clear();
 
-        tacklebox_menu_tile tmt = null;
+        tacklebox_menu_tile tile = null;
         Vector2 pos = Vector2.zero;
         // Tiles are stacked 73 units apart, with the first centre at -37.5 below the top.
         float y = -37.5f;
@@ -313,17 +313,17 @@ public class tacklebox : MonoBehaviour
                 continue;
             }
 
-            tmt = ObjectManager.instance.tacklebox_menu_tile.GetPooledObject().GetComponent<tacklebox_menu_tile>();
-            tmt.index = tacklebox_menu_tiles.Count;
-            tmt.load_metadata(fishing_gear_list[i]);
-            tmt.transform.SetParent(sub_menu_content.transform);
-            pos = tmt.rt.anchoredPosition;
+            tile = ObjectManager.instance.tacklebox_menu_tile.GetPooledObject().GetComponent<tacklebox_menu_tile>();
+            tile.index = tacklebox_menu_tiles.Count;
+            tile.load_metadata(fishing_gear_list[i]);
+            tile.transform.SetParent(sub_menu_content.transform);
+            pos = tile.rt.anchoredPosition;
             pos.x = 0;
             pos.y = y;
             y -= 73f;
-            tmt.rt.anchoredPosition = pos;
-            tmt.rt.localScale = Vector3.one;
-            tacklebox_menu_tiles.Add(tmt);
+            tile.rt.anchoredPosition = pos;
+            tile.rt.localScale = Vector3.one;
+            tacklebox_menu_tiles.Add(tile);
         }
 
         // Sizes the scroll content to the stacked height, never below 525, and centres it by

@@ -380,19 +380,19 @@ public class upgrade : MonoBehaviour
             //Specific prop load.
             if (gear_data[gear_index].metadata_gear.tier_list[gear_data[gear_index].tier_index].prop_id != null)
             {
-                prop prp = null;
+                prop gear_prop = null;
 
                 // All props are switched off before the lookup, so only the current item's prop
                 // can remain visible.
                 DataManager.instance.turn_off_props();
-                DataManager.instance.prop_dictionary.TryGetValue(gear_data[gear_index].metadata_gear.tier_list[gear_data[gear_index].tier_index].prop_id, out prp);
-                if (prp != null)
+                DataManager.instance.prop_dictionary.TryGetValue(gear_data[gear_index].metadata_gear.tier_list[gear_data[gear_index].tier_index].prop_id, out gear_prop);
+                if (gear_prop != null)
                 {
                     // A found prop replaces the orbit camera view with the prop scene. If none is
                     // found, both prop windows are closed.
                     GameManager.instance.rig_camera.disable_orbit_cam();
-                    prp.set_color(gear_data[gear_index].metadata_gear.tier_list[gear_data[gear_index].tier_index].prop_color);
-                    prp.gameObject.SetActive(true);
+                    gear_prop.set_color(gear_data[gear_index].metadata_gear.tier_list[gear_data[gear_index].tier_index].prop_color);
+                    gear_prop.gameObject.SetActive(true);
                     GameManager.instance.prop_scene.SetActive(true);
                 }
                 else
