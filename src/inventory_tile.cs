@@ -98,7 +98,7 @@ public class inventory_tile : MonoBehaviour
         // the freed slot shows up.
         GameManager.instance.current_boat.remove_gear(data);
 
-        float value = (float)data.profile.get_cash_value() * data.health;
+        float value = data.profile.get_cash_value() * data.health;
         GameManager.instance.apply_cash_profit(value, true);
 
         ui_hud.instance.dock.upgrade.update_gear_capacity();
