@@ -110,8 +110,7 @@ public class drag_controller : MonoBehaviour
 
     public void update_fill_value(bool sound_enabled = true)
     {
-        int reel_value = GameManager.instance.current_fishing_profile.metadata_reel.value;
-        switch (reel_value)
+        switch (GameManager.instance.current_fishing_profile.metadata_reel.value)
         {
             case 1:
                 circle.fillAmount = fill_value;

@@ -34,11 +34,10 @@ public class gear_holder : MonoBehaviour {
 
     public void turn_on_lights()
     {
-        MeshRenderer left_render = light_left;
         Material mat = ui_hud.instance.material_light_on;
 
         light_right.material = mat;
-        left_render.material = mat;
+        light_left.material = mat;
 
         flare_left.enabled = true;
         flare_right.enabled = true;
@@ -46,11 +45,10 @@ public class gear_holder : MonoBehaviour {
 
     public void turn_off_lights()
     {
-        MeshRenderer left_render = light_left;
         Material mat = ui_hud.instance.material_light_off;
 
         light_right.material = mat;
-        left_render.material = mat;
+        light_left.material = mat;
 
         flare_left.enabled = false;
         flare_right.enabled = false;

@@ -46,7 +46,6 @@ public class metadata_fishing_gear : ScriptableObject
     }
     public string get_perks()
     {
-        string t = string.Empty;
-        return t;
+        return string.Empty;
     }
 }

@@ -26,8 +26,7 @@ public class metadata_gear : ScriptableObject
     }
     public string get_perks()
     {
-        string t = string.Empty;
-        return t;
+        return string.Empty;
     }
 }
 [System.Serializable]
