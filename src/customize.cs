@@ -269,7 +269,7 @@ public class customize : MonoBehaviour
 	/// </summary>
 	public void update_flag_tiles()
 	{
-		for (int i = flag_buttons.Count, j = 0; j < i; j++)
+		for (int count = flag_buttons.Count, j = 0; j < count; j++)
 		{
 			if (flag_buttons[j].flag_material.unlocked)
 			{
