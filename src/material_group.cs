@@ -76,7 +76,7 @@ public class material_group
                 mesh_renderers[i].sharedMaterial = material_selection.material_basic;
             }
 
-            // set r0 color 
+            // set the material color
             mesh_renderers[i].sharedMaterial.color = color;
         }
         for (int i = 0; i < mesh_renderers_no_decal.Length; i++)
