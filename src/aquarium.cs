@@ -57,52 +57,52 @@ public class aquarium : MonoBehaviour
 
         if (aquarium_tiles == null) { aquarium_tiles = new List<aquarium_tile>(); }
 
-        // Tiles start 37.5 down and step 73 down; three tiles leave temp_y_start at -256.5.
-        float temp_y_start = -37.5f;
-        Vector2 temp_vector = new Vector2();
-        aquarium_tile temp_tile = null;
+        // Tiles start 37.5 down and step 73 down; three tiles leave tile_y at -256.5.
+        float tile_y = -37.5f;
+        Vector2 pos = new Vector2();
+        aquarium_tile tile = null;
 
         List<string> fish_ids = new List<string>(FishingManager.instance.fish_dictionary.Keys);
 
         for (int i = fish_ids.Count, j = 0; j < i; j++)
         {
-            temp_tile = ObjectManager.instance.tile_aquarium.GetPooledObject().GetComponent<aquarium_tile>();
+            tile = ObjectManager.instance.tile_aquarium.GetPooledObject().GetComponent<aquarium_tile>();
 
             // Only fish present in the DataManager dictionary get a tile; others go back to the
             // pool.
             if (DataManager.instance.fish_dictionary.ContainsKey(fish_ids[j]))
             {
-                temp_tile.transform.SetParent(content.transform);
-                temp_tile.load_metadata(FishingManager.instance.aquarium_dictionary[fish_ids[j]]);
-                temp_vector = temp_tile.rt.anchoredPosition;
-                temp_vector.x = 0;
-                temp_vector.y = temp_y_start;
-                temp_y_start -= 73;
-                temp_tile.rt.anchoredPosition = temp_vector;
-                temp_tile.rt.localScale = Vector3.one;
-                aquarium_tiles.Add(temp_tile);
+                tile.transform.SetParent(content.transform);
+                tile.load_metadata(FishingManager.instance.aquarium_dictionary[fish_ids[j]]);
+                pos = tile.rt.anchoredPosition;
+                pos.x = 0;
+                pos.y = tile_y;
+                tile_y -= 73;
+                tile.rt.anchoredPosition = pos;
+                tile.rt.localScale = Vector3.one;
+                aquarium_tiles.Add(tile);
             }
             else
             {
-                temp_tile.gameObject.SetActive(false);
+                tile.gameObject.SetActive(false);
             }
         }
 
-        temp_vector = content.sizeDelta;
+        pos = content.sizeDelta;
         // Content height is the distance past the last tile, so all tiles can be scrolled.
-        temp_vector.y = Mathf.Abs(temp_y_start);
-        content.sizeDelta = temp_vector;
+        pos.y = Mathf.Abs(tile_y);
+        content.sizeDelta = pos;
 
-        temp_vector = content.anchoredPosition;
-        temp_vector.y = temp_y_start;
-        content.anchoredPosition = temp_vector;
+        pos = content.anchoredPosition;
+        pos.y = tile_y;
+        content.anchoredPosition = pos;
 
         // With a null camera the UI point maps directly to screen pixels, so dividing by the
         // screen size gives the 0 to 1 framing.
-        Vector3 viewportPoint = RectTransformUtility.WorldToScreenPoint(null, center.position);
-        float viewport_x = viewportPoint.x / Screen.width;
+        Vector3 screen_point = RectTransformUtility.WorldToScreenPoint(null, center.position);
+        float viewport_x = screen_point.x / Screen.width;
         // Flipped because the transposer counts screen Y from the top.
-        float viewport_y = 1 - viewportPoint.y / Screen.height;
+        float viewport_y = 1 - screen_point.y / Screen.height;
 
         framingTransposer = vcam_fish.GetCinemachineComponent<CinemachineFramingTransposer>();
         framingTransposer.m_ScreenX = viewport_x;
@@ -179,8 +179,8 @@ public class aquarium : MonoBehaviour
             try
             {
                 // A date that will not parse leaves the date blank.
-                System.DateTime temp_date = System.Convert.ToDateTime(data.date);
-                date.text = temp_date.Month.ToString() + "/" + temp_date.Day.ToString() + "/" + temp_date.Year.ToString();
+                System.DateTime catch_date = System.Convert.ToDateTime(data.date);
+                date.text = catch_date.Month.ToString() + "/" + catch_date.Day.ToString() + "/" + catch_date.Year.ToString();
             }
             catch
             {
@@ -189,47 +189,47 @@ public class aquarium : MonoBehaviour
 
             try
             {
-                metadata temp_fish_metadata = DataManager.instance.fish_dictionary[data.fish_id];
-                title.text = temp_fish_metadata.name;
-                description.text = temp_fish_metadata.description;
-                star_rating.sprite = ui_hud.instance.get_star(temp_fish_metadata.star_rating);
+                metadata fish_metadata = DataManager.instance.fish_dictionary[data.fish_id];
+                title.text = fish_metadata.name;
+                description.text = fish_metadata.description;
+                star_rating.sprite = ui_hud.instance.get_star(fish_metadata.star_rating);
 
                 current_fish_prop = ObjectManager.instance.aquarium_fish.GetPooledObject().GetComponent<aquarium_fish>();
                 current_fish_prop.transform.SetParent(GameManager.instance.aquarium_scene.transform);
 
-                fish temp_fish = FishingManager.instance.get_fish(data.fish_id);
-                temp_fish.gameObject.SetActive(true);
-                temp_fish.transform.SetParent(current_fish_prop.transform);
+                fish fish_model = FishingManager.instance.get_fish(data.fish_id);
+                fish_model.gameObject.SetActive(true);
+                fish_model.transform.SetParent(current_fish_prop.transform);
                 // Both the local position and the euler angles become zero.
-                temp_fish.transform.localPosition = temp_fish.transform.localEulerAngles = Vector3.zero;
+                fish_model.transform.localPosition = fish_model.transform.localEulerAngles = Vector3.zero;
 
                 current_fish_prop.transform.position = start_target.transform.position;
 
                 if (current_fish.discovered)
                 {
-                    temp_fish.mesh_renderer.sharedMaterial.color = Color.white;
+                    fish_model.mesh_renderer.sharedMaterial.color = Color.white;
                     // Scaled by length over 36, so a 36 inch fish is shown at scale 1.
-                    temp_fish.transform.localScale = Vector3.one * (data.length / 36);
+                    fish_model.transform.localScale = Vector3.one * (data.length / 36);
                 }
                 else
                 {
                     // An undiscovered fish shows as a black shape at base size.
-                    temp_fish.mesh_renderer.sharedMaterial.color = Color.black;
-                    temp_fish.transform.localScale = Vector3.one;
+                    fish_model.mesh_renderer.sharedMaterial.color = Color.black;
+                    fish_model.transform.localScale = Vector3.one;
                 }
 
                 // The fish center is measured in prop space, then that offset is set under
                 // center_target, so the camera frames where the fish will settle.
                 camera_target.transform.SetParent(current_fish_prop.transform);
-                camera_target.transform.position = temp_fish.center_bone.position;
+                camera_target.transform.position = fish_model.center_bone.position;
                 Vector3 pos = camera_target.transform.localPosition;
                 camera_target.transform.SetParent(center_target);
                 camera_target.transform.localPosition = pos;
 
                 current_fish_prop.set_target(center_target, false);
-                current_fish_prop.fish = temp_fish;
+                current_fish_prop.fish = fish_model;
                 // Camera distance grows with the fish scale, 0.618 times its length.
-                framingTransposer.m_CameraDistance = Mathf.Max(0.0f, 0.618f * temp_fish.transform.localScale.magnitude);
+                framingTransposer.m_CameraDistance = Mathf.Max(0.0f, 0.618f * fish_model.transform.localScale.magnitude);
             }
             catch { }
 

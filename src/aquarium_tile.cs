@@ -24,9 +24,9 @@ public class aquarium_tile : MonoBehaviour
         try
         {
             // A fish missing from the dictionary leaves the tile locked with no icon.
-            metadata temp_metadata = DataManager.instance.fish_dictionary[d.fish_id];
-            icon.sprite = temp_metadata.sprite;
-            title.text = temp_metadata.name;
+            metadata fish_metadata = DataManager.instance.fish_dictionary[d.fish_id];
+            icon.sprite = fish_metadata.sprite;
+            title.text = fish_metadata.name;
 
             if (d.discovered) { locked.gameObject.SetActive(false); }
         }
