@@ -38,13 +38,13 @@ public class AudioManager : MonoBehaviour
 
         var audio_clips = Resources.LoadAll("sfx", typeof(AudioClip));
         int count = audio_clips.Length;
-        AudioClip a;
+        AudioClip clip;
         for (int i = 0; i < count; ++i)
         {
-            a = (AudioClip) audio_clips[i];
+            clip = (AudioClip) audio_clips[i];
             // Dictionary.Add throws if two clips under "sfx" share a name, so clip names there
             // must be unique.
-            this.sound_dictionary.Add(a.name, a);
+            this.sound_dictionary.Add(clip.name, clip);
         }
 
 
@@ -55,32 +55,32 @@ public class AudioManager : MonoBehaviour
         string[] line = null;
         for (int i = 0; i < count; ++i)
         {
-            a = (AudioClip)audio_clips[i];
+            clip = (AudioClip)audio_clips[i];
             // Voice clips are grouped by the text before the first dot, so "male_hello.1" and
             // "male_hello.2" become variants of one line key.
-            line = a.name.Split('.');
+            line = clip.name.Split('.');
             if (this.vo_dictionary.ContainsKey(line[0]))
             {
-                this.vo_dictionary[line[0]].Add(a);
+                this.vo_dictionary[line[0]].Add(clip);
             }
             else
             {
                 this.vo_dictionary.Add(line[0], new List<AudioClip>());
-                this.vo_dictionary[line[0]].Add(a);
+                this.vo_dictionary[line[0]].Add(clip);
             }
         }
 
 
-        AudioSource n;
+        AudioSource source;
         // The pool size is fixed here; later Play calls never grow it, so when every source is
         // busy the sound is silently dropped.
         for (int i = 0; i < this.buffer_size; ++i)
         {   
             // Clones inherit the template's mixer group and settings, so configure the buffer
             // source rather than the clones.
-            n = GameObject.Instantiate(this.buffer.gameObject).GetComponent<AudioSource>();
-            n.transform.SetParent(this.transform);
-            this.sound_buffers.Add(n);
+            source = GameObject.Instantiate(this.buffer.gameObject).GetComponent<AudioSource>();
+            source.transform.SetParent(this.transform);
+            this.sound_buffers.Add(source);
         }
     }
 
