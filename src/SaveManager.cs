@@ -148,42 +148,42 @@ public class SaveManager : MonoBehaviour
 
             // waypoints must have at least five elements; each null slot writes false and no
             // position.
-            bool flag = false;
+            bool waypoint_set = false;
 
 
-            flag = ui_hud.instance.map_menu.waypoints[0] != null;
-            writer.Write<bool>(flag, "waypoint_A_enabled");
-            if (flag)
+            waypoint_set = ui_hud.instance.map_menu.waypoints[0] != null;
+            writer.Write<bool>(waypoint_set, "waypoint_A_enabled");
+            if (waypoint_set)
             {
                 // localPosition is stored, so place_waypoint on load must interpret the vector in
                 // the same parent space.
                 writer.Write<Vector3>(ui_hud.instance.map_menu.waypoints[0].transform.localPosition, "waypoint_A_position");
             }
 
-            flag = ui_hud.instance.map_menu.waypoints[1] != null;
-            writer.Write<bool>(flag, "waypoint_B_enabled");
-            if (flag)
+            waypoint_set = ui_hud.instance.map_menu.waypoints[1] != null;
+            writer.Write<bool>(waypoint_set, "waypoint_B_enabled");
+            if (waypoint_set)
             {
                 writer.Write<Vector3>(ui_hud.instance.map_menu.waypoints[1].transform.localPosition, "waypoint_B_position");
             }
             
-            flag = ui_hud.instance.map_menu.waypoints[2] != null;
-            writer.Write<bool>(flag, "waypoint_C_enabled");
-            if (flag)
+            waypoint_set = ui_hud.instance.map_menu.waypoints[2] != null;
+            writer.Write<bool>(waypoint_set, "waypoint_C_enabled");
+            if (waypoint_set)
             {
                 writer.Write<Vector3>(ui_hud.instance.map_menu.waypoints[2].transform.localPosition, "waypoint_C_position");
             }
 
-            flag = ui_hud.instance.map_menu.waypoints[3] != null;
-            writer.Write<bool>(flag, "waypoint_D_enabled");
-            if (flag)
+            waypoint_set = ui_hud.instance.map_menu.waypoints[3] != null;
+            writer.Write<bool>(waypoint_set, "waypoint_D_enabled");
+            if (waypoint_set)
             {
                 writer.Write<Vector3>(ui_hud.instance.map_menu.waypoints[3].transform.localPosition, "waypoint_D_position");
             }
 
-            flag = ui_hud.instance.map_menu.waypoints[4] != null;
-            writer.Write<bool>(flag, "waypoint_E_enabled");
-            if (flag)
+            waypoint_set = ui_hud.instance.map_menu.waypoints[4] != null;
+            writer.Write<bool>(waypoint_set, "waypoint_E_enabled");
+            if (waypoint_set)
             {
                 writer.Write<Vector3>(ui_hud.instance.map_menu.waypoints[4].transform.localPosition, "waypoint_E_position");
             }
@@ -1775,14 +1775,14 @@ public class SaveManager : MonoBehaviour
 
                 // fish inventory
                 int fish_count = reader.Read<int>("pin_" + index.ToString() + "_fish_count");
-                string prefix = string.Empty;
+                string fish_id = string.Empty;
                 int qty = 0;
                 metadata metadata = null;
                 for (int i = 0; i < fish_count; i++)
                 {
-                    prefix = reader.Read<string>("pin_" + index.ToString() + "_" + i.ToString() + "_fish_id");
+                    fish_id = reader.Read<string>("pin_" + index.ToString() + "_" + i.ToString() + "_fish_id");
                     qty = reader.Read<int>("pin_" + index.ToString() + "_" + i.ToString() + "_quantity");
-                    DataManager.instance.fish_dictionary.TryGetValue(prefix, out metadata);
+                    DataManager.instance.fish_dictionary.TryGetValue(fish_id, out metadata);
 
                     if(metadata != null)
                     {
@@ -1869,11 +1869,11 @@ public class SaveManager : MonoBehaviour
             {
                 for (int i = 0; i < count; i++)
                 {
-                    var json = new order();
-                    json.metadata = DataManager.instance.fish_dictionary[reader.Read<string>(prefix + "_metadata_id_" + i.ToString())];
-                    json.total_quantity = reader.Read<int>(prefix + "_total_quantity_" + i.ToString());
-                    json.current_quantity = reader.Read<int>(prefix + "_current_quantity_" + i.ToString());
-                    data.add_order(json);
+                    var order_data = new order();
+                    order_data.metadata = DataManager.instance.fish_dictionary[reader.Read<string>(prefix + "_metadata_id_" + i.ToString())];
+                    order_data.total_quantity = reader.Read<int>(prefix + "_total_quantity_" + i.ToString());
+                    order_data.current_quantity = reader.Read<int>(prefix + "_current_quantity_" + i.ToString());
+                    data.add_order(order_data);
                 }
             }
 
