@@ -397,16 +397,16 @@ public class GameManager : MonoBehaviour
     /// </summary>
     public void reset_metrics()
     {
-        int d = 1;
+        int restore_count = 1;
         TimeSpan diff = DateTime.Now - metric_reset_timestamp;
         float total_hours = (float)diff.TotalHours;
         while (total_hours > 8)
         {
             total_hours -= 8;
-            d++;
+            restore_count++;
             //Hard cap on daily reward of 3.
-            if (d > 3)
-                d = 3;
+            if (restore_count > 3)
+                restore_count = 3;
         }
         metric_reset_timestamp = DateTime.Now.AddHours(8 - total_hours);
         time_counter_fish_stock = 0;
@@ -424,11 +424,11 @@ public class GameManager : MonoBehaviour
             raining = cloudy = true;
 
         update_weather();
-        ZoneManager.instance.reset_counters(d); //Reset zone allotment.
+        ZoneManager.instance.reset_counters(restore_count); //Reset zone allotment.
 
         //Iterate through relevant data's and reset over day supplies.
-        int boat_count = DataManager.instance.owned_boats.Count;
-        for (int i = 0; i < boat_count; i++)
+        int count = DataManager.instance.owned_boats.Count;
+        for (int i = 0; i < count; i++)
         {
             DataManager.instance.owned_boats[i].reset_counters();
         }
@@ -437,13 +437,13 @@ public class GameManager : MonoBehaviour
         if (tip_index >= ui_hud.instance.main_menu.home.tips.Length)
             tip_index = 0;
 
-        boat_count = DataManager.instance.marina_list.Length;
-        for (int i = 0; i < boat_count; i++)
+        count = DataManager.instance.marina_list.Length;
+        for (int i = 0; i < count; i++)
         {
             DataManager.instance.marina_list[i].regenerate_market_prices();
         }
-        boat_count = DataManager.instance.port_list.Length;
-        for (int i = 0; i < boat_count; i++)
+        count = DataManager.instance.port_list.Length;
+        for (int i = 0; i < count; i++)
         {
             DataManager.instance.port_list[i].regenerate_market_prices();
         }
