@@ -117,19 +117,19 @@ public class FishingManager : MonoBehaviour
             {
                 ad.date = System.DateTime.Now.ToLongDateString();
 
-                UnityEvent ue_temp;
+                UnityEvent reward_event;
                 // The discovery reward is paid only on the first record for a species; the trophy
                 // and legend rewards below are paid again for every heavier catch of that class.
                 if (ad.discovered == false)
                 {
                     ad.discovered = true;
 
-                    ue_temp = new UnityEvent();
-                    ue_temp.AddListener(delegate () {
+                    reward_event = new UnityEvent();
+                    reward_event.AddListener(delegate () {
                         GameManager.instance.apply_gold_profit(1);
                     });
 
-                    ui_hud.instance.info_stripe.send_message(data.metadata.sprite, data.metadata.name + " has been added to the aquarium. You earned 1 gold!", ue_temp, false);
+                    ui_hud.instance.info_stripe.send_message(data.metadata.sprite, data.metadata.name + " has been added to the aquarium. You earned 1 gold!", reward_event, false);
                 }
 
                 switch (data.distribution_type)
@@ -137,26 +137,26 @@ public class FishingManager : MonoBehaviour
                     case fish_distribution_type.trophy:
                         ad.trophy = true;
 
-                        ue_temp = new UnityEvent();
-                        ue_temp.AddListener(delegate () {
+                        reward_event = new UnityEvent();
+                        reward_event.AddListener(delegate () {
                             GameManager.instance.apply_gold_profit(1);
                         });
 
-                        ui_hud.instance.info_stripe.send_message(data.metadata.sprite, "You caught a Trophy " + data.metadata.name + "! You earned 1 gold!", ue_temp, false);
+                        ui_hud.instance.info_stripe.send_message(data.metadata.sprite, "You caught a Trophy " + data.metadata.name + "! You earned 1 gold!", reward_event, false);
                         break;
                     case fish_distribution_type.legend:
                         ad.trophy = true;
                         ad.legend = true;
 
-                        ue_temp = new UnityEvent();
-                        ue_temp.AddListener(delegate () {
+                        reward_event = new UnityEvent();
+                        reward_event.AddListener(delegate () {
                             GameManager.instance.apply_gold_profit(1);
                         });
-                        ue_temp.AddListener(delegate () {
+                        reward_event.AddListener(delegate () {
                             GameManager.instance.apply_blue_chip_profit(1);
                         });
 
-                        ui_hud.instance.info_stripe.send_message(data.metadata.sprite, "You caught a Legendary " + data.metadata.name + "! You earned 1 gold and 1 Blue Chip Token!", ue_temp, false);
+                        ui_hud.instance.info_stripe.send_message(data.metadata.sprite, "You caught a Legendary " + data.metadata.name + "! You earned 1 gold and 1 Blue Chip Token!", reward_event, false);
                         break;
                 }
 
@@ -219,35 +219,35 @@ public class FishingManager : MonoBehaviour
         List<metadata_fishing_gear> gear = new List<metadata_fishing_gear>();
         // Gear is copied into a list so it can be indexed by position; the result keeps dictionary
         // order, and a category with no matching case returns an empty list.
-        List<metadata_fishing_gear> ogear = new List<metadata_fishing_gear>(this.gear_dictionary.Values);
+        List<metadata_fishing_gear> all_gear = new List<metadata_fishing_gear>(this.gear_dictionary.Values);
 
-        int length = ogear.Count;
+        int length = all_gear.Count;
         for (int i = 0; i < length; i++)
         {
             switch (category)
             {
                 case tacklebox_menu.line:
-                    if (ogear[i].type == fishing_gear_type.line)
+                    if (all_gear[i].type == fishing_gear_type.line)
                     {
-                        gear.Add(ogear[i]);
+                        gear.Add(all_gear[i]);
                     }
                     break;
                 case tacklebox_menu.lure:
-                    if (ogear[i].type == fishing_gear_type.lure)
+                    if (all_gear[i].type == fishing_gear_type.lure)
                     {
-                        gear.Add(ogear[i]);
+                        gear.Add(all_gear[i]);
                     }
                     break;
                 case tacklebox_menu.reel:
-                    if (ogear[i].type == fishing_gear_type.reel)
+                    if (all_gear[i].type == fishing_gear_type.reel)
                     {
-                        gear.Add(ogear[i]);
+                        gear.Add(all_gear[i]);
                     }
                     break;
                 case tacklebox_menu.rod:
-                    if (ogear[i].type == fishing_gear_type.rod)
+                    if (all_gear[i].type == fishing_gear_type.rod)
                     {
-                        gear.Add(ogear[i]);
+                        gear.Add(all_gear[i]);
                     }
                     break;
             }
@@ -427,10 +427,10 @@ public class FishingManager : MonoBehaviour
             }
         }
 
-        int exp_temp = this.fish_data.exp_reward;
+        int exp_gain = this.fish_data.exp_reward;
         if (GameManager.instance.current_boat.perk_2x_recreational_bonus)
         {
-            exp_temp *= 2;
+            exp_gain *= 2;
         }
 
         fish_distribution_type type = this.fish_data.distribution_type;
@@ -464,10 +464,8 @@ public class FishingManager : MonoBehaviour
 
         // This reads the title after the switch above, so trophy and legendary catches are logged
         // with their prefix.
-        string temp_log = GameManager.instance.current_boat.boat_name + "- Caught a " + ui_hud.instance.fishing_controls.results_title.text + "(" + string.Format("{0:0.000} lbs", this.fish_data.weight) + ", " + string.Format("{0:0.000} inches", this.fish_data.size) + ")";
-
-        CareerManager.instance.add_log(temp_log);
-        exp_manager.instance.add_exp(exp_temp);
+        CareerManager.instance.add_log(GameManager.instance.current_boat.boat_name + "- Caught a " + ui_hud.instance.fishing_controls.results_title.text + "(" + string.Format("{0:0.000} lbs", this.fish_data.weight) + ", " + string.Format("{0:0.000} inches", this.fish_data.size) + ")");
+        exp_manager.instance.add_exp(exp_gain);
     }
 
     //Simulation
@@ -484,8 +482,7 @@ public class FishingManager : MonoBehaviour
             case "bottom":
                 profile = depth_profile.bottom;
 
-                Vector3 temp_position = GameManager.instance.rig_fishing.rb_lure_active.transform.position;
-                if(temp_position.y < 5f)
+                if(GameManager.instance.rig_fishing.rb_lure_active.transform.position.y < 5f)
                 {
                     isValid = true;
                 }
@@ -494,8 +491,7 @@ public class FishingManager : MonoBehaviour
             case "mid":
                 profile = depth_profile.mid;
 
-                Vector3 temp_position2 = GameManager.instance.rig_fishing.rb_lure_active.transform.position;
-                if (temp_position2.y < 15f)
+                if (GameManager.instance.rig_fishing.rb_lure_active.transform.position.y < 15f)
                 {
                     isValid = true;
                 }
@@ -525,11 +521,11 @@ public class FishingManager : MonoBehaviour
         }
 
         float time = 0;
-        float temp_time = 0;
+        float tug_wait = 0;
 
         this.fish_slack_time = 0;
         ui_hud.instance.fishing_controls.bob.Play("idle");
-        temp_time = 0f;
+        tug_wait = 0f;
         this.fish_biting = false;
         this.fish_hooked = false;
 
@@ -564,15 +560,15 @@ public class FishingManager : MonoBehaviour
                 time = Random.Range(0.618f, 2.4f);
                 while (time > 0)
                 {
-                    // temp_time is 0 on the first pass, so the first tug adds no force; later tugs
+                    // tug_wait is 0 on the first pass, so the first tug adds no force; later tugs
                     // scale with the previous wait and with the lure mass, so lure weight does not
                     // change how strongly the bob moves.
-                    GameManager.instance.rig_fishing.rb_lure_active.AddForceAtPosition(Vector3.down * temp_time * GameManager.instance.rig_fishing.rb_lure_active.mass, GameManager.instance.rig_fishing.lure_pt.position, ForceMode.Impulse);
+                    GameManager.instance.rig_fishing.rb_lure_active.AddForceAtPosition(Vector3.down * tug_wait * GameManager.instance.rig_fishing.rb_lure_active.mass, GameManager.instance.rig_fishing.lure_pt.position, ForceMode.Impulse);
 
-                    temp_time = Random.Range(0.24f, 1.0f);
-                    yield return new WaitForSeconds(temp_time);
+                    tug_wait = Random.Range(0.24f, 1.0f);
+                    yield return new WaitForSeconds(tug_wait);
 
-                    time -= temp_time;
+                    time -= tug_wait;
                 }
 
                 this.fish_biting = false;
