@@ -25,40 +25,40 @@ public class ZoneManager : MonoBehaviour
     /// </summary>
     public void show_visibility(string id)
     {
-        List<zone> fish_list = null;
-        fish_zones.TryGetValue(id,out fish_list);
+        List<zone> zone_list = null;
+        fish_zones.TryGetValue(id,out zone_list);
         int count=0;
-        if(fish_list!=null){
-            count = fish_list.Count;
+        if(zone_list!=null){
+            count = zone_list.Count;
             for(int i=0;i<count;i++){
-                fish_list[i].update_zone_color();
-                fish_list[i].mesh_renderer.enabled=true;
+                zone_list[i].update_zone_color();
+                zone_list[i].mesh_renderer.enabled=true;
             }
         }
     }
 
     public void hide_visibility(string id)
     {
-        List<zone> fish_list = null;
-        fish_zones.TryGetValue(id,out fish_list);
+        List<zone> zone_list = null;
+        fish_zones.TryGetValue(id,out zone_list);
         int count=0;
-        if(fish_list!=null){
-            count = fish_list.Count;
+        if(zone_list!=null){
+            count = zone_list.Count;
             for(int i=0;i<count;i++){
-                fish_list[i].mesh_renderer.enabled=false;
+                zone_list[i].mesh_renderer.enabled=false;
             }
         }
     }
 
     public void toggle_hide_all()
     {   
-        List<List<zone>> temp = new List<List<zone>>(fish_zones.Values);
-        int count = temp.Count;
-        int count2 = 0;
+        List<List<zone>> zone_groups = new List<List<zone>>(fish_zones.Values);
+        int count = zone_groups.Count;
+        int group_size = 0;
         for(int i=0;i<count;i++){
-            count2 = temp[i].Count;
-            for(int j=0;j<count2;j++){
-                temp[i][j].mesh_renderer.enabled=false;
+            group_size = zone_groups[i].Count;
+            for(int j=0;j<group_size;j++){
+                zone_groups[i][j].mesh_renderer.enabled=false;
             }
         }
     }
@@ -91,25 +91,25 @@ public class ZoneManager : MonoBehaviour
 
     public void reset_counters(int restore_count)
     {
-        List<List<zone>> temp = new List<List<zone>>(fish_zones.Values);
-        int count = temp.Count;
-        int count2 = 0;
+        List<List<zone>> zone_groups = new List<List<zone>>(fish_zones.Values);
+        int count = zone_groups.Count;
+        int group_size = 0;
         for(int i=0;i<count;i++){
-            count2 = temp[i].Count;
-            for(int j=0;j<count2;j++){
-                temp[i][j].reset_counters(restore_count);
+            group_size = zone_groups[i].Count;
+            for(int j=0;j<group_size;j++){
+                zone_groups[i][j].reset_counters(restore_count);
             }
         }
     }
 
     public void deplete_population(){
-        List<List<zone>> temp = new List<List<zone>>(fish_zones.Values);
-        int count = temp.Count;
-        int count2 = 0;
+        List<List<zone>> zone_groups = new List<List<zone>>(fish_zones.Values);
+        int count = zone_groups.Count;
+        int group_size = 0;
         for(int i=0;i<count;i++){
-            count2 = temp[i].Count;
-            for(int j=0;j<count2;j++){
-                temp[i][j].deplete();
+            group_size = zone_groups[i].Count;
+            for(int j=0;j<group_size;j++){
+                zone_groups[i][j].deplete();
             }
         }
     }
@@ -117,13 +117,13 @@ public class ZoneManager : MonoBehaviour
     /// Same as reset_counters(3).
     /// </summary>
     public void restock_population(){
-        List<List<zone>> temp = new List<List<zone>>(fish_zones.Values);
-        int count = temp.Count;
-        int count2 = 0;
+        List<List<zone>> zone_groups = new List<List<zone>>(fish_zones.Values);
+        int count = zone_groups.Count;
+        int group_size = 0;
         for(int i=0;i<count;i++){
-            count2 = temp[i].Count;
-            for(int j=0;j<count2;j++){
-                temp[i][j].reset_counters(3);
+            group_size = zone_groups[i].Count;
+            for(int j=0;j<group_size;j++){
+                zone_groups[i][j].reset_counters(3);
             }
         }
     }
@@ -133,7 +133,7 @@ public class ZoneManager : MonoBehaviour
     /// </summary>
     public void surge_population(metadata data){
         List<zone> zones; 
-        bool res = fish_zones.TryGetValue(data.id, out zones);
+        fish_zones.TryGetValue(data.id, out zones);
 
         int count = 0;
         if(zones!=null){
@@ -329,12 +329,12 @@ public class ZoneManager : MonoBehaviour
     public bool grab_fish(Vector3 position, depth_profile depth, handline_fishing_data data)
     {
         RaycastHit[] hits;
-        Vector3 position2 = position + Vector3.up * 100;
+        Vector3 ray_origin = position + Vector3.up * 100;
         zone zone = null;
         int hits_count=0;
         float proximity=0;
         bool has_caught_fish = false;
-        hits = Physics.RaycastAll(position2, Vector3.down, Mathf.Infinity, mask);
+        hits = Physics.RaycastAll(ray_origin, Vector3.down, Mathf.Infinity, mask);
         hits_count = hits.Length;
         
         List<zone> eligible_zones = new List<zone>();
@@ -350,8 +350,7 @@ public class ZoneManager : MonoBehaviour
         }
         hits_count = eligible_zones.Count;
         if(hits_count>0){
-            int temp = UnityEngine.Random.Range(0,hits_count);
-            zone = eligible_zones[temp];
+            zone = eligible_zones[UnityEngine.Random.Range(0,hits_count)];
 
             // An empty zone still yields a fish, but only at low proximity, 0 to 0.25.
             if(zone.current_amount==0){
@@ -392,10 +391,10 @@ public class ZoneManager : MonoBehaviour
         Debug.Log("hits: "+hits_count);
         hits = Physics.RaycastAll(position, Vector3.down, Mathf.Infinity, mask);
         hits_count = hits.Length;
-        int temp_top = 0;
-        int temp_mid = 0;
-        int temp_bottom = 0;
-        int temp_bottom_mud = 0;
+        int level_top = 0;
+        int level_mid = 0;
+        int level_bottom = 0;
+        int level_bottom_mud = 0;
 
         for(int i=0;i<hits_count;i++){
             zone = hits[i].collider.GetComponent<zone>();
@@ -420,19 +419,19 @@ public class ZoneManager : MonoBehaviour
                                 {
                                     case depth_profile.top:
                                         
-                                        temp_top = Mathf.Max(temp_top,1);
+                                        level_top = Mathf.Max(level_top,1);
                                         break;
                                     case depth_profile.mid:
                                         
-                                        temp_mid = Mathf.Max(temp_mid,1);
+                                        level_mid = Mathf.Max(level_mid,1);
                                         break;
                                     case depth_profile.bottom:
-                                        temp_bottom = Mathf.Max(temp_bottom,1);
+                                        level_bottom = Mathf.Max(level_bottom,1);
                                         break;
                                 }
                             }
                             else{
-                                temp_bottom_mud = Mathf.Max(temp_bottom_mud,1);
+                                level_bottom_mud = Mathf.Max(level_bottom_mud,1);
                             }
                         }
                         else if(proximity<(1.00*0.66))
@@ -443,19 +442,19 @@ public class ZoneManager : MonoBehaviour
                                 {
                                     case depth_profile.top:
                                         
-                                        temp_top = Mathf.Max(temp_top,2);
+                                        level_top = Mathf.Max(level_top,2);
                                         break;
                                     case depth_profile.mid:
                                         
-                                        temp_mid = Mathf.Max(temp_mid,2);
+                                        level_mid = Mathf.Max(level_mid,2);
                                         break;
                                     case depth_profile.bottom:
-                                        temp_bottom = Mathf.Max(temp_bottom,2);
+                                        level_bottom = Mathf.Max(level_bottom,2);
                                         break;
                                 }
                             }
                             else{
-                                temp_bottom_mud = Mathf.Max(temp_bottom_mud,2);
+                                level_bottom_mud = Mathf.Max(level_bottom_mud,2);
                             }
                         }
                         else
@@ -466,19 +465,19 @@ public class ZoneManager : MonoBehaviour
                                 {
                                     case depth_profile.top:
                                         
-                                        temp_top = Mathf.Max(temp_top,3);
+                                        level_top = Mathf.Max(level_top,3);
                                         break;
                                     case depth_profile.mid:
                                         
-                                        temp_mid = Mathf.Max(temp_mid,3);
+                                        level_mid = Mathf.Max(level_mid,3);
                                         break;
                                     case depth_profile.bottom:
-                                        temp_bottom = Mathf.Max(temp_bottom,3);
+                                        level_bottom = Mathf.Max(level_bottom,3);
                                         break;
                                 }
                             }
                             else{
-                                temp_bottom_mud = Mathf.Max(temp_bottom_mud,3);
+                                level_bottom_mud = Mathf.Max(level_bottom_mud,3);
                             }
                         }
                         
@@ -489,7 +488,7 @@ public class ZoneManager : MonoBehaviour
         // Level n shows the first n icons and restarts their ping animation from the start. The
         // remaining icons are hidden.
         for(int i=0;i<3;i++){
-            if(i<temp_bottom){
+            if(i<level_bottom){
                 ui_hud.instance.boat_controls.sonar_fish_bottom[i].gameObject.SetActive(true);
                 ui_hud.instance.boat_controls.sonar_fish_bottom[i].Play("ping",0,0f);
             }
@@ -498,7 +497,7 @@ public class ZoneManager : MonoBehaviour
             }
         }
         for(int i=0;i<3;i++){
-            if(i<temp_mid){
+            if(i<level_mid){
                 ui_hud.instance.boat_controls.sonar_fish_mid[i].gameObject.SetActive(true);
                 ui_hud.instance.boat_controls.sonar_fish_mid[i].Play("ping",0,0f);
             }
@@ -507,7 +506,7 @@ public class ZoneManager : MonoBehaviour
             }
         }
         for(int i=0;i<3;i++){
-            if(i<temp_top){
+            if(i<level_top){
                 ui_hud.instance.boat_controls.sonar_fish_top[i].gameObject.SetActive(true);
                 ui_hud.instance.boat_controls.sonar_fish_top[i].Play("ping",0,0f);
             }
@@ -516,7 +515,7 @@ public class ZoneManager : MonoBehaviour
             }
         }
          for(int i=0;i<3;i++){
-            if(i<temp_bottom_mud){
+            if(i<level_bottom_mud){
                 ui_hud.instance.boat_controls.sonar_mud[i].gameObject.SetActive(true);
                 ui_hud.instance.boat_controls.sonar_mud[i].Play("ping",0,0f);
             }
@@ -525,7 +524,7 @@ public class ZoneManager : MonoBehaviour
             }
         }
         // The sound plays only when at least one row shows an icon.
-        if(temp_top>0 || temp_mid>0 || temp_bottom>0 || temp_bottom_mud>0){
+        if(level_top>0 || level_mid>0 || level_bottom>0 || level_bottom_mud>0){
             AudioManager.instance.Play("fx_sonar");
         }
         ui_hud.instance.boat_controls.sonar_timer = 2f;
