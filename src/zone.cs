@@ -37,9 +37,9 @@ public class zone : MonoBehaviour
         // The zone mesh only gives shape; it is hidden until a color state shows it.
         mesh_renderer.enabled = false;
 
-        Vector3 temp_size = mesh_renderer.bounds.extents;
+        Vector3 extents = mesh_renderer.bounds.extents;
         // Extents are half sizes, so a 100 by 50 box gives area 5000.
-        float area = temp_size.x * 2 * temp_size.z * 2;
+        float area = extents.x * 2 * extents.z * 2;
 
         hotspot_count = 3;
         // For area 5000, sqrt is about 70.7, so the hotspot radius is about 11.4.
@@ -54,24 +54,24 @@ public class zone : MonoBehaviour
         for(int j = 0; j < hot_spots.Count; j++){ hot_spots[j].gameObject.SetActive(false); }
         hot_spots.Clear();
 
-        hotspot temp_hotspot = null;
+        hotspot new_hotspot = null;
 
         Vector3 hotspot_position = Vector3.zero;
 
         for (int i = 0; i < hotspot_count; i++)
         {
-            temp_hotspot = ObjectManager.instance.fish_point.GetPooledObject().GetComponent<hotspot>();
-            temp_hotspot.transform.SetParent(transform);
-            temp_hotspot.zone = this;
+            new_hotspot = ObjectManager.instance.fish_point.GetPooledObject().GetComponent<hotspot>();
+            new_hotspot.transform.SetParent(transform);
+            new_hotspot.zone = this;
             // The upper bound of Random.Range(int,int) is excluded, so the last vertex is never
             // picked; a local vertex scaled by 0 to 1 from the center places the spot inside the
             // zone.
             hotspot_position = center + vertices[UnityEngine.Random.Range(0, vertices.Length - 1)] * UnityEngine.Random.Range(0f, 1f);
             // Every hotspot sits at a fixed height of 20.
             hotspot_position.y = 20;
-            temp_hotspot.transform.position = hotspot_position;
-            temp_hotspot.transform.localScale = Vector3.one * hotspot_size * 2;
-            hot_spots.Add(temp_hotspot);
+            new_hotspot.transform.position = hotspot_position;
+            new_hotspot.transform.localScale = Vector3.one * hotspot_size * 2;
+            hot_spots.Add(new_hotspot);
         }
     }
 
@@ -174,11 +174,11 @@ public class zone : MonoBehaviour
     {
         float proximity = 0;
         int count = hot_spots.Count;
-        float temp_distance = 0;
+        float distance = 0;
         for(int i = 0; i < count; i++)
         {
-            temp_distance = Vector3.Distance(position, hot_spots[i].transform.position);
-            proximity += Mathf.Max((hotspot_size - temp_distance) / hotspot_size, 0);
+            distance = Vector3.Distance(position, hot_spots[i].transform.position);
+            proximity += Mathf.Max((hotspot_size - distance) / hotspot_size, 0);
         }
         return Mathf.Min(1, proximity);
     }
