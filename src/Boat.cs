@@ -437,7 +437,6 @@ public class boat : MonoBehaviour{
             material_flag = ui_hud.instance.flags_country[0];
         }
 
-        gear_data gd = new gear_data();
         int len = rigs.Length;
         for(int i = 0;i < len;i ++){
             rigs[i].load_metadata(this);            
