@@ -646,23 +646,23 @@ public class rig_fishing : MonoBehaviour
             // floor.
             if(floatingObject_lure_active.fluidDensity == 10000f)
             {
-                Vector3 tempVector = rb_lure_active.transform.position;
-                if(tempVector.y < 0f)
+                Vector3 lure_position = rb_lure_active.transform.position;
+                if(lure_position.y < 0f)
                 {
-                    tempVector.y = 0f;
+                    lure_position.y = 0f;
                 }
 
-                rb_lure_active.transform.position = tempVector;
+                rb_lure_active.transform.position = lure_position;
             }
             else if(floatingObject_lure_active.fluidDensity == 4000f)
             {
-                Vector3 tempVector = rb_lure_active.transform.position;
-                if (tempVector.y < 10f)
+                Vector3 lure_position = rb_lure_active.transform.position;
+                if (lure_position.y < 10f)
                 {
-                    tempVector.y = 10f;
+                    lure_position.y = 10f;
                 }
 
-                rb_lure_active.transform.position = tempVector;
+                rb_lure_active.transform.position = lure_position;
             }
             else if(floatingObject_lure_active.fluidDensity == 3000f)
             {
@@ -874,13 +874,13 @@ public class rig_fishing : MonoBehaviour
         // The knob is pinned at its mirrored position for 0.125 s before launch and 0.24 s after,
         // which reads as a snap-through. The direction is captured first because the stick is
         // reset in cast().
-        Vector2 temp = -joystick.TargetTransform.anchoredPosition;
+        Vector2 mirrored_position = -joystick.TargetTransform.anchoredPosition;
         joystick_direction = -joystick.ScaledValue;
 
         float time = 0.125f;
         while (time > 0f)
         {
-            joystick.TargetTransform.anchoredPosition = temp;
+            joystick.TargetTransform.anchoredPosition = mirrored_position;
             time -= GameManager.fixedDeltaTime;
             yield return new WaitForFixedUpdate();
         }
@@ -890,7 +890,7 @@ public class rig_fishing : MonoBehaviour
         time = 0.24f;
         while (time > 0f)
         {
-            ui_hud.instance.fishing_controls.joystick_cast.TargetTransform.anchoredPosition = temp;
+            ui_hud.instance.fishing_controls.joystick_cast.TargetTransform.anchoredPosition = mirrored_position;
             time -= GameManager.fixedDeltaTime;
             yield return new WaitForFixedUpdate();
         }
