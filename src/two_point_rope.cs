@@ -44,7 +44,7 @@ public class two_point_rope : MonoBehaviour
     private Vector3 temp_A;
     private Vector3 temp_B;
     private Vector3 bezierPoint;
-    private int temp_int = 0;
+    private int vertex_index = 0;
     public void Update()
     {
         if (connected)
@@ -59,7 +59,7 @@ public class two_point_rope : MonoBehaviour
 
             if (is_curved_line)
             {
-                temp_int = 0;
+                vertex_index = 0;
                 // Float steps can drift, so the bound allows half a step over 1 and Lerp clamps the
                 // last point to the child end; with 10 vertices 11 points are set, and the
                 // LineRenderer must have room for them.
@@ -70,9 +70,9 @@ public class two_point_rope : MonoBehaviour
                     // Lerping the two lerps gives the quadratic Bezier point with sag_pt as
                     // control point.
                     bezierPoint = Vector3.Lerp(temp_A, temp_B, ratio);
-                    line.SetPosition(temp_int, bezierPoint);
+                    line.SetPosition(vertex_index, bezierPoint);
 
-                    temp_int++;
+                    vertex_index++;
                 }
                 // Width grows with span, e.g. 35 units gives 0.1 and 70 gives 0.2.
                 line.endWidth = 0.1f * (current_distance / 35);
