@@ -24,8 +24,7 @@ public class fish_tile : MonoBehaviour
     /// </summary>
     public void load_metadata(fish_data data)
     {
-        marina location = GameManager.instance.current_marina;
-        load_metadata(data, location);
+        load_metadata(data, GameManager.instance.current_marina);
     }
 
     /// <summary>

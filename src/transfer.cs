@@ -129,7 +129,7 @@ public class transfer : MonoBehaviour
         int grand_total = 0;
         float grand_total_price = 0;
         ui_hud.instance.results.load_receipt();
-        string receipt = ((GameManager.instance.current_boat)).boat_name+"- Sold ";
+        string receipt = GameManager.instance.current_boat.boat_name+"- Sold ";
         int total = fish_tiles.Count;
         int qty = 0;
         for(int i = 0; i < total; i++){
@@ -232,7 +232,7 @@ public class transfer : MonoBehaviour
         int grand_total = 0;
         float grand_total_price = 0;
         ui_hud.instance.results.load_receipt();
-        string receipt = ((GameManager.instance.current_boat)).boat_name+"- Sold ";
+        string receipt = GameManager.instance.current_boat.boat_name+"- Sold ";
         total = fish_tiles.Count;
         int qty = 0;
         for(int i = 0; i < total; i++){
