@@ -48,8 +48,8 @@ public class dinghy_menu : MonoBehaviour
 
         // Tiles stack downward 105 units apart, starting 45 below the top.
         float current_height = -45f;
-        Vector2 v2 = new Vector2();
-        fish_tile new_fish = null;
+        Vector2 position = new Vector2();
+        fish_tile new_tile = null;
 
         // Three passes over one snapshot fix the order: crustaceans, then fish, then shellfish.
         // Kinds outside these three get no tile.
@@ -66,19 +66,19 @@ public class dinghy_menu : MonoBehaviour
             if (type != fish_type.crustaceans)
                 continue;
 
-            new_fish = ObjectManager.instance.fish_tile_full.GetPooledObject().GetComponent<fish_tile>();
-            new_fish.transform.SetParent(content.transform);
-            new_fish.load_metadata(list[crustacean_index]);
-            fish_tiles.Add(new_fish);
+            new_tile = ObjectManager.instance.fish_tile_full.GetPooledObject().GetComponent<fish_tile>();
+            new_tile.transform.SetParent(content.transform);
+            new_tile.load_metadata(list[crustacean_index]);
+            fish_tiles.Add(new_tile);
 
-            v2 = new_fish.rt.anchoredPosition;
-            v2.x = 0f;
-            v2.y = current_height;
+            position = new_tile.rt.anchoredPosition;
+            position.x = 0f;
+            position.y = current_height;
             current_height -= 105f;
-            new_fish.rt.anchoredPosition = v2;
+            new_tile.rt.anchoredPosition = position;
             // Reset scale because reparenting a pooled object can leave it scaled by the old
             // parent.
-            new_fish.rt.localScale = Vector3.one;
+            new_tile.rt.localScale = Vector3.one;
         }
 
         for
@@ -92,18 +92,18 @@ public class dinghy_menu : MonoBehaviour
             if (type != fish_type.fish)
                 continue;
 
-            new_fish = ObjectManager.instance.fish_tile_full.GetPooledObject().GetComponent<fish_tile>();
-            new_fish.transform.SetParent(content.transform);
+            new_tile = ObjectManager.instance.fish_tile_full.GetPooledObject().GetComponent<fish_tile>();
+            new_tile.transform.SetParent(content.transform);
 
-            v2 = new_fish.rt.anchoredPosition;
-            v2.x = 0f;
-            v2.y = current_height;
+            position = new_tile.rt.anchoredPosition;
+            position.x = 0f;
+            position.y = current_height;
             current_height -= 105f;
-            new_fish.rt.anchoredPosition = v2;
-            new_fish.rt.localScale = Vector3.one;
+            new_tile.rt.anchoredPosition = position;
+            new_tile.rt.localScale = Vector3.one;
 
-            new_fish.load_metadata(list[fish_index]);
-            fish_tiles.Add(new_fish);
+            new_tile.load_metadata(list[fish_index]);
+            fish_tiles.Add(new_tile);
         }
 
         for
@@ -117,27 +117,27 @@ public class dinghy_menu : MonoBehaviour
             if (type != fish_type.shellfish)
                 continue;
 
-            new_fish = ObjectManager.instance.fish_tile_full.GetPooledObject().GetComponent<fish_tile>();
-            new_fish.transform.SetParent(content.transform);
-            new_fish.load_metadata(list[shellfish_index]);
-            fish_tiles.Add(new_fish);
-            v2 = new_fish.rt.anchoredPosition;
-            v2.x = 0f;
-            v2.y = current_height;
+            new_tile = ObjectManager.instance.fish_tile_full.GetPooledObject().GetComponent<fish_tile>();
+            new_tile.transform.SetParent(content.transform);
+            new_tile.load_metadata(list[shellfish_index]);
+            fish_tiles.Add(new_tile);
+            position = new_tile.rt.anchoredPosition;
+            position.x = 0f;
+            position.y = current_height;
             current_height -= 105f;
-            new_fish.rt.anchoredPosition = v2;
-            new_fish.rt.localScale = Vector3.one;
+            new_tile.rt.anchoredPosition = position;
+            new_tile.rt.localScale = Vector3.one;
         }
 
         // Content is at least 450 tall; three tiles end at -360, so it stays 450 and is shifted
         // down by half, -225.
-        v2 = content.sizeDelta;
-        v2.y = Mathf.Max(450f, Mathf.Abs(current_height));
-        content.sizeDelta = v2;
+        position = content.sizeDelta;
+        position.y = Mathf.Max(450f, Mathf.Abs(current_height));
+        content.sizeDelta = position;
 
-        v2 = content.anchoredPosition;
-        v2.y = Mathf.Max(450f, Mathf.Abs(current_height)) / -2f;
-        content.anchoredPosition = v2;
+        position = content.anchoredPosition;
+        position.y = Mathf.Max(450f, Mathf.Abs(current_height)) / -2f;
+        content.anchoredPosition = position;
     }
 
     public void toggle_transfer()
