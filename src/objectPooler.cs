@@ -47,7 +47,7 @@ public class objectPooler : MonoBehaviour {
 		}
 		for (int i = 0; i < amountToPool; i++)
 		{
-			GameObject obj = Instantiate(objectToPool) as GameObject;
+			GameObject obj = Instantiate(objectToPool);
 			obj.SetActive(false);
 			pool.Add(obj);
 			// Parenting under the manager keeps all copies together regardless of which container
@@ -74,7 +74,7 @@ public class objectPooler : MonoBehaviour {
 		// Grown copies are not parented under the manager, unlike allocated ones.
 		if (shouldExpand)
 		{
-			GameObject obj = Instantiate(objectToPool) as GameObject;
+			GameObject obj = Instantiate(objectToPool);
 			obj.SetActive(true);
 			pool.Add(obj);
 
