@@ -160,7 +160,7 @@ public class boat_controls : MonoBehaviour
         {
             // The marker count is read once before the loop. The markers are deactivated and then
             // the list is cleared.
-            for (int index = ui_hud.instance.map_menu.boat_markers.Count, i = 0; i < index; i++)
+            for (int count = ui_hud.instance.map_menu.boat_markers.Count, i = 0; i < count; i++)
             {
                 ui_hud.instance.map_menu.boat_markers[i].gameObject.SetActive(false);
             }

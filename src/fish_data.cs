@@ -12,9 +12,9 @@ public class fish_data
     /// <summary>
     /// Only the plain count is set, so gutted and frozen start at 0.
     /// </summary>
-    public fish_data(metadata d, int i)
+    public fish_data(metadata data, int amount)
     {
-        metadata = d;
-        quantity = i;
+        metadata = data;
+        quantity = amount;
     }
 }

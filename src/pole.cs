@@ -43,17 +43,17 @@ public class pole : MonoBehaviour {
             original_radius = new List<float>();
             original_positions = new List<Vector3>();
             
-            float w_ratio_w = 0f;
+            float radius = 0f;
             
             count = joints.Length;
 
             for (int i = 0; i < count; i++) {
                 original_positions.Add(joints[i].localPosition);
 
-                w_ratio_w = joints[i].localPosition.magnitude;
-                original_radius.Add(w_ratio_w);
+                radius = joints[i].localPosition.magnitude;
+                original_radius.Add(radius);
 
-                rod_w_ratio.Add((w_ratio_w * w_ratio_w) * (precomp_A - w_ratio_w) / precomp_B);
+                rod_w_ratio.Add((radius * radius) * (precomp_A - radius) / precomp_B);
             }
         }
     }
