@@ -55,7 +55,7 @@ public class contract
             count += list[i].total_quantity;
         }
         // Cash is 0.24 per fish rounded up; 30 fish pay ceil(7.2) = 8.
-        this.reward_cash = Mathf.CeilToInt((float)count * 0.24f);
+        this.reward_cash = Mathf.CeilToInt(count * 0.24f);
         // Random.Range with int arguments excludes the maximum, so the multiplier is -2 to 1; tier
         // 0 gives 80 to 110 exp. A tier outside 0 to 9 keeps the previous reward_exp.
         switch (exp_manager.instance.current_tier_index)

@@ -74,7 +74,7 @@ public class level_stat_tile : MonoBehaviour
                     }
                     // The gauge fills in steps of one tenth per level. For example, level 7 sets a
                     // target of 0.7.
-                    ratio = (float)GameManager.instance.current_boat.crew_level / 10f;
+                    ratio = GameManager.instance.current_boat.crew_level / 10f;
                     guage.set_target(ratio);
                     guage.guage_ratio.text = GameManager.instance.current_boat.crew_level.ToString() + "/10";
                 }
@@ -90,7 +90,7 @@ public class level_stat_tile : MonoBehaviour
             case stat_type.hull:
                 // The ratio and text are set before the level checks, so the label change at level
                 // 10 replaces the "n/10" text.
-                ratio = (float)GameManager.instance.current_boat.hull_level / 10f;
+                ratio = GameManager.instance.current_boat.hull_level / 10f;
                 guage.set_target(ratio);
                 guage.guage_ratio.text = GameManager.instance.current_boat.hull_level.ToString() + "/10";
                 if (GameManager.instance.current_boat.hull_level < 9)
@@ -135,7 +135,7 @@ public class level_stat_tile : MonoBehaviour
                     level.text = "MAX";
                     button_level_up.interactable = false;
                 }
-                ratio = (float)GameManager.instance.current_boat.fish_storage_level / 10f;
+                ratio = GameManager.instance.current_boat.fish_storage_level / 10f;
                 guage.set_target(ratio);
                 // The gauge fill follows the upgrade level, but the label shows the current amount
                 // out of the maximum fish storage, so the two can differ.
@@ -144,7 +144,7 @@ public class level_stat_tile : MonoBehaviour
             case stat_type.fuel_capacity:
                 // The ratio and text are set before the level checks. Unlike the quota rows, fuel
                 // keeps its amount label at level 10.
-                ratio = (float)GameManager.instance.current_boat.fuel_storage_level / 10f;
+                ratio = GameManager.instance.current_boat.fuel_storage_level / 10f;
                 guage.set_target(ratio);
                 guage.guage_ratio.text = GameManager.instance.current_boat.fuel_capacity.ToString() + "/" + GameManager.instance.current_boat.max_fuel_storage.ToString();
                 if (GameManager.instance.current_boat.fuel_storage_level < 9)
@@ -187,7 +187,7 @@ public class level_stat_tile : MonoBehaviour
                     level.text = "MAX";
                     button_level_up.interactable = false;
                 }
-                ratio = (float)GameManager.instance.current_boat.gear_storage_level / 10f;
+                ratio = GameManager.instance.current_boat.gear_storage_level / 10f;
                 guage.set_target(ratio);
                 // The label counts gear on board against the storage limit, while the fill follows
                 // the upgrade level.
@@ -196,7 +196,7 @@ public class level_stat_tile : MonoBehaviour
             case stat_type.fish_quota:
                 // For each quota row, the amount label is written first and then replaced with
                 // "UNLIMITED" at level 10.
-                ratio = (float)GameManager.instance.current_boat.quota_fish_level / 10f;
+                ratio = GameManager.instance.current_boat.quota_fish_level / 10f;
                 guage.set_target(ratio);
                 guage.guage_ratio.text = GameManager.instance.current_boat.fish_quota.ToString() + "/" + GameManager.instance.current_boat.max_fish_quota.ToString();
                 if (GameManager.instance.current_boat.quota_fish_level < 9)
@@ -221,7 +221,7 @@ public class level_stat_tile : MonoBehaviour
                 }
                 break;
             case stat_type.crustacean_quota:
-                ratio = (float)GameManager.instance.current_boat.quota_crustacean_level / 10f;
+                ratio = GameManager.instance.current_boat.quota_crustacean_level / 10f;
                 guage.set_target(ratio);
                 guage.guage_ratio.text = GameManager.instance.current_boat.crustacean_quota.ToString() + "/" + GameManager.instance.current_boat.max_crustacean_quota.ToString();
                 if (GameManager.instance.current_boat.quota_crustacean_level < 9)
@@ -246,7 +246,7 @@ public class level_stat_tile : MonoBehaviour
                 }
                 break;
             case stat_type.shellfish_quota:
-                ratio = (float)GameManager.instance.current_boat.quota_shellfish_level / 10f;
+                ratio = GameManager.instance.current_boat.quota_shellfish_level / 10f;
                 guage.set_target(ratio);
                 guage.guage_ratio.text = GameManager.instance.current_boat.shellfish_quota.ToString() + "/" + GameManager.instance.current_boat.max_shellfish_quota.ToString();
                 if (GameManager.instance.current_boat.quota_shellfish_level < 9)
