@@ -361,7 +361,7 @@ public class tools : MonoBehaviour
                 pin = ObjectManager.instance.pin.GetPooledObject().GetComponent<pin>();
                 pin.tag = "Untagged";
 
-                pin.load_metadata(selected_gear, (prop)null);
+                pin.load_metadata(selected_gear, null);
                 GameManager.instance.current_boat.load_rig_pin(pin);
 
                 ui_hud.instance.boat_controls.toggle_retrieve();
